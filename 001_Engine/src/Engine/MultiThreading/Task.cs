@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Xml.Serialization;
+using System.IO;
+
+namespace Engine.MultiThreading
+{
+    public class ActiveTask
+    {
+        /// <summary>
+        /// Held weakly so this wrapper does not keep a finished Task from being collected.
+        /// </summary>
+        WeakReference m_task;
+        /// <summary>
+        /// Returns null once the target has been collected, and then drops the reference.
+        /// </summary>
+        public Task Task { get { if (m_task!=null){if (!m_task.IsAlive) { m_task = null; return null; } return (Task)m_task.Target;}else return null ; } set { m_task = new WeakReference(value); } }
+        public ActiveTask(){m_task=null;}
+
+    }
+    public class TaskSettings
+    {
+        Dictionary<string, object> m_settings = new Dictionary<string, object>();
+        public object this[string name]
+        {
+            // Replaces any existing value, so setting a name twice keeps only the last value.
+            set
+            {
+                if (m_settings.ContainsKey(name))
+                {
+                    m_settings.Remove(name);
+                }
+                m_settings.Add(name, value);
+
+            }
+            get
+            {
+                // Throws KeyNotFoundException for a name that was never set.
+                return m_settings[name];
+            }
+		}
+
+    }
+    public class TaskProgressInfo
+    {
+        public virtual void Init()
+        {
+        }
+        
+    }
+    public class DispatcherProgressInfo:ICloneable
+    {
+        private List<TaskProgressInfo> _taskProgressInfoList;
+        public List<TaskProgressInfo> TaskProgressInfoList
+        {
+            get { return _taskProgressInfoList; }
+        }
+
+        public virtual void Init()
+        {
+        }
+        
+        /// <summary>
+        /// Shallow copy: the clone shares the same TaskProgressInfoList instance, so adding to one
+        /// list shows in both.
+        /// </summary>
+        public virtual object Clone()
+        {
+            return this.MemberwiseClone();
+        }
+
+        public DispatcherProgressInfo()
+        {
+            _taskProgressInfoList = new List<TaskProgressInfo>();
+        }
+    }
+    public class ProgressInfoEventArgs : EventArgs
+    {
+        private DispatcherProgressInfo _info;
+        public DispatcherProgressInfo Info { get { return _info; } }
+
+        public ProgressInfoEventArgs(DispatcherProgressInfo info)
+        {
+            _info = info;
+        }
+    }
+    public static class TaskExceptions
+    {
+        public class AbortProcessing : Exception
+        {
+            public AbortProcessing() { }
+            public AbortProcessing(string message)
+                : base(message) { }
+
+        }
+
+
+    }
+
+    public class TaskSerializator<T>
+    {
+        public void Save(T profile, string fileName)
+        {
+            // FileMode.Create overwrites an existing file or creates a new one.
+            using (FileStream file = new FileStream(fileName, FileMode.Create))
+            {
+                XmlSerializer serializer = new XmlSerializer(typeof(T));
+                serializer.Serialize(file, profile);
+            }
+        }
+        //load data from xml
+        public T LoadXml(string xml)
+        {
+            T item = default(T);
+            // Encoding.ASCII turns every non-ASCII character into '?' before parsing.
+            byte[] info = Encoding.ASCII.GetBytes(xml);
+            using (MemoryStream ms = new MemoryStream(info))
+            {
+
+                XmlSerializer serializer = new XmlSerializer(typeof(T));
+                item = (T)serializer.Deserialize(ms) ;
+            }
+
+            return item;
+        }
+		public T Load(string fileName)
+        {
+            T item = default(T);
+            // A missing file yields default(T), null for reference types, rather than an
+            // exception.
+            if (File.Exists(fileName))
+            {
+                using (FileStream file = new FileStream(fileName, FileMode.Open))
+                {
+                    XmlSerializer serializer = new XmlSerializer(typeof(T));
+                    item = (T)serializer.Deserialize(file);
+                }
+
+            }
+            return item;
+
+        }
+    }
+
+
+}

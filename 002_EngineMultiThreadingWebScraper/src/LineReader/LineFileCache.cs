@@ -1,0 +1,130 @@
+/*
+ * Reads a large text file in pages of up to 1000 non-blank lines, starting at a byte offset the
+ * caller keeps, so lines can be handed out one by one without loading the whole file. ReadLineAt
+ * serves lines from the current page; when it reaches the last one, it loads the next page from
+ * the caller's offset, and it returns an empty string at the end of the file.
+ */
+using System;
+using System.ComponentModel;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace LineReader
+{
+    [LicenseProvider(typeof(LicenseKeys.ScraperLicenseProvider))]
+    internal class LineFileCache
+    {
+        private List<string> lines = new List<string>();
+
+        /// <summary>
+        /// Path and name of file
+        /// </summary>
+        public string FilePath = string.Empty;
+
+        /// <summary>
+        /// Load text file lines by page
+        /// </summary>
+        private int pageSize = 1000;
+
+        private object lockObject = new object();
+
+        /// <summary>
+        /// Static ctr
+        /// </summary>
+        static LineFileCache()
+        {
+            LicenseManager.Validate(typeof(LineFileCache));
+        }
+
+        /// <summary>
+        /// Ctr
+        /// </summary>
+        public LineFileCache()
+        {
+        }
+
+        /// <summary>
+        /// Initialize buffers
+        /// </summary>
+        public void ValidateFileExists()
+        {
+            // File exits
+            if (!File.Exists(FilePath))
+            {
+                throw new Exception("The file dos not exist:" + Environment.NewLine + FilePath);
+            }
+        }
+
+        /// <summary>
+        /// Replaces the page with lines read from the given byte offset, and advances the offset
+        /// past every line read, blank ones included, so it ends just after the last line taken.
+        /// </summary>
+        public void LoadLinesFrom(ref long cursorStreamPossition)
+        {
+            lines.Clear();
+
+            using (StreamReader sr = new StreamReader(FilePath, Encoding.UTF8))
+            {
+                sr.BaseStream.Seek(cursorStreamPossition, System.IO.SeekOrigin.Begin);
+
+                // Read
+                string rowText;
+                while ((rowText = sr.ReadLine()) != null)
+                {
+                    // Each line counts its UTF-8 bytes plus 2 for a CR LF ending, so abc moves the
+                    // offset by 5; the offset matches the file only when lines end in CR LF.
+                    cursorStreamPossition = cursorStreamPossition + (Encoding.UTF8.GetByteCount(rowText) + 2);
+
+                    if (rowText.Trim() == string.Empty)
+                        continue;
+
+                    // Add
+                    lines.Add(rowText);
+
+                    // Break
+                    if (lines.Count >= pageSize)
+                        break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The lock makes the last-line check, the page reload and the read one step for concurrent
+        /// callers.
+        /// </summary>
+        public string ReadLineAt(int currentIndex, out int nextIndex, ref long cursorStreamPossition, ref long directCursorWriterPossition)
+        {
+            lock (lockObject)
+            {
+                string value = string.Empty;
+                nextIndex = currentIndex;
+
+                // Load one more page
+                if (currentIndex == this.lines.Count - 1)
+                {
+                    // On the last line of the page, or on the first call with index -1 and an
+                    // empty page, the old offset is kept in cursorStreamPossition as the start of
+                    // the new page, and directCursorWriterPossition moves to the page's end.
+                    cursorStreamPossition = directCursorWriterPossition;
+                    LoadLinesFrom(ref directCursorWriterPossition);
+                    if (lines.Count > 0)
+                    {
+                        // Setting -1 makes the line returned below the first line of the new page.
+                        currentIndex = -1;
+                    }
+                    else
+                    {
+                        // With no more lines, an empty string is returned and nextIndex stays at
+                        // the given index.
+                        return value;
+                    }                    
+                }
+                nextIndex = currentIndex + 1;
+
+                value = lines[nextIndex];
+                return value;
+            }
+        }
+    }
+}

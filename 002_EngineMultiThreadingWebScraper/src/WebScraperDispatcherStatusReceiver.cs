@@ -1,0 +1,59 @@
+/*
+ * Receives dispatcher status snapshots and rebuilds their map of processing items for display. It
+ * stamps the end of the processing interval with the current time and keys each task by its
+ * redirected URL, or by its original URL when the redirect is empty.
+ */
+using System;
+using Engine.MultiThreading.Common;
+using Engine.MultiThreading.Abstract;
+using Engine.MultiThreading.WebScraper.Override;
+
+namespace Engine.MultiThreading.WebScraper
+{
+    public class WebScraperDispatcherStatusReceiver : IDispatcherStatusReceiver
+    {
+        IDispatcherStatusReceiverGUI _guiObject = null;
+
+        public WebScraperDispatcherStatusReceiver(IDispatcherStatusReceiverGUI guiObject)
+        {
+            _guiObject = guiObject;
+        }
+
+        #region IDispatcherStatusReceiver Members
+
+        public void OnGetStatusInfo(DispatcherStatusInfo statusInfo)
+        {
+            // The cast is outside the try, so a status of another type throws to the caller
+            // instead of being logged.
+            WebScraperDispatcherStatusInfo webStatusInfo = (WebScraperDispatcherStatusInfo)statusInfo;
+
+            try
+            {
+                webStatusInfo.ProcessingTimeInterval.End = DateTime.Now;
+                webStatusInfo.ProcessingItems.Clear();
+
+                foreach (WebScraperTaskStatusInfo taskInfo in webStatusInfo.TaskStatusInfoList)
+                {
+                    var url = taskInfo.RedirectedUrl;
+                    if (url == String.Empty)
+                    {
+                        url = taskInfo.Url;
+                    }
+
+                    // When several tasks share a URL, the first one in TaskStatusInfoList is kept.
+                    if (!webStatusInfo.ProcessingItems.ContainsKey(url))
+                    {
+                        webStatusInfo.ProcessingItems.Add(url, taskInfo);
+                    }
+                }
+            }
+            catch (Exception caught)
+            {
+                // Failures while rebuilding are logged and not rethrown, so the map may be left
+                // partly filled.
+                MTLog.Exception(caught);
+            }
+        }
+        #endregion
+    }
+}
