@@ -127,7 +127,7 @@ namespace Engine.MultiThreading.WebScraper
                 // Always takes the first entry and does not remove it, so the list order decides
                 // which session is handed out.
                 _currentSession = _innerList[0];
-                _currentSession.StartedOn = EngineUtils.DateTimeToNormalizeString(DateTime.Now);
+                _currentSession.StartedOn = TaskUtils.DateTimeToNormalizeString(DateTime.Now);
                 
                 // Results go to the group's batch folder, then the results folder name, then the
                 // safe session name; CreateDirectory does nothing for folders that already exist.
@@ -187,7 +187,7 @@ namespace Engine.MultiThreading.WebScraper
             }
             catch (Exception ex)
             {
-                MTLog.Exception(ex);
+                TaskLog.Exception(ex);
             }
         }
     }

@@ -46,7 +46,7 @@ namespace Engine.MultiThreading.WebScraper
             foreach (var file in di.GetFiles())
             {
                 string fileName = file.FullName;
-                string dateTime = Engine.MultiThreading.Common.EngineUtils.DateTimeToNormalizeString(file.CreationTime);
+                string dateTime = TaskUtils.DateTimeToNormalizeString(file.CreationTime);
 
                 // The range is half-open: a file created exactly at FromDate is included and one
                 // created exactly at ToDate is not, so back-to-back ranges never export a file

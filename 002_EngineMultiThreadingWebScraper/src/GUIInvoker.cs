@@ -39,7 +39,7 @@ namespace Engine.MultiThreading.WebScraper
             }
             catch (Exception ex)
             {
-                MTLog.Exception(ex);
+                TaskLog.Exception(ex);
             }
         }
     }

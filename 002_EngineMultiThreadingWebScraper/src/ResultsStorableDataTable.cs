@@ -232,7 +232,7 @@ namespace Engine.MultiThreading.WebScraper
             {
                 // Any failure, including a value list longer than the column list, is logged and
                 // the method returns 0.
-                MTLog.Exception(exc);
+                TaskLog.Exception(exc);
             }
 
             return result;
@@ -255,7 +255,7 @@ namespace Engine.MultiThreading.WebScraper
                 }
                 catch (Exception exc)
                 {
-                    MTLog.Exception(exc);
+                    TaskLog.Exception(exc);
                 }
             }
         }
@@ -504,7 +504,7 @@ namespace Engine.MultiThreading.WebScraper
                         // When a value does not parse, the raw text is assigned instead and the
                         // parse error is logged.
                         row[i + 2] = values[i];
-                        MTLog.Exception(exc);
+                        TaskLog.Exception(exc);
                     }
                 }
             }

@@ -21,7 +21,7 @@ namespace Engine.MultiThreading.WebScraper
 
         #region IDispatcherStatusReceiver Members
 
-        public void OnGetStatusInfo(DispatcherStatusInfo statusInfo)
+        public void OnGetStatusInfo(DispatcherProgressInfo statusInfo)
         {
             // The cast is outside the try, so a status of another type throws to the caller
             // instead of being logged.
@@ -32,7 +32,7 @@ namespace Engine.MultiThreading.WebScraper
                 webStatusInfo.ProcessingTimeInterval.End = DateTime.Now;
                 webStatusInfo.ProcessingItems.Clear();
 
-                foreach (WebScraperTaskStatusInfo taskInfo in webStatusInfo.TaskStatusInfoList)
+                foreach (WebScraperTaskStatusInfo taskInfo in webStatusInfo.TaskProgressInfoList)
                 {
                     var url = taskInfo.RedirectedUrl;
                     if (url == String.Empty)
@@ -40,7 +40,7 @@ namespace Engine.MultiThreading.WebScraper
                         url = taskInfo.Url;
                     }
 
-                    // When several tasks share a URL, the first one in TaskStatusInfoList is kept.
+                    // When several tasks share a URL, the first one in TaskProgressInfoList is kept.
                     if (!webStatusInfo.ProcessingItems.ContainsKey(url))
                     {
                         webStatusInfo.ProcessingItems.Add(url, taskInfo);
@@ -51,7 +51,7 @@ namespace Engine.MultiThreading.WebScraper
             {
                 // Failures while rebuilding are logged and not rethrown, so the map may be left
                 // partly filled.
-                MTLog.Exception(caught);
+                TaskLog.Exception(caught);
             }
         }
         #endregion

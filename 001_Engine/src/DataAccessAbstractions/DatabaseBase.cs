@@ -1,6 +1,7 @@
 namespace DataAccessAbstractions
 {
     using System.ComponentModel;
+    using Engine.MultiThreading;
     using Engine.MultiThreading.Common;
 
     /// <summary>
@@ -10,7 +11,7 @@ namespace DataAccessAbstractions
     [LicenseProvider(typeof(LicenseHost.ColumnLicenseProvider))]
     internal abstract class DatabaseBase
     {
-        public abstract ContextSettings Settings { get; }
+        public abstract TaskSettings Settings { get; }
         /// <summary>
         /// Open reports Existing when the file or a matching connection was already there, and
         /// Created when the file did not exist yet.
@@ -30,7 +31,7 @@ namespace DataAccessAbstractions
         {
             if (LogEnabled)
             {
-                MTLog.Message("[DATABASE] " + line);
+                TaskLog.Message("[DATABASE] " + line);
             }
         }
 

@@ -6,6 +6,7 @@ namespace DataAccessProviders
     using System.IO;
     using System.ComponentModel;
     using DataAccessAbstractions;
+    using Engine.MultiThreading;
     using Engine.MultiThreading.Common;
     using Engine.MultiThreading.Common.TaskExceptions;
 
@@ -13,7 +14,7 @@ namespace DataAccessProviders
     internal class FileDatabase : DatabaseBase, IDisposable
     {
         private NativeConnection sqliteConnection = null;
-        private ContextSettings settings = new ContextSettings();
+        private TaskSettings settings = new TaskSettings();
         private Object syncObjectData = new Object();
         private object syncObjectConnection = new object();
 
@@ -22,7 +23,7 @@ namespace DataAccessProviders
             LicenseManager.Validate(typeof(FileDatabase));
         }
 
-        public override ContextSettings Settings
+        public override TaskSettings Settings
         {
             get
             {
@@ -86,7 +87,7 @@ namespace DataAccessProviders
                 }
                 catch (Exception ex)
                 {
-                    MTLog.Exception(ex);
+                    TaskLog.Exception(ex);
 
                     // Cleared before the file is moved, so IsOpen reports false after a failed
                     // open.
@@ -167,13 +168,13 @@ namespace DataAccessProviders
                 }
                 catch(Exception ex)
                 {
-                    MTLog.Exception(ex);
+                    TaskLog.Exception(ex);
 
                     // The extra log line is best effort; its own failure must not replace the null
                     // result.
                     try
                     {
-                        MTLog.Message("GetScaler : ERROR : Concurrency overlap. :" + sql);
+                        TaskLog.Message("GetScaler : ERROR : Concurrency overlap. :" + sql);
                     }
                     catch { }
 
@@ -253,11 +254,11 @@ namespace DataAccessProviders
                 }
                 catch (Exception ex)
                 {
-                    MTLog.Exception(ex);
+                    TaskLog.Exception(ex);
 
                     try
                     {
-                        MTLog.Message("GetScaler : ERROR : Concurrency overlap. :" + sql);
+                        TaskLog.Message("GetScaler : ERROR : Concurrency overlap. :" + sql);
                     }
                     catch { }
 
@@ -307,8 +308,8 @@ namespace DataAccessProviders
 
         public string EscapeSqlString(string str)
         {
-            // Only backslashes are doubled, e.g. a\b becomes a\\b; quotes are left as they are.
-            return str.Replace("\\", "\\\\");
+            // Single quotes are doubled, e.g. it's becomes it''s, as SQLite reads them inside '...'.
+            return str.Replace("'", "''");
         }
 
         #region IDisposable Members

@@ -5,7 +5,6 @@ using System.Text;
 using System.Data;
 using Engine.MultiThreading;
 using Engine.MultiThreading.Common;
-using System.Management;
 using DataAccessProviders;
 using Engine.State;
 using LicenseHost;
@@ -65,7 +64,7 @@ namespace SessionStorage
 
             Database.StartTransaction();
 
-            Database.Execute(string.Format("CREATE TABLE IF NOT EXISTS {0} (ID integer PRIMARY KEY, Version integer); INSERT INTO {0}(Id, Version) VALUES(1, {1})", SessionSchema.VersionTable, SchemaVersion));
+            Database.Execute(string.Format("CREATE TABLE IF NOT EXISTS {0} (ID integer PRIMARY KEY, Version integer); INSERT OR IGNORE INTO {0}(Id, Version) VALUES(1, {1})", SessionSchema.VersionTable, SchemaVersion));
 
             Database.Execute(string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, Name text NULL)", SessionSchema.GroupsTable));
 
@@ -73,7 +72,7 @@ namespace SessionStorage
 
             Database.Execute(string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, Name text NULL)", SessionSchema.NamesTable));
 
-            Database.Execute(string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, SessionId INTEGER NULL, Group TEXT, Name TEXT, Data TEXT NULL, StartTime TEXT NULL, PauseTime TEXT NULL, StopTime TEXT NULL)", SessionSchema.SessionsTable));
+            Database.Execute(string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, SessionId INTEGER NULL, GroupName TEXT, Name TEXT, Data TEXT NULL, StartTime TEXT NULL, PauseTime TEXT NULL, StopTime TEXT NULL)", SessionSchema.SessionsTable));
 
             Database.Execute(string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, MsgType integer NULL, msgText Text, DateTime Text, Progress Real Not Null, Att1 text NULL, Att2 Text NULL, Att3 Text NULL, SessionId Integer, Disk Text, Tag Text)", SessionSchema.MessagesTable));
 
@@ -94,7 +93,7 @@ namespace SessionStorage
                 string[] sqls = new string[] { string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, FiledName text NULL, Filed2Name text NULL)", SessionSchema.GroupsTable) + "#" +
                     string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, FiledName text NULL, Filed2Name text NULL)", SessionSchema.TitlesTable) + "#" +
                     string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, FiledName text NULL, Filed2Name text NULL)", SessionSchema.NamesTable) + "#" +
-                    string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, SessionId INTEGER NULL, Group TEXT NULL, Name TEXT NULL, Name2 TEXT NULL, Data TEXT NULL, Data2 TEXT NULL, StartTime TEXT NULL, PauseTime TEXT NULL, StopTime TEXT NULL)", SessionSchema.SessionsTable) + "#" +
+                    string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, SessionId INTEGER NULL, GroupName TEXT NULL, Name TEXT NULL, Name2 TEXT NULL, Data TEXT NULL, Data2 TEXT NULL, StartTime TEXT NULL, PauseTime TEXT NULL, StopTime TEXT NULL)", SessionSchema.SessionsTable) + "#" +
                     string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, MsgType integer NULL, msgText Text, DateTime Text, Att0 Real Not Null, Att1 text NULL, Att2 Text NULL, Att3 Text NULL, Att4 Text, Att5 Text, SessionId Integer)", SessionSchema.MessagesTable) + "#" +
                     string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, MessageId integer NOT NULL, Attribute1 text NULL, Attribute2 text NULL)", SessionSchema.MessageLinksTable) + "#" +
                      string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, DateTime TEXT NOT NULL, Count INTEGER NULL, Bytes INTEGER NULL, ElapsedMilliseconds TEXT NULL)", SessionSchema.StatisticsTable),
@@ -119,10 +118,10 @@ namespace SessionStorage
                 for (int i = version + 1; i < sqls.Length; i++)
                 {
                     string q = sqls[i];
-                    // Each entry is split on Environment.NewLine, and each resulting statement
-                    // runs in its own transaction. When one fails, it is rolled back and logged,
-                    // and the rest of the entry still runs.
-                    string[] setArray = q.Split(new String[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+                    // Each entry is split on "#", and each resulting statement runs in its own
+                    // transaction. When one fails, it is rolled back and logged, and the rest of
+                    // the entry still runs.
+                    string[] setArray = q.Split(new String[] { "#" }, StringSplitOptions.RemoveEmptyEntries);
                     foreach (string sql in setArray)
                     {
                         try
@@ -134,7 +133,7 @@ namespace SessionStorage
                         catch (Exception ex)
                         {
                             Database.RollbackTransaction();
-                            MTLog.Exception(ex);
+                            TaskLog.Exception(ex);
                         }
                     }
 
@@ -156,7 +155,7 @@ namespace SessionStorage
                     catch (Exception ex)
                     {
                         Database.RollbackTransaction();
-                        MTLog.Exception(ex);
+                        TaskLog.Exception(ex);
                     }
                 }
             }
@@ -164,7 +163,7 @@ namespace SessionStorage
             {
                 // All failures are logged here and never thrown, so startup carries on with
                 // whatever schema is in place.
-                MTLog.Exception(ex);
+                TaskLog.Exception(ex);
             }
         }
         public static int CountSessions()
@@ -193,7 +192,6 @@ namespace SessionStorage
 
             sessionId = Database.ExecuteWithGetLastInsertedId(string.Format("INSERT INTO {0}({1}, {2}) VALUES('{3}' , '{4}')", SessionSchema.SessionsTable, SessionSchema.SessionNameColumn, SessionSchema.CreatedColumn, EngineUtils.UnQuote(sessionName), Database.ConvertDateTimeToSql(DateTime.Now)));
 
-            Database.Execute("UPDATE O7KyqXw4bIJLrMNkiiQt4 SET irvSHn4YNa9 = 0;");
             // The new row is found by the id returned from the insert, and its session id column
             // is set to 1.
             Database.Execute(string.Format("UPDATE {0} SET {1} = 1 WHERE {2} = {3}", SessionSchema.SessionsTable, SessionSchema.SessionIdColumn, SessionSchema.KeyColumn, sessionId));
@@ -269,6 +267,8 @@ namespace SessionStorage
                 return;
             }
 
+            Database.StartTransaction();
+
             Database.Execute(string.Format("DELETE FROM {0} WHERE {1} IN ( SELECT {1} FROM {0} WHERE {2} = {3})", SessionSchema.MessagesTable, SessionSchema.MessageSessionColumn, SessionSchema.SessionIdColumn, e));
 
             Database.Execute(string.Format("DELETE FROM {0} WHERE {1} = {2}", SessionSchema.SessionsTable, SessionSchema.SessionIdColumn, e));
@@ -332,7 +332,7 @@ namespace SessionStorage
             {
 
                 // On failure the error is logged, and the sessions read so far are still returned.
-                MTLog.Exception(ex);
+                TaskLog.Exception(ex);
             }
 
             return sessions.ToArray();

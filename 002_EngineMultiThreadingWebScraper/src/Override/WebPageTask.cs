@@ -1,6 +1,6 @@
 /*
  * Wraps one page download as a task whose WebPageData holds a downloader with the request,
- * response and body-file details. PrepareStatusInfo copies those details into a
+ * response and body-file details. PrepareProgressInfo copies those details into a
  * WebScraperTaskStatusInfo snapshot for display, including a percent estimated from elapsed
  * connect time against the request timeout. Close releases the downloader and records the host's
  * request and download time with HTTPUtils when site activity tracking is on. It can also write a
@@ -45,12 +45,12 @@ namespace Engine.MultiThreading.WebScraper.Override
 		/// that spawned it.
 		/// </summary>
 		public WebPageTask(string parentUniqueName)
-			: base(EngineUtils.GenerateUniqueName(), parentUniqueName)
+			: base(TaskUtils.GenerateUniqueName(), parentUniqueName)
 		{
 			data = new WebPageData();
 		}
 
-		public override TaskStatusInfo PrepareStatusInfo()
+		public override TaskProgressInfo PrepareProgressInfo()
 		{
 			WebScraperTaskStatusInfo taskStatusInfo = new WebScraperTaskStatusInfo();
 
@@ -229,7 +229,7 @@ namespace Engine.MultiThreading.WebScraper.Override
 								}
 								catch (Exception ex)
 								{
-									MTLog.Exception(ex);
+									TaskLog.Exception(ex);
 								}
 							}
 						}

@@ -8,7 +8,7 @@ using Engine.MultiThreading.Common;
 
 namespace Engine.MultiThreading.WebScraper.Override
 {
-	public class WebScraperTaskStatusInfo : TaskStatusInfo, ICloneable
+	public class WebScraperTaskStatusInfo : TaskProgressInfo, ICloneable
 	{
 		public string Url;
 		public string Title;

@@ -22,6 +22,10 @@ namespace Engine.MultiThreading
     public class TaskSettings
     {
         Dictionary<string, object> m_settings = new Dictionary<string, object>();
+        public bool Contains(string name)
+        {
+            return m_settings.ContainsKey(name);
+        }
         public object this[string name]
         {
             // Replaces any existing value, so setting a name twice keeps only the last value.
@@ -42,8 +46,49 @@ namespace Engine.MultiThreading
 		}
 
     }
+    /// <summary>
+    /// One unit of work that TaskProcessors execute in turn; Data carries what the stages share.
+    /// </summary>
+    public abstract class Task : IDisposable
+    {
+        protected object data;
+        private string uniqueName;
+        private string parentUniqueName;
+
+        public Task(string uniqueName, string parentUniqueName)
+        {
+            this.uniqueName = uniqueName;
+            this.parentUniqueName = parentUniqueName;
+        }
+
+        public string UniqueName { get { return uniqueName; } }
+        public string ParentUniqueName { get { return parentUniqueName; } }
+        public object Data { get { return data; } }
+
+        public virtual TaskProgressInfo PrepareProgressInfo()
+        {
+            return new TaskProgressInfo();
+        }
+
+        public virtual void Close()
+        {
+        }
+
+        protected virtual void Disposing()
+        {
+        }
+
+        public void Dispose()
+        {
+            Disposing();
+        }
+    }
     public class TaskProgressInfo
     {
+        /// <summary>
+        /// Set by the processor while the task is in its execution list.
+        /// </summary>
+        public bool IsExecuted;
         public virtual void Init()
         {
         }

@@ -29,6 +29,21 @@ namespace Engine.MultiThreading
 		private AutoResetEvent progressInfoLocker;
 		private AsyncCallback progressInfoCallback;
 
+		public TaskDispatcher()
+		{
+			stateLock = new object();
+			countLock = new object();
+			executeThread = new Thread( new ThreadStart( ExecuteLoop ) );
+			executeLoopLocker = new AutoResetEvent( false );
+			executeLoopFinished = new AutoResetEvent( false );
+			progressInfoLocker = new AutoResetEvent( false );
+			taskProcessors = new Dictionary<string, TaskProcessor>();
+			settings = new TaskSettings();
+			activeTasks = new Dictionary<string, ActiveTask>();
+			dispatcherProgressInfo = new DispatcherProgressInfo();
+			dispatcherState = TaskShared.GenericState.None;
+		}
+
 		public int TotalTasksCount
 		{
 			get { return totalTasksCount; }
@@ -415,6 +430,7 @@ namespace Engine.MultiThreading
 					foreach ( Task task in taskProcessor.ExecutionList.List )
 					{
 						TaskProgressInfo taskProgressInfo = task.PrepareProgressInfo();
+						taskProgressInfo.IsExecuted = true;
 						dispatcherProgressInfo.TaskProgressInfoList.Add( taskProgressInfo );
 					}
 
@@ -430,7 +446,7 @@ namespace Engine.MultiThreading
 					taskProcessor.ExecutionList.UnLock();
 				}
 			}
-			return null;
+			return dispatcherProgressInfo;
 		}
 
 		~TaskDispatcher()

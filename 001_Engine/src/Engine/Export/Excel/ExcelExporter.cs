@@ -229,7 +229,7 @@ namespace Engine.Export.Excel
                 // Appending 1 gives the header reference, such as "A1" or "AB1".
                 this.AppendTextCell(columnNames[i] + 1, dataColumn.ColumnName, cells);
 
-                isNumbers[i] = dataColumn.DataType.FullName == "System.Int" || dataColumn.DataType.FullName == "System.Double";
+                isNumbers[i] = dataColumn.DataType.FullName == "System.Int32" || dataColumn.DataType.FullName == "System.Double";
             }
 
             double parsedValue = 0;

@@ -24,6 +24,6 @@ namespace Engine.MultiThreading.Abstract
         /// <summary>
         /// Вызывается для получения информации о прогрессе.
         /// </summary>
-        void OnGetStatusInfo(DispatcherStatusInfo statusInfo);
+        void OnGetStatusInfo(DispatcherProgressInfo statusInfo);
     }
 }

@@ -33,18 +33,18 @@ namespace Engine.MultiThreading.Abstract
         /// <summary>
         /// Вызывается перед началом выполнения задачи.
         /// </summary>
-        void OnBeforeStart(StatusInfoEventArgs e);
+        void OnBeforeStart(ProgressInfoEventArgs e);
         /// <summary>
         /// Вызывается после завершения выполнения задачи.
         /// </summary>
-        void OnAfterFinish(StatusInfoEventArgs e);
+        void OnAfterFinish(ProgressInfoEventArgs e);
         /// <summary>
         /// Вызывается после принудительного прерывания выполнения задачи.
         /// </summary>
-        void OnAfterAbort(StatusInfoEventArgs e);
+        void OnAfterAbort(ProgressInfoEventArgs e);
         /// <summary>
         /// Отображает информацию о прогрессе.
         /// </summary>
-        void ShowProgressInfo(DispatcherStatusInfo info);   
+        void ShowProgressInfo(DispatcherProgressInfo info);   
     }
 }

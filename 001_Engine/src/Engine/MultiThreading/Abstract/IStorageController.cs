@@ -10,7 +10,7 @@ namespace Engine.MultiThreading.Abstract
     /// </summary>
     public interface IStorageController
     {
-        ContextSettings StorageSettings { get;}
+        TaskSettings StorageSettings { get;}
         bool Enabled { get; set;}
         void OpenStorage();
         void CloseStorage();

@@ -68,7 +68,7 @@ namespace Engine.MultiThreading.Export
                 // for the whole file; rows from other tables go through the same exporter.
                 this.writeTask = Task.Factory.StartNew(() =>
                 {
-                    Engine.MultiThreading.Common.MTLog.Message("Start save document...");
+                    TaskLog.Message("Start save document...");
                     this.exporter.ExportTable(dataTable, this.fileName);
                 }).ContinueWith(this.OnWriteCompleted);
             }
@@ -83,7 +83,7 @@ namespace Engine.MultiThreading.Export
                 this.writeTask.Wait();
                 // Clearing the task makes a second Dispose a no-op.
                 this.writeTask = null;
-                Engine.MultiThreading.Common.MTLog.Message("End save document...");
+                TaskLog.Message("End save document...");
             }
         }
 
@@ -106,7 +106,7 @@ namespace Engine.MultiThreading.Export
 
         private void OnWriteCompleted(Task task)
         {
-            Engine.MultiThreading.Common.MTLog.Message(string.Format("End save document... Rows writed {0}", rowsWritten));
+            TaskLog.Message(string.Format("End save document... Rows writed {0}", rowsWritten));
         }
     }
 }

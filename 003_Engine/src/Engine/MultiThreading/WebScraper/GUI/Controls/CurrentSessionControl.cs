@@ -431,7 +431,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls {
                 }
             }
             catch (Exception ex) {
-                Engine.MultiThreading.Common.MTLog.Exception(ex);
+                TaskLog.Exception(ex);
                 result = false;
                 btnNewSession_Click(null, null);
             }
@@ -871,7 +871,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls {
                 MessageBox.Show("Session was saved successfully.", WebScraperEngine.ApplicationTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             catch (Exception ex) {
-                Engine.MultiThreading.Common.MTLog.Exception(ex);
+                TaskLog.Exception(ex);
                 MessageBox.Show("Exception: " + ex.Message, WebScraperEngine.ApplicationTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             return true;

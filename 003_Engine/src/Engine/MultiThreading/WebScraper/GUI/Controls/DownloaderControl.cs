@@ -104,7 +104,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             Properties.Settings.Default.ProcessingColumnWidthDownloaded = colProcessingDownloaded.Width;
         }
 
-        public override void ShowProgress(DispatcherStatusInfo progressInfo)
+        public override void ShowProgress(DispatcherProgressInfo progressInfo)
         {
             base.ShowProgress(progressInfo);
 
@@ -212,7 +212,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                             /// Size
                             if (item.Value.UrlSize > 0)
                             {
-                                row.SubItems[columnUrlSizeIndex].Text = EngineUtils.FormatNumber(item.Value.UrlSize);
+                                row.SubItems[columnUrlSizeIndex].Text = TaskUtils.FormatNumber(item.Value.UrlSize);
                             }
                             else
                             {
@@ -223,7 +223,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                             if (item.Value.DownloadedSize > 0)
                             {
                                 sumDownloaded += item.Value.DownloadedSize;                                
-                                row.SubItems[columnDownloadedIndex].Text = EngineUtils.FormatNumber(item.Value.DownloadedSize);
+                                row.SubItems[columnDownloadedIndex].Text = TaskUtils.FormatNumber(item.Value.DownloadedSize);
                             }
                             else
                             {
@@ -343,7 +343,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             }
             catch (Exception exc)
             {
-                MTLog.Exception(exc);
+                TaskLog.Exception(exc);
             }
         }
 
@@ -367,7 +367,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             }
             catch (Exception exc)
             {
-                MTLog.Exception(exc);
+                TaskLog.Exception(exc);
             }
         }
 

@@ -407,7 +407,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             }
             catch (Exception e)
             {
-                MTLog.Exception(e);
+                TaskLog.Exception(e);
                 downloadedPage = "Error message:\n" + e.Message;
             }
             
@@ -1057,7 +1057,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             }
             catch (Exception e)
             {
-                MTLog.Exception(e);
+                TaskLog.Exception(e);
             }
             Application.DoEvents();
         }
@@ -1346,7 +1346,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             }
             catch (Exception e)
             {
-                MTLog.Exception(e);
+                TaskLog.Exception(e);
             }
         }
         

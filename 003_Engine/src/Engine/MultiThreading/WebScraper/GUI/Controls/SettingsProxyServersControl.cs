@@ -67,7 +67,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                 }
                 catch (Exception ex)
                 {
-                    MTLog.Exception(ex);
+                    TaskLog.Exception(ex);
                 }
             }
             // An empty file name falls back to the engine's default proxy file. SaveSettings
@@ -179,7 +179,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             }
             catch (Exception ex)
             {
-                MTLog.Exception(ex);
+                TaskLog.Exception(ex);
                 MessageBox.Show(ex.Message, "Import proxies from Internet", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             Enabled = true;
@@ -313,7 +313,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             }
             catch (Exception ex)
             {
-                MTLog.Exception(ex);
+                TaskLog.Exception(ex);
                 MessageBox.Show(ex.Message, "Import proxies from CSV-file", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }
@@ -483,7 +483,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             }
             catch (Exception ex)
             {
-                MTLog.Exception(ex);
+                TaskLog.Exception(ex);
             }
         }
 
@@ -572,7 +572,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             }
             catch (Exception ex)
             {
-                MTLog.Exception(ex);
+                TaskLog.Exception(ex);
                 render = "Error message:\n" + ex.Message;
             }
             render = EngineUtils.ReplaceEscapeSymbols(render, false);

@@ -1,0 +1,9 @@
+namespace Engine.MultiThreading.Abstract
+{
+	/// <summary>
+	/// Base of every persistent state object (StateEntityTemplate).
+	/// </summary>
+	public abstract class StateEntity
+	{
+	}
+}

@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using Engine.MultiThreading;
+using SessionStorage;
+using Xunit;
+
+namespace WebScraper.Tests
+{
+	public class SessionDatabaseTests : IDisposable
+	{
+		private readonly string folder = Path.Combine( Path.GetTempPath(), "wsdb_" + Guid.NewGuid().ToString( "N" ) );
+
+		public SessionDatabaseTests()
+		{
+			Directory.CreateDirectory( folder );
+		}
+
+		public void Dispose()
+		{
+			SessionDatabase.GetConnection().Close();
+			SessionDatabase.IsConnected = false;
+			Directory.Delete( folder, true );
+		}
+
+		private void Open()
+		{
+			SessionDatabase.GetConnection().Settings["FilePath"] = Path.Combine( folder, "sessions.db" );
+			SessionDatabase.GetConnection().Settings["IsExclusive"] = false;
+			SessionDatabase.GetConnection().Open();
+			SessionDatabase.IsConnected = true;
+			SessionDatabase.UpgradeSchema();
+			SessionDatabase.RunMigrations();
+		}
+
+		private static int Store( string group, string title, DateTime stopped )
+		{
+			int id = SessionDatabase.InsertSession( title );
+			SessionInfo info = new SessionInfo { Id = id, gt4oQnNMjO = id, SessionGroup = group, SessionTitle = title, SessionData = "<s a='1'/>",
+				DateTimeStarted = stopped.AddMinutes( -5 ), DateTimeStopped = stopped };
+			SessionDatabase.SaveSession( info );
+			return id;
+		}
+
+		[Fact]
+		public void SessionsAreInsertedSavedLoadedListedAndDeleted()
+		{
+			Open();
+			DateTime day = new DateTime( 2026, 3, 7, 9, 5, 3 );
+			int first = Store( "shop", "first", day );
+			int second = Store( "news", "second", day.AddDays( 1 ) );
+			Store( "shop", "later", day.AddDays( 10 ) );
+			Assert.True( first > 0 && second > first );
+
+			SessionInfo loaded = new SessionInfo { Id = first };
+			SessionDatabase.LoadSession( loaded );
+			Assert.Equal( "shop", loaded.SessionGroup );
+			Assert.Equal( "first", loaded.SessionTitle );
+			Assert.Equal( "<s a='1'/>", loaded.SessionData );
+			Assert.Equal( day, loaded.DateTimeStopped );
+			Assert.Equal( day.AddMinutes( -5 ), loaded.DateTimeStarted );
+
+			SessionInfo[] inRange = SessionDatabase.GetSessions( day.AddHours( -1 ), day.AddDays( 2 ), string.Empty );
+			Assert.Equal( new[] { "second", "first" }, Array.ConvertAll( inRange, s => s.SessionTitle ) );
+			SessionInfo[] shop = SessionDatabase.GetSessions( day.AddHours( -1 ), day.AddDays( 20 ), "shop" );
+			Assert.Equal( new[] { "later", "first" }, Array.ConvertAll( shop, s => s.SessionTitle ) );
+
+			SessionDatabase.DeleteSession( first );
+			Assert.Single( SessionDatabase.GetSessions( day.AddHours( -1 ), day.AddDays( 2 ), string.Empty ) );
+		}
+
+		[Fact]
+		public void ReopeningAnExistingDatabaseKeepsItsSessions()
+		{
+			Open();
+			int id = Store( "g", "kept", new DateTime( 2026, 1, 2, 3, 4, 5 ) );
+			SessionDatabase.GetConnection().Close();
+			Open();
+			SessionInfo loaded = new SessionInfo { Id = id };
+			SessionDatabase.LoadSession( loaded );
+			Assert.Equal( "kept", loaded.SessionTitle );
+			Assert.True( SessionDatabase.InsertSession( "next" ) > id );
+		}
+	}
+}
