@@ -122,11 +122,10 @@ namespace Engine.MultiThreading.WebScraper
         {
             if (WebScraperEngine.IsDisposing) return;
 
-            if (_isRunning && _innerList.Count > 0)
+            if (_isRunning && _batchIterator < _innerList.Count)
             {
-                // Always takes the first entry and does not remove it, so the list order decides
-                // which session is handed out.
-                _currentSession = _innerList[0];
+                // Takes the entries in list order, one a call, without removing them.
+                _currentSession = _innerList[_batchIterator];
                 _currentSession.StartedOn = TaskUtils.DateTimeToNormalizeString(DateTime.Now);
                 
                 // Results go to the group's batch folder, then the results folder name, then the

@@ -179,12 +179,17 @@ namespace Engine.MultiThreading.WebScraper
             Depth10=11,
             [System.ComponentModel.Description("11")]
             Depth11=12,
+            /// <summary>
+            /// A new session's depth: the whole site, the deepest choice.
+            /// </summary>
+            Clone=Depth11,
         }
 
         /// <summary>
         /// UrlDepthType.None, UrlDepthType.Positive, UrlDepthType.Negative, UrlDepthType.Both
         /// </summary>
-        public enum UrlDepthType { None = 0, Positive = 1, Negative = 2, Both = 3 }
+        public enum UrlDepthType { None = 0, Positive = 1, Negative = 2, Both = 3,
+            NoPages = None, LocalPagesOnly = Positive, OffsitePagesOnly = Negative, PagesAndOffsite = Both }
 
         /// <summary>
         /// bNone is -1, so an unset field or a stored 0 maps to Kb512Speed, not bNone.

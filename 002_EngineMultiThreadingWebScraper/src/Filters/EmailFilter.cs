@@ -40,6 +40,16 @@ namespace Engine.MultiThreading.WebScraper.Filters {
     public bool IsIncludeAddressIfPageTitleContainsWords { get; set; }
     public List<string> IncludeAddressIfPageTitleContainsWords { get; set; }
 
+    public EmailFilter() {
+      Description = "";
+      ExceptMailServices = new List<string>();
+      Preferences = new List<string>();
+      RemoveAddressInTheseDomains = new List<string>();
+      RemoveAddressIfItContainsWords = new List<string>();
+      IncludeAddressIfItContainsWords = new List<string>();
+      IncludeAddressIfPageTitleContainsWords = new List<string>();
+    }
+
     /// <summary>
     /// Rebuilds the upper-case lookup, keyed by each list object itself, so matching code can fetch
     /// the trimmed, upper-cased copy of a given list. Clearing first lets Init run repeatedly,

@@ -213,9 +213,9 @@ namespace Engine.MultiThreading.WebScraper.Override
 								{
 									using (StreamReader sr = new StreamReader(webPageData.WebPageInfo.Downloader.FileName, new UTF8Encoding(false)))
 									{
-										string header = String.Format("URL: " + Environment.NewLine +
-												"REDIRECTED: " + Environment.NewLine +
-												"REFERRER: " + Environment.NewLine + Environment.NewLine,
+										string header = String.Format("URL: {0}" + Environment.NewLine +
+												"REDIRECTED: {1}" + Environment.NewLine +
+												"REFERRER: {2}" + Environment.NewLine + Environment.NewLine,
 												webPageData.WebPageInfo.Downloader.RequestInfo.URL,
 												webPageData.WebPageInfo.Downloader.RequestInfo.RedirectedURL,
 												webPageData.WebPageInfo.Downloader.RequestInfo.Referer);

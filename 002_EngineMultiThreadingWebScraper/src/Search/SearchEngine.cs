@@ -27,8 +27,9 @@ namespace Engine.MultiThreading.WebScraper.Search
 		public bool Parse(string value)
 		{
 			MatchCollection mc = null;
-			// The lazy match takes each brace group separately, in order.
-			Regex r = new Regex(@"{(.*?)}");
+			// Each brace group is taken separately, in order; a group may hold inner brace pairs
+			// such as the URL's {SEARCH_KEYWORD}.
+			Regex r = new Regex(@"{((?:[^{}]|{[^{}]*})*)}");
 			mc = r.Matches(value);
 			// Text with no brace group returns false and leaves the fields untouched; otherwise
 			// four groups are read in the order country, name, URL, state.
@@ -51,7 +52,7 @@ namespace Engine.MultiThreading.WebScraper.Search
 		public override string ToString()
 		{
 			// Ending with "\r\n" lets definitions be joined one per line, and Parse reads the
-			// output back as long as no field contains "}".
+			// output back as long as no field holds an unpaired brace.
 			return "{" + Country + "} {" + Name + "} {" + Url + "} {" + (IsEnabled ? "Enabled" : "Disabled") + "}\r\n";
 		}
 	}
