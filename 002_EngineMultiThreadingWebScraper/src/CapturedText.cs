@@ -12,7 +12,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Text.RegularExpressions;
-using CmsData;
 using MSHTML;
 
 namespace Engine.MultiThreading.WebScraper
