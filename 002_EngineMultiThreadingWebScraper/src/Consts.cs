@@ -195,5 +195,17 @@ namespace Engine.MultiThreading.WebScraper
         /// Null is -1, so default(ResultCSVEncoding) is Unicode, whose value is 0.
         /// </summary>
         public enum ResultCSVEncoding { Null = -1, Unicode = 0, UTF8 = 1 }       
+
+        /// <summary>
+        /// Columns of ResultsStorableDataTable. The parent item index is the storage's own
+        /// column name, which StorableDataTable.ExportToFile leaves out without parents; an item
+        /// added with no parent gets ParentItemIndexAsRootProcess, text of a number because that
+        /// column is int.
+        /// </summary>
+        public const string ColumnNameItemIndex = "ItemIndex";
+        public const string ColumnNameParentItemIndex = Storage.ServiceDataColumns.ParentItemIndexColumnName;
+        public const string ColumnNameParentItemIndexShort = "ParentIndex";
+        public const string ColumnNameItem = "Item";
+        public const string ParentItemIndexAsRootProcess = "-1";
     }
 }

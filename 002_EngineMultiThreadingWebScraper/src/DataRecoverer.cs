@@ -31,10 +31,10 @@ namespace Engine.MultiThreading.WebScraper
         {
             FromDate = fromDate;
             ToDate = toDate;
-            // A trailing backslash is added when missing, so "store" and "store\" both become
-            // "store\".
-            ExtendedStorageFolder = extendedStorageFolder.EndsWith("\\") ? extendedStorageFolder : extendedStorageFolder + "\\";
-            ResultsFolder = resultsFolder.EndsWith("\\") ? resultsFolder : resultsFolder + "\\";           
+            // A trailing directory separator is added when missing, so "store" and "store\" both
+            // become "store\" (with "/" on Linux).
+            ExtendedStorageFolder = extendedStorageFolder.EndsWith(Path.DirectorySeparatorChar.ToString()) ? extendedStorageFolder : extendedStorageFolder + Path.DirectorySeparatorChar;
+            ResultsFolder = resultsFolder.EndsWith(Path.DirectorySeparatorChar.ToString()) ? resultsFolder : resultsFolder + Path.DirectorySeparatorChar;           
         }
 
         public void ExtractData()

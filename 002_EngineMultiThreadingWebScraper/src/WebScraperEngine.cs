@@ -1,0 +1,7 @@
+namespace Engine.MultiThreading.WebScraper
+{
+    public class WebScraperEngine
+    {
+        public static bool IsDisposing;
+    }
+}
