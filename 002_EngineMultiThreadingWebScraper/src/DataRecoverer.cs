@@ -8,9 +8,6 @@ using System;
 using System.Linq;
 using System.IO;
 using System.ComponentModel;
-using Engine.MultiThreading.WebScraper.Data.Engine;
-using Engine.MultiThreading.Config;
-using Engine.MultiThreading.Data.Engine.StorableDataCollection;
 
 namespace Engine.MultiThreading.WebScraper
 {
