@@ -130,7 +130,7 @@ namespace Engine.MultiThreading.WebScraper
             ClearBrowser(false);
 
             if (Browser.Document != null)
-                Browser.Document.Write(Engine.MultiThreading.Web.Utils.HTTPUtils.DEFAULT_HTML_WRITE);
+                Browser.Document.Write(Engine.MultiThreading.Web.Model.Requester.HTTPUtils.DEFAULT_HTML_WRITE);
 
             // Navigation must be enabled here because OnDocumentCompleted turns it off after each
             // load.

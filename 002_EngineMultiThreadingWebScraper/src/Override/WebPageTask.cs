@@ -11,14 +11,9 @@ using System;
 using System.Data.Sql;
 using System.IO;
 using Engine.MultiThreading.Common;
-using Engine.MultiThreading.Web.Abstract;
-using Engine.MultiThreading.Web.Model.Cookie;
 using Engine.MultiThreading.Web.Model.Requester;
-using Engine.MultiThreading.Web.Model.Meta.DublinCore;
 using System.IO.Compression;
 using System.Text;
-using Engine.MultiThreading.Common.Attributes;
-using Engine.MultiThreading.Web.Model.Request;
 
 namespace Engine.MultiThreading.WebScraper.Override
 {

@@ -354,7 +354,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                     __webContext = HTTPUtils.CreateWebContext(pureUrl, WebRequestMethod.GET);
 
                     __webRequest = __webContext.GetRequest(string.Empty, false);
-                    __response = __webContext.GetResponse(ref __webRequest, false, ref __timeSpan, null);
+                    __response = __webContext.GetResponse(ref __webRequest, false, out __timeSpan, null);
 
                     HttpWebResponse __httpWebResponse = __response as HttpWebResponse;
 
