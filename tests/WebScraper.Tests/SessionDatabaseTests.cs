@@ -6,6 +6,7 @@ using Xunit;
 
 namespace WebScraper.Tests
 {
+	[Collection( "Session database" )]
 	public class SessionDatabaseTests : IDisposable
 	{
 		private readonly string folder = Path.Combine( Path.GetTempPath(), "wsdb_" + Guid.NewGuid().ToString( "N" ) );
