@@ -42,7 +42,7 @@ namespace Engine.MultiThreading.WebScraper
 				table[SettingNames.ActiveAddin] = null;
 				table[SettingNames.CurrentSearchEngineIndex] = -1;
 				table[SettingNames.CurrentKeywordIndexForSearchEngines] = -1;
-				table[SettingNames.CurrentUrlListIndex] = 0;
+				table[SettingNames.CurrentUrlListIndex] = -1;
 				table[SettingNames.UrlListCurrentFilePosition] = 0L;
 				table[SettingNames.UrlListNextFilePosition] = 0L;
 				table[SettingNames.UrlFilter] = new UrlFilter();

@@ -43,9 +43,10 @@ namespace Engine.MultiThreading.Web.Model.Requester
 		/// Downloads the URL (which may carry a cookie) into a body file in the temporary folder,
 		/// through the proxy server when there is one. The state is Connecting until the response
 		/// comes, then Done, or the HTTP status of an error response, or the kind of the failure
-		/// with its message in ErrorMessage.
+		/// with its message in ErrorMessage. A user agent and credentials go with the request when
+		/// given.
 		/// </summary>
-		public void Download( string url, string referer, int level, ProxyServer proxyServer )
+		public void Download( string url, string referer, int level, ProxyServer proxyServer, string userAgent = null, ICredentials credentials = null )
 		{
 			Downloader d = Downloader;
 			d.RequestInfo.URL = url;
@@ -66,6 +67,9 @@ namespace Engine.MultiThreading.Web.Model.Requester
 				}
 				WebContext context = HTTPUtils.CreateWebContext( url, WebRequestMethod.GET );
 				WebRequest request = d.Request = context.GetRequest( referer, true );
+				( (HttpWebRequest)request ).UserAgent = userAgent;
+				request.Credentials = credentials;
+				request.PreAuthenticate = credentials != null;
 				// An interval ends where it begins until its step is through, so a failed step takes no time.
 				d.RequestInfo.RequestStarted = d.RequestInterval.Begin = d.RequestInterval.End = DateTime.Now;
 				using ( HttpWebResponse response = (HttpWebResponse)context.GetResponse( ref request, true, out d.ResponseTime, proxy ) )

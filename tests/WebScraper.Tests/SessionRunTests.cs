@@ -1,0 +1,176 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Engine.MultiThreading;
+using Engine.MultiThreading.Abstract;
+using Engine.MultiThreading.WebScraper;
+using Engine.MultiThreading.WebScraper.Filters;
+using Engine.MultiThreading.WebScraper.Override;
+using SessionStorage;
+using Xunit;
+
+namespace WebScraper.Tests
+{
+	[Collection( "Session database" )]
+	public class SessionRunTests : IDisposable
+	{
+		private readonly string folder = Path.Combine( Path.GetTempPath(), "wsrun_" + Guid.NewGuid().ToString( "N" ) );
+		private readonly TestSite site = new TestSite();
+
+		public SessionRunTests()
+		{
+			WebScraperEngine.DataFolder = folder;
+			Directory.CreateDirectory( folder );
+			site.Pages["/"] = "<html><head><title>Home</title><meta name=\"description\" content=\"Tea shop\"></head><body>a@site.test " +
+				"<a href=\"/p1\">1</a> <a href='{root}p2'>2</a> <a href=\"{other}off\">off</a></body></html>";
+			site.Pages["/p1"] = "<title>One</title> b@site.test <a href=\"/p3\">3</a>";
+			site.Pages["/p2"] = "<title>Two</title> c@site.test a@site.test";
+			site.Pages["/p3"] = "<title>Three</title> d@site.test";
+			site.Pages["/off"] = "<title>Off</title> e@off.test";
+		}
+
+		public void Dispose()
+		{
+			site.Dispose();
+			SessionDatabase.GetConnection().Close();
+			SessionDatabase.IsConnected = false;
+			Directory.Delete( folder, true );
+		}
+
+		private class Receiver : IDispatcherStatusReceiver
+		{
+			public readonly ManualResetEvent Ended = new ManualResetEvent( false );
+			public readonly List<string[]> ProcessingUrls = new List<string[]>();
+			public bool IsStarted, IsFinished, IsAborted;
+			public WebScraperDispatcherStatusInfo Last;
+
+			public void OnBeforeStart( object sender, EventArgs e ) { IsStarted = true; }
+			public void OnAfterFinish( object sender, EventArgs e ) { IsFinished = true; Ended.Set(); }
+			public void OnAfterAbort( object sender, EventArgs e ) { IsAborted = true; Ended.Set(); }
+
+			public void OnGetStatusInfo( DispatcherProgressInfo statusInfo )
+			{
+				Last = (WebScraperDispatcherStatusInfo)statusInfo;
+				lock ( ProcessingUrls ) ProcessingUrls.Add( Last.TaskProgressInfoList.Cast<WebScraperTaskStatusInfo>().Select( t => t.Url ).ToArray() );
+			}
+		}
+
+		private WebScraperEngine Session( string title )
+		{
+			WebScraperEngine engine = new WebScraperEngine( true );
+			engine.Settings["SessionGuid"] = Guid.NewGuid().ToString();
+			engine.Settings["SessionTitle"] = title;
+			engine.Settings["ResultFileName"] = title;
+			engine.Settings["StartUrl"] = site.Root;
+			engine.Settings["UrlDepth"] = Consts.UrlDepth.Depth2;
+			engine.Settings["UrlDepthType"] = Consts.UrlDepthType.LocalPagesOnly;
+			engine.Settings["IsEnabledWriteToResultFile"] = true;
+			engine.Settings["CustomThreadsDownloader"] = 4;
+			return engine;
+		}
+
+		private static Receiver Run( WebScraperEngine engine )
+		{
+			Receiver receiver = new Receiver();
+			engine.DispatcherStatusReceiver = receiver;
+			engine.Start();
+			Assert.True( receiver.Ended.WaitOne( 30000 ) );
+			return receiver;
+		}
+
+		private string[] ResultLines( string title )
+		{
+			return File.ReadAllLines( Path.Combine( WebScraperEngine.GetResultFolderIncludeSessionGroup( "Default" ), title + ".csv" ) );
+		}
+
+		[Fact]
+		public void AStartUrlSessionFindsTheOnSiteEmailsOnceWithUrlAndTitleAndIsStored()
+		{
+			WebScraperEngine engine = Session( "Site" );
+			engine.Settings["IsIncludeUrlsInResults"] = true;
+			engine.Settings["IsIncludeTitlesInResults"] = true;
+			Receiver receiver = Run( engine );
+
+			Assert.True( receiver.IsStarted && receiver.IsFinished );
+			Assert.Equal( TaskShared.GenericState.Done, engine.State );
+			string[] lines = ResultLines( "Site" );
+			Assert.Equal( "\"Url\",\"Title\",\"Data\",\"Value\"", lines[0] );
+			Assert.Contains( "\"" + site.Root + "\",\"Home\",\"Email\",\"a@site.test\"", lines );
+			Assert.Contains( "\"" + site.Root + "p1\",\"One\",\"Email\",\"b@site.test\"", lines );
+			Assert.Equal( new[] { "a@site.test", "b@site.test", "c@site.test" }, engine.FoundData["Email"].OrderBy( e => e ) );
+			Assert.Equal( 4, lines.Length );
+			Assert.Equal( 3, receiver.Last.TotalTasksCount );
+			Assert.Equal( 0, receiver.Last.CurrentTasksCount );
+
+			WebScraperEngine stored = new WebScraperEngine( false );
+			stored.LoadSession( engine.ActiveSessionInfo.Id );
+			Assert.Equal( "Site", stored.Settings["SessionTitle"] );
+			Assert.True( stored.ActiveSessionInfo.DateTimeStopped >= stored.ActiveSessionInfo.DateTimeStarted );
+		}
+
+		[Fact]
+		public void TheUrlFilterAndAFixedNumberOfPagesLimitTheRun()
+		{
+			WebScraperEngine filtered = Session( "Filtered" );
+			UrlFilter urlFilter = new UrlFilter();
+			urlFilter.MustNotContainsKeywords.Add( "p2" );
+			filtered.Settings["UrlFilter"] = urlFilter;
+			filtered.Settings["UrlDepthType"] = Consts.UrlDepthType.PagesAndOffsite;
+			Run( filtered );
+			Assert.Equal( new[] { "a@site.test", "b@site.test", "e@off.test" }, filtered.FoundData["Email"].OrderBy( e => e ) );
+
+			WebScraperEngine fixedNumber = Session( "Fixed" );
+			fixedNumber.Settings["IsFixedNumberOfPages"] = true;
+			fixedNumber.Settings["FixedNumberOfPages"] = 2;
+			Run( fixedNumber );
+			Assert.Equal( 2, fixedNumber.Settings["FixedNumberOfPagesProcessed"] );
+			Assert.Equal( 3, ResultLines( "Fixed" ).Length );
+		}
+
+		[Fact]
+		public void UrlListAndSearchEngineSessionsReadTheirPages()
+		{
+			WebScraperEngine list = Session( "List" );
+			string listFile = Path.Combine( folder, "urls.txt" );
+			File.WriteAllLines( listFile, new[] { site.Root + "p1", "", site.Root + "p3" } );
+			list.Settings["IsUseUrlList"] = true;
+			list.Settings["UrlListFile"] = listFile;
+			list.Settings["UrlDepth"] = Consts.UrlDepth.OnePage;
+			Run( list );
+			Assert.Equal( new[] { "b@site.test", "d@site.test" }, list.FoundData["Email"].OrderBy( e => e ) );
+
+			site.Pages["/search?q=tea"] = "<a href=\"{root}p3\">found</a>";
+			WebScraperEngine search = Session( "Search" );
+			search.Settings["IsUseSearchEngines"] = true;
+			search.Settings["KeywordsForSearchEngines"] = "tea";
+			File.WriteAllText( WebScraperEngine.SearchEnginesFileForSession( (string)search.Settings["SessionGuid"] ),
+				"{Local} {Shop} {" + site.Root + "search?q={SEARCH_KEYWORD}} {Enabled}\r\n" );
+			Run( search );
+			Assert.Equal( new[] { "d@site.test" }, search.FoundData["Email"] );
+		}
+
+		[Fact]
+		public void StopEndsTheRunAbortedKeepingWhatWasFound()
+		{
+			site.Delays["/p1"] = 20000;
+			WebScraperEngine engine = Session( "Stopped" );
+			Receiver receiver = new Receiver();
+			engine.DispatcherStatusReceiver = receiver;
+			engine.Start();
+			for ( int i = 0; i < 200 && !receiver.ProcessingUrls.ToArray().Any( urls => urls.Contains( site.Root + "p1" ) ); i++ )
+			{
+				Thread.Sleep( 50 );
+			}
+			Assert.Contains( receiver.ProcessingUrls, urls => urls.Contains( site.Root + "p1" ) );
+			engine.Stop();
+			Assert.True( receiver.Ended.WaitOne( 10000 ) );
+
+			Assert.True( receiver.IsAborted );
+			Assert.False( receiver.IsFinished );
+			Assert.Contains( "\"Email\",\"a@site.test\"", ResultLines( "Stopped" ) );
+			Assert.DoesNotContain( "b@site.test", engine.FoundData["Email"] );
+		}
+	}
+}
