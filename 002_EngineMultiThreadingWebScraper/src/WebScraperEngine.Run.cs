@@ -17,6 +17,7 @@ using Engine.MultiThreading.Abstract;
 using Engine.MultiThreading.Web;
 using Engine.MultiThreading.Web.Model.Proxy;
 using Engine.MultiThreading.Web.Model.Requester;
+using Engine.MultiThreading.WebScraper.Batch;
 using Engine.MultiThreading.WebScraper.Filters;
 using Engine.MultiThreading.WebScraper.Override;
 using Engine.MultiThreading.WebScraper.Search;
@@ -55,6 +56,13 @@ namespace Engine.MultiThreading.WebScraper
 		public IDispatcherStatusReceiver DispatcherStatusReceiver { get; set; }
 
 		/// <summary>
+		/// Where the progress of batch sessions goes; the engine running one is BatchEngine.
+		/// </summary>
+		public static IDispatcherStatusReceiver BatchStatusReceiver;
+		public static WebScraperEngine BatchEngine { get; private set; }
+		private BatchSession batchSession;
+
+		/// <summary>
 		/// Names of the kinds of data the run found, with their values in the order found.
 		/// </summary>
 		public Dictionary<string, List<string>> FoundData { get; private set; }
@@ -88,6 +96,25 @@ namespace Engine.MultiThreading.WebScraper
 			PrepareSources();
 			base.Start();
 			progressTimer = new Timer(state => AsyncCollectProgressInfo(this, ProgressInfoCollected), null, 0, TaskShared.ProgressInfoPeriod);
+		}
+
+		/// <summary>
+		/// Handles BatchSessions.OnNextSessionMustStarted: runs the batch session file it is handed
+		/// (none, when the batch is over) in a new engine.
+		/// </summary>
+		public static void RunBatchSession(object sender, EventArgs e)
+		{
+			BatchEngine = null;
+			BatchSession session = sender as BatchSession;
+			if (session != null)
+			{
+				WebScraperEngine engine = new WebScraperEngine(true);
+				engine.SetXml(File.ReadAllText(session.FileName));
+				engine.batchSession = session;
+				engine.DispatcherStatusReceiver = BatchStatusReceiver;
+				BatchEngine = engine;
+				engine.Start();
+			}
 		}
 
 		/// <summary>
@@ -528,6 +555,13 @@ namespace Engine.MultiThreading.WebScraper
 				ActiveSessionInfo.DateTimeStopped = DateTime.Now;
 			}
 			SaveSession();
+			if (batchSession != null && !isAborted)
+			{
+				foreach (KeyValuePair<string, List<string>> found in FoundData)
+				{
+					BatchSessions.AppendToResultFile(found.Key, string.Concat(found.Value.Select(v => v + Environment.NewLine)));
+				}
+			}
 			if (DispatcherStatusReceiver != null)
 			{
 				statusInfo.CurrentTasksCount = TotalTasksCount;
@@ -540,6 +574,10 @@ namespace Engine.MultiThreading.WebScraper
 				{
 					DispatcherStatusReceiver.OnAfterFinish(sender, e);
 				}
+			}
+			if (batchSession != null && !isAborted)
+			{
+				BatchSessions.Next();
 			}
 		}
 	}

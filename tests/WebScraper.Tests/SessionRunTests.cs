@@ -172,5 +172,40 @@ namespace WebScraper.Tests
 			Assert.Contains( "\"Email\",\"a@site.test\"", ResultLines( "Stopped" ) );
 			Assert.DoesNotContain( "b@site.test", engine.FoundData["Email"] );
 		}
+
+		[Fact]
+		public void ABatchRunsEachSessionFileAndAppendsItsResults()
+		{
+			foreach ( string page in new[] { "p1", "p3" } )
+			{
+				WebScraperEngine engine = Session( page );
+				engine.Settings["StartUrl"] = site.Root + page;
+				engine.Settings["UrlDepth"] = Consts.UrlDepth.OnePage;
+				engine.InitSessionData();
+				File.WriteAllText( Path.Combine( WebScraperEngine.GetBatchFolderIncludeSessionGroup( "Default" ), page + ".xml" ), engine.GetXml() );
+			}
+			BatchSessions.Load();
+			Receiver receiver = new Receiver();
+			ManualResetEvent over = new ManualResetEvent( false );
+			EventHandler batchOver = ( sender, e ) => { if ( sender == null ) over.Set(); };
+			WebScraperEngine.BatchStatusReceiver = receiver;
+			BatchSessions.OnNextSessionMustStarted += WebScraperEngine.RunBatchSession;
+			BatchSessions.OnNextSessionMustStarted += batchOver;
+			try
+			{
+				BatchSessions.Start();
+				Assert.True( over.WaitOne( 30000 ) );
+			}
+			finally
+			{
+				BatchSessions.OnNextSessionMustStarted -= WebScraperEngine.RunBatchSession;
+				BatchSessions.OnNextSessionMustStarted -= batchOver;
+				BatchSessions.Stop();
+			}
+
+			string results = Path.Combine( WebScraperEngine.GetBatchFolderIncludeSessionGroup( "Default" ), WSEResources.ResultsFolderName );
+			Assert.Equal( new[] { "b@site.test" }, File.ReadAllLines( Directory.GetFiles( Path.Combine( results, "p1" ) ).Single() ) );
+			Assert.Equal( new[] { "d@site.test" }, File.ReadAllLines( Directory.GetFiles( Path.Combine( results, "p3" ) ).Single() ) );
+		}
 	}
 }
