@@ -1,7 +1,8 @@
 /*
  * Receives dispatcher status snapshots and rebuilds their map of processing items for display. It
  * stamps the end of the processing interval with the current time and keys each task by its
- * redirected URL, or by its original URL when the redirect is empty.
+ * redirected URL, or by its original URL when the redirect is empty. The snapshot then goes to the
+ * GUI object, as do the start, finish and abort events.
  */
 using System;
 using Engine.MultiThreading.Common;
@@ -20,6 +21,21 @@ namespace Engine.MultiThreading.WebScraper
         }
 
         #region IDispatcherStatusReceiver Members
+
+        public void OnBeforeStart(object sender, EventArgs e)
+        {
+            _guiObject.OnBeforeStart(e as ProgressInfoEventArgs);
+        }
+
+        public void OnAfterFinish(object sender, EventArgs e)
+        {
+            _guiObject.OnAfterFinish(e as ProgressInfoEventArgs);
+        }
+
+        public void OnAfterAbort(object sender, EventArgs e)
+        {
+            _guiObject.OnAfterAbort(e as ProgressInfoEventArgs);
+        }
 
         public void OnGetStatusInfo(DispatcherProgressInfo statusInfo)
         {
@@ -46,6 +62,8 @@ namespace Engine.MultiThreading.WebScraper
                         webStatusInfo.ProcessingItems.Add(url, taskInfo);
                     }
                 }
+
+                _guiObject.ShowProgressInfo(webStatusInfo);
             }
             catch (Exception caught)
             {

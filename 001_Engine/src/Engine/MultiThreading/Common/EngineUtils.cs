@@ -27,5 +27,44 @@ namespace Engine.MultiThreading.Common
 		{
 			return value == null ? string.Empty : value.Replace( "'", "''" );
 		}
+
+		/// <summary>
+		/// A processing time held in a DateTime as "HH:mm:ss", with the whole days before it
+		/// ("1d 02:00:00").
+		/// </summary>
+		public static string DateTimeToProcessingFormat( DateTime dateTime )
+		{
+			long days = dateTime.Ticks / TimeSpan.TicksPerDay;
+			return ( days > 0 ? days + "d " : string.Empty ) + dateTime.ToString( "HH:mm:ss" );
+		}
+
+		[Flags]
+		public enum FormatNumberInBytesFlag
+		{
+			UseOneDecimal = 1,
+			/// <summary>
+			/// Units written out as "KBytes", "MBytes"... instead of "KB", "MB"...
+			/// </summary>
+			ShowAsXBytes = 2
+		}
+
+		/// <summary>
+		/// A byte count in the largest unit of 1024 it reaches, e.g. 1500 gives "1.5 KB" with
+		/// UseOneDecimal and "1 KB" without; bytes have no decimal.
+		/// </summary>
+		public static string FormatNumberInBytes( long value, FormatNumberInBytesFlag flags )
+		{
+			string[] units = ( flags & FormatNumberInBytesFlag.ShowAsXBytes ) != 0 ?
+				new[] { "Bytes", "KBytes", "MBytes", "GBytes", "TBytes" } : new[] { "B", "KB", "MB", "GB", "TB" };
+			double number = value;
+			int unit = 0;
+			while ( Math.Abs( number ) >= 1024 && unit < units.Length - 1 )
+			{
+				number /= 1024;
+				unit++;
+			}
+			string format = ( unit > 0 && ( flags & FormatNumberInBytesFlag.UseOneDecimal ) != 0 ) ? "0.0" : "0";
+			return number.ToString( format ) + " " + units[unit];
+		}
 	}
 }

@@ -1,4 +1,4 @@
-namespace Engine.MultiThreading.WebScraper
+namespace Engine.MultiThreading.WebScraper.GUI
 {
     using System;
     using System.ComponentModel;
@@ -97,11 +97,11 @@ namespace Engine.MultiThreading.WebScraper
             e.DrawDefault = true;
 
             // Odd-indexed rows get a light grey back colour, even rows white; default drawing then
-            // uses that colour.
-            if (e.Item.Index % 2 > 0)
-                e.Item.BackColor = Color.FromArgb(245, 245, 245);
-            else
-                e.Item.BackColor = Color.White;
+            // uses that colour. It is set only when it changes: Mono repaints the list on every
+            // set, which would paint for ever.
+            Color backColor = (e.Item.Index % 2 > 0 ? Color.FromArgb(245, 245, 245) : Color.White);
+            if (e.Item.BackColor != backColor)
+                e.Item.BackColor = backColor;
         }
 
         private unsafe void OnWmReflectNotify(ref Message m)

@@ -2,7 +2,7 @@ using Engine.MultiThreading.WebScraper.GUI.Properties;
 using System;
 using System.Windows.Forms;
 
-namespace Engine.MultiThreading.WebScraper.GUI
+namespace Engine.MultiThreading.WebScraper.GUI.Controls
 {
 	public class AdvancedButton : Button
 	{

@@ -146,7 +146,6 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                         // The virtual size is zeroed before the buffer is cleared, so the list
                         // never asks for rows that are gone.
                         lvProcessing.VirtualListSize = 0;
-                        lvProcessing.Items.Clear();
                         lvProcessingItemCollection.Clear();
 
                         foreach (KeyValuePair<string, WebScraperTaskStatusInfo> item in progressInfoConverted.ProcessingItems)
