@@ -367,7 +367,7 @@ namespace Engine.MultiThreading.WebScraper
 				{
 					if (statusInfo.DownloadedTimeInterval == null)
 					{
-						statusInfo.DownloadedTimeInterval = new WebScraperDispatcherStatusInfo.TimeInterval();
+						statusInfo.DownloadedTimeInterval = new TimeInterval();
 						statusInfo.DownloadedTimeInterval.Begin = info.Downloader.DownloadInterval.Begin;
 					}
 					statusInfo.DownloadedTimeInterval.End = DateTime.Now;

@@ -4,18 +4,12 @@
  */
 using System;
 using System.Collections.Generic;
+using Engine.MultiThreading.Web.Model.Requester;
 
 namespace Engine.MultiThreading.WebScraper.Override
 {
 	public class WebScraperDispatcherStatusInfo : DispatcherProgressInfo
 	{
-		public class TimeInterval
-		{
-			public DateTime Begin;
-			public DateTime End;
-			public TimeSpan Interval { get { return End - Begin; } }
-		}
-
 		public int TotalTasksCount;
 		public int CurrentTasksCount;
 		public TimeInterval ProcessingTimeInterval = new TimeInterval();
