@@ -14,6 +14,23 @@ namespace Engine.MultiThreading.WebScraper.GUI.Forms
 	{
 		private DownloaderControl downloaderControl = new DownloaderControl();
 		private StatusStrip ssProgress = new StatusStrip();
+		private FlowLayoutPanel pnlCommands = new FlowLayoutPanel();
+		private Button btnStart = new Button();
+		private Button btnStop = new Button();
+		private Button btnNewSession = new Button();
+		private Button btnToBatchList = new Button();
+		private Button btnStartBatch = new Button();
+		private Button btnStopBatch = new Button();
+		private Button btnSettings = new Button();
+		/// <summary>
+		/// The session editor's container.
+		/// </summary>
+		private Panel pnlSession = new Panel();
+
+		/// <summary>
+		/// The name of the custom data being edited while its editor is open.
+		/// </summary>
+		public static string CurrentDataName = string.Empty;
 		/// <summary>
 		/// While the list's menu is open no progress is shown, so the row it was opened on stays.
 		/// </summary>
@@ -34,15 +51,40 @@ namespace Engine.MultiThreading.WebScraper.GUI.Forms
 				ssProgress.Items.Add( new ToolStripStatusLabel( "-" ) { Name = names[i] + "Value" } );
 			}
 
+			Button[] commands = { btnStart, btnStop, btnNewSession, btnToBatchList, btnStartBatch, btnStopBatch, btnSettings };
+			string[] commandNames = { "Start", "Stop", "New session", "To batch list", "Start batch", "Stop batch", "Settings" };
+			for ( int i = 0; i < commands.Length; i++ )
+			{
+				commands[i].Text = commandNames[i];
+				commands[i].AutoSize = true;
+				pnlCommands.Controls.Add( commands[i] );
+			}
+			pnlCommands.Dock = DockStyle.Top;
+			pnlCommands.AutoSize = true;
+			AcceptButton = btnStart;
+			pnlSession.Dock = DockStyle.Left;
+			pnlSession.Width = 420;
+			pnlSession.AutoScroll = true;
+
 			downloaderControl.Dock = DockStyle.Fill;
 			downloaderControl.ExternalStatusStrip = ssProgress;
 			downloaderControl.PopupMenuShow += delegate { isPopupMenuShown = true; };
 			downloaderControl.PopupMenuHide += delegate { isPopupMenuShown = false; };
 			Controls.Add( downloaderControl );
+			Controls.Add( pnlSession );
+			Controls.Add( pnlCommands );
 			Controls.Add( ssProgress );
 
 			Load += delegate { downloaderControl.LoadSettings(); downloaderControl.Init(); };
 			FormClosed += delegate { downloaderControl.SaveSettings(); };
+		}
+
+		/// <summary>
+		/// The start command is off while a text box needs the Enter key for itself.
+		/// </summary>
+		public void EnabledDefaultButton( bool isEnabled )
+		{
+			AcceptButton = isEnabled ? btnStart : null;
 		}
 
 		#region IDispatcherStatusReceiverGUI Members
