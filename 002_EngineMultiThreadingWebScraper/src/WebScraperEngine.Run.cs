@@ -199,6 +199,24 @@ namespace Engine.MultiThreading.WebScraper
 			}
 		}
 
+		/// <summary>
+		/// Writes what the run found to a CSV file, a line per value with its kind of data.
+		/// </summary>
+		public void ExportResults(string fileName)
+		{
+			using (StreamWriter writer = new StreamWriter(fileName, false, Encoding.UTF8))
+			{
+				writer.WriteLine("\"Data\",\"Value\"");
+				foreach (KeyValuePair<string, List<string>> found in FoundData)
+				{
+					foreach (string value in found.Value)
+					{
+						writer.WriteLine("\"" + found.Key + "\",\"" + value.Replace("\"", "\"\"") + "\"");
+					}
+				}
+			}
+		}
+
 		private void WriteResultLine(string kind, string value, string url, string domain, string title)
 		{
 			List<string> fields = new List<string>();

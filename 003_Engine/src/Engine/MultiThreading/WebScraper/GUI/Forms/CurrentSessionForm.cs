@@ -27,6 +27,12 @@ namespace Engine.MultiThreading.WebScraper.GUI.Forms
 		/// </summary>
 		private Panel pnlSession = new Panel();
 
+		private WebScraperDispatcherStatusReceiver statusReceiver;
+		/// <summary>
+		/// The session started from the editor, running or done.
+		/// </summary>
+		private WebScraperEngine engine;
+
 		/// <summary>
 		/// The name of the custom data being edited while its editor is open.
 		/// </summary>
@@ -75,8 +81,56 @@ namespace Engine.MultiThreading.WebScraper.GUI.Forms
 			Controls.Add( pnlCommands );
 			Controls.Add( ssProgress );
 
-			Load += delegate { downloaderControl.LoadSettings(); downloaderControl.Init(); };
-			FormClosed += delegate { downloaderControl.SaveSettings(); };
+			statusReceiver = new WebScraperDispatcherStatusReceiver( this );
+			btnStop.Click += btnStop_Click;
+			btnStartBatch.Click += btnStartBatch_Click;
+			btnStopBatch.Click += btnStop_Click;
+			downloaderControl.AddUrlToStopList += ( sender, e ) => { if ( RunningEngine != null ) RunningEngine.AddUrlToStopList( ( (StringEventArgs)e ).Value ); };
+			downloaderControl.AddSiteToStopList += ( sender, e ) => { if ( RunningEngine != null ) RunningEngine.AddSiteToStopList( ( (StringEventArgs)e ).Value ); };
+
+			Load += delegate
+			{
+				downloaderControl.LoadSettings();
+				downloaderControl.Init();
+				WebScraperEngine.BatchStatusReceiver = statusReceiver;
+				BatchSessions.OnNextSessionMustStarted += WebScraperEngine.RunBatchSession;
+			};
+			FormClosed += delegate
+			{
+				BatchSessions.OnNextSessionMustStarted -= WebScraperEngine.RunBatchSession;
+				downloaderControl.SaveSettings();
+			};
+		}
+
+		private WebScraperEngine RunningEngine
+		{
+			get { return WebScraperEngine.BatchEngine ?? engine; }
+		}
+
+		/// <summary>
+		/// Stops the session that runs, and the batch it belongs to.
+		/// </summary>
+		private void btnStop_Click( object sender, EventArgs e )
+		{
+			if ( BatchSessions.IsRunning )
+			{
+				BatchSessions.Stop();
+			}
+			if ( RunningEngine != null && RunningEngine.State == TaskShared.GenericState.Run )
+			{
+				IsAborting = true;
+				RunningEngine.Stop();
+			}
+		}
+
+		/// <summary>
+		/// Runs the batch folder's sessions one after another.
+		/// </summary>
+		private void btnStartBatch_Click( object sender, EventArgs e )
+		{
+			downloaderControl.Init();
+			BatchSessions.Load();
+			BatchSessions.Start();
 		}
 
 		/// <summary>
