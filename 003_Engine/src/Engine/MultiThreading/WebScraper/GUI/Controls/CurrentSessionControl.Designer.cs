@@ -265,7 +265,6 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls {
             this.searchCustomDataCollectionControl.Size = new System.Drawing.Size(597, 195);
             this.searchCustomDataCollectionControl.TabIndex = 0;
             this.searchCustomDataCollectionControl.tcCustomDataCollectionSetSelectedIndex = -1;
-            this.searchCustomDataCollectionControl.Click += new System.EventHandler(this.button2_Click);
             // 
             // panEmpty1
             // 

@@ -936,8 +936,8 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls {
         }
         /// <summary>
         /// Group is cleared, the title becomes the file name without its extension, and results go
-        /// to that title plus ".txt". For example, "Shop.xml" gives title "Shop" and result name
-        /// GetSafeFileName("Shop") + ".txt".
+        /// to that title. For example, "Shop.xml" gives title "Shop" and result name
+        /// GetSafeFileName("Shop").
         /// </summary>
         public void LoadCurrentSessionFromFile(string fileName) {
             using (StreamReader sr = new StreamReader(fileName, Encoding.UTF8)) {
@@ -950,7 +950,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls {
 
                     webScraperEngine.Settings["SessionGroup"] = group;
                     webScraperEngine.Settings["SessionTitle"] = title;
-                    webScraperEngine.Settings["ResultFileName"] = Engine.MultiThreading.Common.EngineUtils.GetSafeFileName(title) + ".txt"; 
+                    webScraperEngine.Settings["ResultFileName"] = Engine.MultiThreading.Common.EngineUtils.GetSafeFileName(title); 
                     
                     // Set before the controls are filled, so they are editable; on the very first
                     // assignment the -1 defaults are then overwritten by the loaded values.
