@@ -79,6 +79,10 @@ namespace Engine.MultiThreading.WebScraper
 				Settings[Names.DataTree] = BuildDataTree();
 			}
 			CheckSession();
+			if ((string)Settings[Names.SessionGuid] == string.Empty)
+			{
+				Settings[Names.SessionGuid] = Guid.NewGuid().ToString();
+			}
 			if (TaskProcessors.Count == 0)
 			{
 				AddProcessor(DownloadState, typeof(DownloadProcessor));
@@ -110,6 +114,7 @@ namespace Engine.MultiThreading.WebScraper
 			{
 				WebScraperEngine engine = new WebScraperEngine(true);
 				engine.SetXml(File.ReadAllText(session.FileName));
+				engine.Settings[Names.SessionGuid] = Guid.NewGuid().ToString();
 				engine.batchSession = session;
 				engine.DispatcherStatusReceiver = BatchStatusReceiver;
 				BatchEngine = engine;

@@ -18,6 +18,7 @@ namespace Engine.MultiThreading.WebScraper.GUI
 			try
 			{
 				Application.Run( new CurrentSessionForm() );
+				WebScraperEngine.IsDisposing = true;
 				Properties.Settings.Default.Save();
 			}
 			finally

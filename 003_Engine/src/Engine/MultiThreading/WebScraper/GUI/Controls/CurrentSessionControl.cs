@@ -950,6 +950,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls {
 
                     webScraperEngine.Settings["SessionGroup"] = group;
                     webScraperEngine.Settings["SessionTitle"] = title;
+                    webScraperEngine.Settings["SessionGuid"] = Guid.NewGuid().ToString();
                     webScraperEngine.Settings["ResultFileName"] = Engine.MultiThreading.Common.EngineUtils.GetSafeFileName(title); 
                     
                     // Set before the controls are filled, so they are editable; on the very first

@@ -26,6 +26,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Forms
 		/// The session editor's container.
 		/// </summary>
 		private Panel pnlSession = new Panel();
+		private CurrentSessionControl sessionControl = new CurrentSessionControl();
 
 		private WebScraperDispatcherStatusReceiver statusReceiver;
 		/// <summary>
@@ -46,7 +47,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Forms
 		{
 			Name = "CurrentSessionForm";
 			Text = "Web Scraper";
-			ClientSize = new Size( 800, 480 );
+			ClientSize = new Size( 800, 760 );
 
 			// The progress view finds its value labels in this strip by name.
 			string[] names = { "tsslProcessingTime", "tsslProcessedItems", "tsslTotalDownloaded", "tsslAvgSpeed" };
@@ -68,9 +69,10 @@ namespace Engine.MultiThreading.WebScraper.GUI.Forms
 			pnlCommands.Dock = DockStyle.Top;
 			pnlCommands.AutoSize = true;
 			AcceptButton = btnStart;
-			pnlSession.Dock = DockStyle.Left;
-			pnlSession.Width = 420;
+			pnlSession.Dock = DockStyle.Top;
+			pnlSession.Height = sessionControl.Height;
 			pnlSession.AutoScroll = true;
+			pnlSession.Controls.Add( sessionControl );
 
 			downloaderControl.Dock = DockStyle.Fill;
 			downloaderControl.ExternalStatusStrip = ssProgress;
@@ -82,7 +84,10 @@ namespace Engine.MultiThreading.WebScraper.GUI.Forms
 			Controls.Add( ssProgress );
 
 			statusReceiver = new WebScraperDispatcherStatusReceiver( this );
+			btnStart.Click += btnStart_Click;
 			btnStop.Click += btnStop_Click;
+			btnNewSession.Click += delegate { sessionControl.NewSession(); };
+			btnToBatchList.Click += delegate { sessionControl.ToBatchListClick(); };
 			btnStartBatch.Click += btnStartBatch_Click;
 			btnStopBatch.Click += btnStop_Click;
 			downloaderControl.AddUrlToStopList += ( sender, e ) => { if ( RunningEngine != null ) RunningEngine.AddUrlToStopList( ( (StringEventArgs)e ).Value ); };
@@ -92,19 +97,60 @@ namespace Engine.MultiThreading.WebScraper.GUI.Forms
 			{
 				downloaderControl.LoadSettings();
 				downloaderControl.Init();
+				sessionControl.NewSession();
 				WebScraperEngine.BatchStatusReceiver = statusReceiver;
 				BatchSessions.OnNextSessionMustStarted += WebScraperEngine.RunBatchSession;
 			};
-			FormClosed += delegate
-			{
-				BatchSessions.OnNextSessionMustStarted -= WebScraperEngine.RunBatchSession;
-				downloaderControl.SaveSettings();
-			};
+			FormClosed += delegate { downloaderControl.SaveSettings(); };
+			Disposed += delegate { BatchSessions.OnNextSessionMustStarted -= WebScraperEngine.RunBatchSession; };
 		}
 
 		private WebScraperEngine RunningEngine
 		{
 			get { return WebScraperEngine.BatchEngine ?? engine; }
+		}
+
+		/// <summary>
+		/// Runs the session set up in the editor.
+		/// </summary>
+		private void btnStart_Click( object sender, EventArgs e )
+		{
+			try
+			{
+				engine = new WebScraperEngine( true );
+				sessionControl.UpdateSessionDataFromCurrentControl( engine );
+				engine.DispatcherStatusReceiver = statusReceiver;
+				downloaderControl.Init();
+				IsStarting = true;
+				engine.Start();
+			}
+			catch ( Exception ex )
+			{
+				IsStarting = false;
+				MessageBox.Show( ex.Message, WebScraperEngine.ApplicationTitle, MessageBoxButtons.OK, MessageBoxIcon.Error );
+				sessionControl.FocusControlByException( ex );
+			}
+		}
+
+		/// <summary>
+		/// The editor shows the stored session; a command-line session's results go to its output
+		/// file, and the program closes when asked to.
+		/// </summary>
+		private void SessionEnded()
+		{
+			if ( CmdSession.IsActive )
+			{
+				if ( !string.IsNullOrEmpty( CmdSession.OutputCSVFileName ) )
+				{
+					engine.ExportResults( CmdSession.OutputCSVFileName );
+				}
+				if ( CmdSession.ShouldExitWhenSessionWillDone )
+				{
+					Close();
+					return;
+				}
+			}
+			sessionControl.LoadSession( engine.ActiveSessionInfo.Id, engine );
 		}
 
 		/// <summary>
@@ -160,6 +206,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Forms
 		{
 			IsStarted = false;
 			IsDone = true;
+			OnSessionEnded();
 		}
 
 		public void OnAfterAbort( ProgressInfoEventArgs e )
@@ -167,6 +214,15 @@ namespace Engine.MultiThreading.WebScraper.GUI.Forms
 			IsAborting = false;
 			IsStarted = false;
 			IsDone = true;
+			OnSessionEnded();
+		}
+
+		private void OnSessionEnded()
+		{
+			if ( engine != null && WebScraperEngine.BatchEngine == null )
+			{
+				BeginInvoke( new Action( SessionEnded ) );
+			}
 		}
 
 		/// <summary>

@@ -1,0 +1,124 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Engine.MultiThreading.WebScraper;
+using Engine.MultiThreading.WebScraper.GUI;
+using Engine.MultiThreading.WebScraper.GUI.Controls;
+using Engine.MultiThreading.WebScraper.GUI.Forms;
+using SessionStorage;
+using Xunit;
+
+namespace WebScraper.Tests
+{
+	[Collection( "Session database" )]
+	public class MainWindowTests : IDisposable
+	{
+		private readonly string folder = Path.Combine( Path.GetTempPath(), "wsmain_" + Guid.NewGuid().ToString( "N" ) );
+		private readonly TestSite site = new TestSite();
+
+		public MainWindowTests()
+		{
+			WebScraperEngine.DataFolder = folder;
+			Directory.CreateDirectory( folder );
+			site.Pages["/"] = "<title>Home</title> a@site.test <a href=\"/p1\">1</a>";
+			site.Pages["/p1"] = "<title>One</title> b@site.test";
+		}
+
+		public void Dispose()
+		{
+			CmdSession.IsActive = false;
+			CmdSession.ShouldExitWhenSessionWillDone = false;
+			site.Dispose();
+			SessionDatabase.GetConnection().Close();
+			SessionDatabase.IsConnected = false;
+			Directory.Delete( folder, true );
+		}
+
+		private static void WaitFor( Func<bool> condition )
+		{
+			for ( int i = 0; i < 1500 && !condition(); i++ )
+			{
+				Application.DoEvents();
+				Thread.Sleep( 20 );
+			}
+			Assert.True( condition() );
+		}
+
+		private static T Find<T>( Control parent, Func<T, bool> match ) where T : Control
+		{
+			foreach ( Control child in parent.Controls )
+			{
+				T found = child as T;
+				if ( found != null && match( found ) ) return found;
+				found = Find( child, match );
+				if ( found != null ) return found;
+			}
+			return null;
+		}
+
+		private string WriteSessionFile( string name, string page )
+		{
+			WebScraperEngine engine = new WebScraperEngine( false );
+			engine.Settings["SessionTitle"] = name;
+			engine.Settings["StartUrl"] = site.Root + page;
+			engine.Settings["UrlDepth"] = Consts.UrlDepth.OnePage;
+			engine.InitSessionData();
+			string file = Path.Combine( WebScraperEngine.GetBatchFolderIncludeSessionGroup( "Default" ), name + ".xml" );
+			File.WriteAllText( file, engine.GetXml() );
+			return file;
+		}
+
+		[Fact]
+		public void TheAcceptButtonRunsTheEditorsSessionThenShowsItStored()
+		{
+			using ( CurrentSessionForm form = new CurrentSessionForm() )
+			{
+				form.Show();
+				CurrentSessionControl control = Find<CurrentSessionControl>( form, c => true );
+				control.StartUrl = site.Root;
+				control.Title = "Run";
+				control.Depth = Consts.UrlDepth.Depth2;
+				control.IsSearchEmail = true;
+				form.AcceptButton.PerformClick();
+				WaitFor( () => control.SessionId > 0 );
+
+				string[] lines = File.ReadAllLines( Path.Combine( WebScraperEngine.GetResultFolderIncludeSessionGroup( "Default" ), "Run.csv" ) );
+				Assert.Contains( lines, l => l.EndsWith( "\"Email\",\"a@site.test\"" ) );
+				Assert.Contains( lines, l => l.EndsWith( "\"Email\",\"b@site.test\"" ) );
+				Assert.Equal( site.Root, control.StartUrl );
+				Assert.True( Find<TextBox>( control, t => t.Text == site.Root ).ReadOnly );
+			}
+		}
+
+		[Fact]
+		public void StartBatchRunsEachBatchSessionAndAppendsItsResults()
+		{
+			WriteSessionFile( "first", "" );
+			WriteSessionFile( "second", "p1" );
+			using ( CurrentSessionForm form = new CurrentSessionForm() )
+			{
+				form.Show();
+				Find<Button>( form, b => b.Text == "Start batch" ).PerformClick();
+				string results = Path.Combine( WebScraperEngine.GetBatchFolderIncludeSessionGroup( "Default" ), WSEResources.ResultsFolderName );
+				WaitFor( () => !BatchSessions.IsRunning || BatchSessions.CurrentSession == null );
+				WaitFor( () => Directory.Exists( Path.Combine( results, "second" ) ) && Directory.GetFiles( Path.Combine( results, "second" ) ).Length == 1 );
+				Assert.Equal( new[] { "a@site.test" }, File.ReadAllLines( Directory.GetFiles( Path.Combine( results, "first" ) ).Single() ) );
+				Assert.Equal( new[] { "b@site.test" }, File.ReadAllLines( Directory.GetFiles( Path.Combine( results, "second" ) ).Single() ) );
+				BatchSessions.Stop();
+			}
+		}
+
+		[Fact]
+		public void TheCommandLineRunsTheSessionFileWritesItsOutputAndCloses()
+		{
+			string output = Path.Combine( folder, "out.csv" );
+			Program.ParseCommandLine( new[] { "/load", WriteSessionFile( "cmd", "" ), "/output", output, "/exit" } );
+			CurrentSessionForm form = new CurrentSessionForm();
+			form.Show();
+			WaitFor( () => form.IsDisposed );
+			Assert.Equal( new[] { "\"Data\",\"Value\"", "\"Email\",\"a@site.test\"" }, File.ReadAllLines( output ) );
+		}
+	}
+}
