@@ -117,5 +117,14 @@ namespace Engine.MultiThreading.Common
 			string format = ( unit > 0 && ( flags & FormatNumberInBytesFlag.UseOneDecimal ) != 0 ) ? "0.0" : "0";
 			return number.ToString( format ) + " " + units[unit];
 		}
+
+		/// <summary>
+		/// The text with its HTML escapes (an entity or a character reference) replaced by the
+		/// characters they stand for, or with isEncode the other way round.
+		/// </summary>
+		public static string ReplaceEscapeSymbols( string text, bool isEncode )
+		{
+			return isEncode ? System.Net.WebUtility.HtmlEncode( text ) : System.Net.WebUtility.HtmlDecode( text );
+		}
 	}
 }

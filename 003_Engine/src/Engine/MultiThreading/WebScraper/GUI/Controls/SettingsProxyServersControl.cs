@@ -233,11 +233,11 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             {
                 ProxyServerFileName = WebScraperEngine.ProxyServersFile;
             }
-            // File.Copy does not overwrite, so the target is deleted first. The source path is
-            // relative to the current working directory.
+            // File.Copy does not overwrite, so the target is deleted first. The source is the
+            // list shipped in the program's Resources folder.
             File.Delete(ProxyServerFileName);
             // Exceptions from the delete or the copy are not caught here.
-            File.Copy(@"Resources\ProxyServers.txt", ProxyServerFileName);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources", "ProxyServers.txt"), ProxyServerFileName);
             proxyServers.Init();
             proxyServers.Load();
             FillListView();
@@ -454,7 +454,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
         {
             try
             {
-                string urlTemplate = @"https://proxy-list.org/russian/index.php?p={0}";
+                string urlTemplate = Properties.Settings.Default.ProxyImportUrlTemplate;
                 object locker = new object();
                 // The upper bound is exclusive, so pages 1 to 10 load in parallel. Lines arrive in
                 // completion order, not page order.

@@ -77,6 +77,13 @@ namespace Engine.MultiThreading.WebScraper.GUI.Forms
 
 			Load += delegate { downloaderControl.LoadSettings(); downloaderControl.Init(); };
 			FormClosed += delegate { downloaderControl.SaveSettings(); };
+			btnSettings.Click += delegate
+			{
+				using ( SettingsForm settingsForm = new SettingsForm() )
+				{
+					settingsForm.ShowDialog( this );
+				}
+			};
 		}
 
 		/// <summary>

@@ -673,6 +673,30 @@ namespace Engine.MultiThreading.WebScraper.GUI.Properties {
             }
         }
 
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        public bool UseProxy {
+            get {
+                return ((bool)(this["UseProxy"]));
+            }
+            set {
+                this["UseProxy"] = value;
+            }
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://proxy-list.org/russian/index.php?p={0}")]
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        public string ProxyImportUrlTemplate {
+            get {
+                return ((string)(this["ProxyImportUrlTemplate"]));
+            }
+            set {
+                this["ProxyImportUrlTemplate"] = value;
+            }
+        }
+
         private void SettingChangingEventHandler(object sender, global::System.Configuration.SettingChangingEventArgs e) {
         }
         

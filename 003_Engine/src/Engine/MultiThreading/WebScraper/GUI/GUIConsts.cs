@@ -1,0 +1,12 @@
+using System.Drawing;
+
+namespace Engine.MultiThreading.WebScraper.GUI
+{
+    public static class GUIConsts
+    {
+        /// <summary>
+        /// The background of the program's pages, the grey-blue of its panels.
+        /// </summary>
+        public static Color BackgoundColor = Color.FromArgb(225, 227, 232);
+    }
+}
