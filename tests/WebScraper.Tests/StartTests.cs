@@ -9,6 +9,7 @@ using Xunit;
 
 namespace WebScraper.Tests
 {
+	[Collection( "Session database" )]
 	public class StartTests
 	{
 		[Fact]

@@ -103,6 +103,13 @@ namespace Engine.MultiThreading.WebScraper.GUI.Forms
 			};
 			FormClosed += delegate { downloaderControl.SaveSettings(); };
 			Disposed += delegate { BatchSessions.OnNextSessionMustStarted -= WebScraperEngine.RunBatchSession; };
+			btnSettings.Click += delegate
+			{
+				using ( SettingsForm settingsForm = new SettingsForm() )
+				{
+					settingsForm.ShowDialog( this );
+				}
+			};
 		}
 
 		private WebScraperEngine RunningEngine
