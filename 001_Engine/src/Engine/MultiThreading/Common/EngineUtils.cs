@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
 using System.Xml;
 
 namespace Engine.MultiThreading.Common
@@ -116,6 +118,47 @@ namespace Engine.MultiThreading.Common
 			}
 			string format = ( unit > 0 && ( flags & FormatNumberInBytesFlag.UseOneDecimal ) != 0 ) ? "0.0" : "0";
 			return number.ToString( format ) + " " + units[unit];
+		}
+
+		/// <summary>
+		/// The text with each control character a text box cannot show (NUL and the like) as a
+		/// space; with isReplaceLineBreaks, line breaks too. Tabs stay.
+		/// </summary>
+		public static string ReplaceEscapeSymbols( string text, bool isReplaceLineBreaks )
+		{
+			return Regex.Replace( text, isReplaceLineBreaks ? @"[\x00-\x08\x0A-\x1F]" : @"[\x00-\x08\x0B\x0C\x0E-\x1F]", " " );
+		}
+
+		/// <summary>
+		/// Runs the action on the value in a thread of its own and waits for it at most
+		/// milliseconds: then it aborts the thread and throws a TimeoutException. An exception of
+		/// the action is thrown here.
+		/// </summary>
+		public static void RunTimed( Action<string> action, string value, int milliseconds )
+		{
+			Exception error = null;
+			Thread thread = new Thread( () =>
+			{
+				try
+				{
+					action( value );
+				}
+				catch ( Exception e )
+				{
+					error = e;
+				}
+			} );
+			thread.IsBackground = true;
+			thread.Start();
+			if ( !thread.Join( milliseconds ) )
+			{
+				thread.Abort();
+				throw new TimeoutException();
+			}
+			if ( error != null )
+			{
+				throw error;
+			}
 		}
 	}
 }

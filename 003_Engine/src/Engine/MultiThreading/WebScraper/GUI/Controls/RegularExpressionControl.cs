@@ -217,7 +217,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                         }
                         string[] str1 = SubItemsRegExprMem[i];
                         string[] str2 = SubItemsRegExpr[i];
-                        if (str1.Length != str1.Length)
+                        if (str1.Length != str2.Length)
                         {
                             SubItemsRegExprMem.Clear();
                             SubItemsRegExprMem.AddRange(SubItemsRegExpr);
@@ -418,7 +418,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
         private void ProgressLoadFromUrl(int downloadedSize)
         {
             // The size travels as the boxed sender and is unboxed on the UI thread.
-            Invoke(new EventHandler(ProgressLoadFromUrlSafe), downloadedSize);
+            Invoke(new EventHandler(ProgressLoadFromUrlSafe), downloadedSize, EventArgs.Empty);
         }
 
         private void ProgressLoadFromUrlSafe(object sender, EventArgs e)

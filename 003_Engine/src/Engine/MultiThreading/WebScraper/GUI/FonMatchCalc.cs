@@ -1,0 +1,56 @@
+using System.Text.RegularExpressions;
+using System.Threading;
+
+namespace Engine.MultiThreading.WebScraper.GUI
+{
+    /// <summary>
+    /// The regex worker of the expression editors: a run of FonRegEx (started on ThreadProc) finds
+    /// the next match of StatPatt in StatInpStr, so a runaway pattern can be timed out and aborted.
+    /// </summary>
+    public static class FonMatchCalc
+    {
+        public static Thread FonRegEx;
+        public static string StatInpStr = "";
+        public static string StatPatt = "";
+        /// <summary>
+        /// The match of the last run, and whether it succeeded.
+        /// </summary>
+        public static Match MThr;
+        public static bool MThrSucc = false;
+        /// <summary>
+        /// Matches may span lines ("." matches a line break too).
+        /// </summary>
+        public static bool MultiLine = false;
+        /// <summary>
+        /// Set by the caller that waits on FonRegEx when it gave up on it.
+        /// </summary>
+        public static bool regExTimeOut = false;
+
+        /// <summary>
+        /// After a successful run the next run gives the next match; otherwise it starts a new search.
+        /// </summary>
+        public static void ThreadProc()
+        {
+            MThr = MThrSucc ? MThr.NextMatch() : Regex.Match(StatInpStr, StatPatt,
+                MultiLine ? RegexOptions.Multiline | RegexOptions.Singleline : RegexOptions.None);
+            MThrSucc = MThr.Success;
+        }
+
+        /// <summary>
+        /// Undoes Regex.Escape for white space: "\ " becomes " ", "\t" a tab, "\n", "\r" and "\f"
+        /// the characters; an escaped backslash before them stays.
+        /// </summary>
+        public static string UnescapeSpaceSymbols(string text)
+        {
+            return Regex.Replace(text, @"(?<=(?:^|[^\\])(?:\\\\)*)\\[ tnrf]", m => Regex.Unescape(m.Value));
+        }
+
+        /// <summary>
+        /// Replaces each ch that no backslash escapes, e.g. "a*b\*" with ("*", "#") gives "a#b\*".
+        /// </summary>
+        public static string FindAndReplaceUnescapedChar(string text, string ch, string replacement)
+        {
+            return Regex.Replace(text, @"(?<=(?:^|[^\\])(?:\\\\)*)" + Regex.Escape(ch), replacement.Replace("$", "$$"));
+        }
+    }
+}

@@ -1,0 +1,133 @@
+using System;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
+using Engine.MultiThreading.WebScraper;
+using Engine.MultiThreading.WebScraper.GUI;
+using Engine.MultiThreading.WebScraper.GUI.Controls;
+using Engine.MultiThreading.WebScraper.GUI.Forms;
+using Xunit;
+
+namespace WebScraper.Tests
+{
+	public class CustomDataEditorTests
+	{
+		private const string Page = "<ul>\n<li>apple</li>\n<li>pear</li>\n<li>plum</li>\n</ul>\n";
+
+		[Fact]
+		public void EditorTriesTheMarkersOnTheTestPageAndOkWritesThemIntoTheItem()
+		{
+			SearchCustomData item = new SearchCustomData( "Fruit" );
+			bool isOk = Edit( item, form =>
+			{
+				RegularExpressionControl editor = form.regularExpressionControl;
+				Assert.Same( editor, form.Controls["RegularExpressionControl"] );
+				Assert.Equal( "Fruit", CurrentSessionForm.CurrentDataName );
+				Assert.Equal( Page, editor.edtText.Text );
+
+				Type( editor, "edtCustomDataStarts", "<li>" );
+				Type( editor, "edtCustomDataEnds", "</li>" );
+				WaitFor( () => Find<GroupBox>( editor, "gbText" ).Text.EndsWith( "(3 matches, selected 1)" ) );
+				editor.edtText.Select( Page.IndexOf( "pear" ), 4 );
+				// Mono drops the back colour when the caret's is reset after painting; the text colour stays.
+				Assert.Equal( ColorManager.InvertColor( ColorManager.MiddleLightColor ), editor.edtText.SelectionColor );
+
+				Find<Button>( editor, "btnNext" ).PerformClick();
+				Assert.Equal( "pear", editor.edtText.SelectedText );
+				Find<Button>( editor, "btnNext" ).PerformClick();
+				Find<Button>( editor, "btnPrev" ).PerformClick();
+				Assert.Equal( "pear", editor.edtText.SelectedText );
+				Assert.EndsWith( "(3 matches, selected 2)", Find<GroupBox>( editor, "gbText" ).Text );
+				Find<Button>( form, "btnOK" ).PerformClick();
+			} );
+
+			Assert.True( isOk );
+			Assert.Equal( new[] { "<li>", "", "</li>" }, new[] { item.DataStarts, item.DataContains, item.DataEnds } );
+			Assert.True( item.IsChanged );
+			Assert.Equal( "", CurrentSessionForm.CurrentDataName );
+		}
+
+		[Fact]
+		public void MarkersThatMatchNothingShowNoMatchesAndNoError()
+		{
+			SearchCustomData item = new SearchCustomData( "Cell" );
+			item.DataStarts = "<td>";
+			item.DataEnds = "</td>";
+			bool isOk = Edit( item, form =>
+			{
+				RegularExpressionControl editor = form.regularExpressionControl;
+				WaitFor( () => Find<GroupBox>( editor, "gbText" ).Text.EndsWith( "(0 matches)" ) );
+				Assert.False( Find<Button>( editor, "btnNext" ).Enabled );
+				form.Close();
+			} );
+
+			Assert.False( isOk );
+			Assert.False( item.IsChanged );
+		}
+
+		/// <summary>
+		/// Opens the editor on the item as the session editor does, loads the test page from its URL
+		/// and runs the steps in the open editor.
+		/// </summary>
+		private static bool Edit( SearchCustomData item, Action<CustomDataEditorForm> steps )
+		{
+			using ( TestSite site = new TestSite() )
+			{
+				site.Pages["/list"] = Page;
+				Exception error = null;
+				EventHandler idle = null;
+				idle = delegate
+				{
+					CustomDataEditorForm form = (CustomDataEditorForm)Application.OpenForms["CustomDataEditorForm"];
+					if ( form == null || !form.Visible )
+					{
+						return;
+					}
+					Application.Idle -= idle;
+					try
+					{
+						form.regularExpressionControl.edtUrl.Text = site.Root + "list";
+						Find<Button>( form, "btnGo" ).PerformClick();
+						WaitFor( () => form.regularExpressionControl.edtText.Text != "" );
+						steps( form );
+					}
+					catch ( Exception e )
+					{
+						error = e;
+						form.Close();
+					}
+				};
+				Application.Idle += idle;
+				bool isOk = CustomDataEditorForm.Edit( item );
+				if ( error != null )
+				{
+					ExceptionDispatchInfo.Capture( error ).Throw();
+				}
+				return isOk;
+			}
+		}
+
+		private static void Type( Control editor, string name, string text )
+		{
+			Control box = Find<Control>( editor, name );
+			box.Focus();
+			box.Text = text;
+		}
+
+		private static T Find<T>( Control parent, string name ) where T : Control
+		{
+			return (T)parent.Controls.Find( name, true )[0];
+		}
+
+		private static void WaitFor( Func<bool> condition )
+		{
+			DateTime end = DateTime.Now.AddSeconds( 15 );
+			while ( !condition() )
+			{
+				Assert.True( DateTime.Now < end, "timed out" );
+				Application.DoEvents();
+				Thread.Sleep( 20 );
+			}
+		}
+	}
+}
