@@ -39,6 +39,7 @@ namespace MSHTML
 		object getAttribute( string strAttributeName, int lFlags );
 		void setAttribute( string strAttributeName, object AttributeValue, int lFlags );
 		bool removeAttribute( string strAttributeName, int lFlags );
+		void scrollIntoView( object varargStart );
 	}
 
 	public interface IHTMLElement2

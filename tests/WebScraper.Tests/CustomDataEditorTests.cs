@@ -10,6 +10,7 @@ using Xunit;
 
 namespace WebScraper.Tests
 {
+	[Collection( "GUI" )]
 	public class CustomDataEditorTests
 	{
 		private const string Page = "<ul>\n<li>apple</li>\n<li>pear</li>\n<li>plum</li>\n</ul>\n";
@@ -69,11 +70,11 @@ namespace WebScraper.Tests
 		/// Opens the editor on the item as the session editor does, loads the test page from its URL
 		/// and runs the steps in the open editor.
 		/// </summary>
-		private static bool Edit( SearchCustomData item, Action<CustomDataEditorForm> steps )
+		internal static bool Edit( SearchCustomData item, Action<CustomDataEditorForm> steps, string page = Page )
 		{
 			using ( TestSite site = new TestSite() )
 			{
-				site.Pages["/list"] = Page;
+				site.Pages["/list"] = page;
 				Exception error = null;
 				EventHandler idle = null;
 				idle = delegate
@@ -107,19 +108,19 @@ namespace WebScraper.Tests
 			}
 		}
 
-		private static void Type( Control editor, string name, string text )
+		internal static void Type( Control editor, string name, string text )
 		{
 			Control box = Find<Control>( editor, name );
 			box.Focus();
 			box.Text = text;
 		}
 
-		private static T Find<T>( Control parent, string name ) where T : Control
+		internal static T Find<T>( Control parent, string name ) where T : Control
 		{
 			return (T)parent.Controls.Find( name, true )[0];
 		}
 
-		private static void WaitFor( Func<bool> condition )
+		internal static void WaitFor( Func<bool> condition )
 		{
 			DateTime end = DateTime.Now.AddSeconds( 15 );
 			while ( !condition() )

@@ -9,6 +9,7 @@ using Xunit;
 
 namespace WebScraper.Tests
 {
+	[Collection( "GUI" )]
 	public class StartTests
 	{
 		[Fact]

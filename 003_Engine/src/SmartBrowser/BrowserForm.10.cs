@@ -7,10 +7,8 @@ using MSHTML;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Linq;
-using Engine.MultiThreading.MultipleThreads;
 using Engine.MultiThreading.WebScraper.GUI;
 using Engine.MultiThreading.WebScraper.GUI.Controls;
-using Engine.MultiThreading.WebScraper.HtmlParser;
 using Engine.MultiThreading.WebScraper;
 
 namespace SmartBrowser

@@ -11,8 +11,6 @@ namespace SmartBrowser
 {
     public partial class BrowserForm : Form
     {
-        public static string[] ItemsHtmlArr;
-        public static string EndsWith;
 
         /// <summary>
         /// Builds a lookbehind/lookahead pattern from beg, contains and end, runs it on a worker

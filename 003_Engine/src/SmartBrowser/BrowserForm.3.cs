@@ -20,8 +20,6 @@ namespace SmartBrowser
     {
         #region vars
 
-        public static bool NoTextBeforeDesiredItem;
-        public static string WdeCurrentUrl;
         #endregion
 
         /// <summary>

@@ -40,7 +40,6 @@ namespace SmartBrowser
         private int bodySourceIndex = 0;
         private IHTMLElement parentElement;
         private int[] invalidInCurrentContextTagsPos;
-        public static string EndsWith;
 
         /// <summary>
         /// return orig tags.
@@ -230,7 +229,7 @@ namespace SmartBrowser
                 IHTMLElement item = (IHTMLElement)itmcol.item(i, i);
                 matchValue = item.tagName.ToLower();
 
-                string curOuterHTML = item.outerHTML;
+                string itemOuterHTML = item.outerHTML;
                 string curOuterHTML1 = item.innerHTML;
                 string curInnerTxt = item.innerText;
                 itemIndex = item.sourceIndex;

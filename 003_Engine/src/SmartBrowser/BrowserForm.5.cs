@@ -14,10 +14,6 @@ namespace SmartBrowser
 {
     public partial class BrowserForm : System.Windows.Forms.Form
     {
-        public static bool NoTextBeforeDesiredItem;
-        public static string BeginWith;
-        public static string ContainsStr;
-        public static string EndsWith;
 
 
         /// <summary>

@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
 using MSHTML;
-using BHelper = WDEPro.AddinFramework.BrowserHelp;
+using RichTextBox = System.Windows.Forms.RichTextBox;
 using Engine.MultiThreading.WebScraper.GUI;
 using Engine.MultiThreading.WebScraper.GUI.Forms;
 using Engine.MultiThreading.WebScraper.GUI.Controls;

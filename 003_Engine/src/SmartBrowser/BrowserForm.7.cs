@@ -382,20 +382,22 @@ namespace SmartBrowser
             checkBox1_CheckedChanged(null, null);
             webBrowser1.StatusTextChanged +=
                    new System.EventHandler(OnStatusTextChanged);
-            // With no document yet, the form blocks here with DoEvents until the first navigation
-            // creates one. The MouseMove hookup below needs that document.
+            // With no document yet, the form waits here with DoEvents, at most 5 s, until the first
+            // navigation creates one; a browser without Internet Explorer's engine gives none. The
+            // MouseMove hookup below needs that document.
             if (webBrowser1.Document == null)
             {
                 webBrowser1.Navigate(HTTPUtils.CreateUri(WdeCurrentUrl));
+                int tries = 25;
                 do
                 {
                     Application.DoEvents();
                     Thread.Sleep(200);
                 }
-                while (webBrowser1.Document == null);
+                while (webBrowser1.Document == null && --tries > 0);
             }
 
-            webBrowser1.Document.MouseMove += new HtmlElementEventHandler(Document_MouseMove);
+            if (webBrowser1.Document != null) webBrowser1.Document.MouseMove += new HtmlElementEventHandler(Document_MouseMove);
             browserFormLog.FormClosing += new FormClosingEventHandler(form_FormClosing);
             groupBox1.Click += new System.EventHandler(this.groupBox1_Click);
             groupBox3.Click += new System.EventHandler(this.groupBox1_Click);

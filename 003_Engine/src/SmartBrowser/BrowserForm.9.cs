@@ -4,17 +4,8 @@ using System.Windows.Forms;
 using Engine.MultiThreading.WebScraper.GUI.Forms;
 using MSHTML;
 using Engine.MultiThreading.WebScraper.GUI.Controls;
-using Engine.MultiThreading.WebScraper.GUI.Classes;
 using Engine.MultiThreading.WebScraper.GUI;
-using Engine.MultiThreading.WebScraper.GUI.NativeMethods;
-using Engine.MultiThreading.WebScraper.TransferModule;
-using Engine.MultiThreading.WebScraper.UrlModule;
-using Engine.MultiThreading.WebScraper.GUI.Forms.DLClasses;
-using Engine.MultiThreading.WebScraper.GUI.Forms.ClientDataEventArgsClasses;
-using Engine.MultiThreading.WebScraper.GUI.Forms.Tools.WALoadDefineAlgorithmToGetTheText;
-using Engine.MultiThreading.WebScraper.GUI.Interface;
 using System.Net.NetworkInformation;
-using Engine.MultiThreading.WebScraper.CookiesModule;
 
 
 namespace SmartBrowser
@@ -22,7 +13,6 @@ namespace SmartBrowser
     public partial class BrowserForm : Form
     {
         public GroupBox gBoxSel;
-        public static int[] ItemsIsSubItemsBuild;
 
         #region Events
 

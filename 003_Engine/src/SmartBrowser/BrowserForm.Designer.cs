@@ -1,6 +1,5 @@
 namespace SmartBrowser {
 	using Engine.MultiThreading.Common;
-	using Engine.MultiThreading.Common.Enums;
 	using Engine.MultiThreading.Web;
 	using Engine.MultiThreading.Web.Model.Requester;
 	using Engine.MultiThreading.WebScraper;
@@ -282,7 +281,7 @@ namespace SmartBrowser {
 						var clipStr = GetUrlFromClipboard();
 						if (clipStr != string.Empty && !comboBox1.Items.Contains(clipStr)) {
 							clipStr = InsertRN(clipStr);
-							ToolTipShow(butGo, "The clipboard contains new URL", "To follow new Url to\r\n" + Environment.NewLine + clipStr + "\r\n" + Environment.NewLine + "hold this button for a moment");
+							ToolTipShow(butGo.Owner, "The clipboard contains new URL", "To follow new Url to\r\n" + Environment.NewLine + clipStr + "\r\n" + Environment.NewLine + "hold this button for a moment");
 						}
 					}
 				}

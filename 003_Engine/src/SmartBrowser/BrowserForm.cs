@@ -5,9 +5,7 @@ using System.Windows.Forms;
 using System.Resources;
 using Microsoft.Win32;
 using MSHTML;
-using WDE.Common;
 
-using WDE.Crowler;
 
 
 namespace SmartBrowser

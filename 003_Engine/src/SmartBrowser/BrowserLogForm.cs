@@ -10,6 +10,7 @@ using Engine.MultiThreading.WebScraper.GUI.Controls;
 using Engine.MultiThreading.WebScraper.GUI.Forms;
 using Engine.MultiThreading.WebScraper.GUI.Properties;
 using WebBrowser = System.Windows.Forms.WebBrowser;
+using RichTextBox = System.Windows.Forms.RichTextBox;
 
 namespace SmartBrowser
 {

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -158,6 +159,26 @@ namespace Engine.MultiThreading.Common
 			if ( error != null )
 			{
 				throw error;
+			}
+		}
+
+		/// <summary>
+		/// Opens the URL in the system's browser; a failure is thrown with isThrowOnError,
+		/// otherwise only logged.
+		/// </summary>
+		public static void OpenUrlInDefaultBrowser( string url, bool isThrowOnError )
+		{
+			try
+			{
+				Process.Start( url );
+			}
+			catch ( Exception e )
+			{
+				if ( isThrowOnError )
+				{
+					throw;
+				}
+				TaskLog.Exception( e );
 			}
 		}
 	}

@@ -1,6 +1,7 @@
 using System.Windows.Forms;
 using Engine.MultiThreading.WebScraper.GUI.Controls;
 using Engine.MultiThreading.WebScraper.GUI.Properties;
+using SmartBrowser;
 
 namespace Engine.MultiThreading.WebScraper.GUI.Forms
 {
@@ -24,6 +25,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Forms
         private FlowLayoutPanel pnlButtons = new FlowLayoutPanel();
         private Button btnOK = new Button();
         private Button btnCancel = new Button();
+        private Button btnSmartBrowser = new Button();
 
         /// <summary>
         /// Opens the editor on the item and waits; true when it was closed with OK, which has
@@ -58,6 +60,9 @@ namespace Engine.MultiThreading.WebScraper.GUI.Forms
             btnOK.Name = "btnOK";
             btnOK.Text = "OK";
             btnCancel.Text = "Cancel";
+            btnSmartBrowser.Name = "btnSmartBrowser";
+            btnSmartBrowser.Text = "Smart browser...";
+            btnSmartBrowser.AutoSize = true;
             btnCancel.DialogResult = DialogResult.Cancel;
             CancelButton = btnCancel;
             pnlButtons.FlowDirection = FlowDirection.RightToLeft;
@@ -65,6 +70,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Forms
             pnlButtons.AutoSize = true;
             pnlButtons.Controls.Add(btnCancel);
             pnlButtons.Controls.Add(btnOK);
+            pnlButtons.Controls.Add(btnSmartBrowser);
             Controls.Add(regularExpressionControl);
             Controls.Add(pnlButtons);
 
@@ -79,10 +85,41 @@ namespace Engine.MultiThreading.WebScraper.GUI.Forms
                 customData.IsChanged = true;
                 DialogResult = DialogResult.OK;
             };
+            // The smart browser shows the editor's test page for picking; its results come back
+            // into this editor. Each page the editor loads is handed to it, and it closes with the
+            // editor.
+            btnSmartBrowser.Click += delegate
+            {
+                if (regularExpressionControl.Url.Trim() == "")
+                {
+                    regularExpressionControl.edtUrl.Focus();
+                    return;
+                }
+                BrowserForm browserForm = (BrowserForm)Application.OpenForms["BrowserForm"] ?? new BrowserForm();
+                BrowserForm.WdeCurrentUrl = regularExpressionControl.Url;
+                browserForm.WdeHtml = regularExpressionControl.edtText.Text;
+                browserForm.Owner = this;
+                browserForm.Show();
+                browserForm.Activate();
+            };
+            regularExpressionControl.edtText.TextChanged += delegate
+            {
+                BrowserForm browserForm = (BrowserForm)Application.OpenForms["BrowserForm"];
+                if (browserForm != null)
+                {
+                    BrowserForm.WdeCurrentUrl = regularExpressionControl.Url;
+                    browserForm.WdeHtml = regularExpressionControl.edtText.Text;
+                }
+            };
             Load += delegate { CurrentSessionForm.CurrentDataName = customData.DataName; };
             FormClosed += delegate
             {
                 CurrentSessionForm.CurrentDataName = string.Empty;
+                BrowserForm browserForm = (BrowserForm)Application.OpenForms["BrowserForm"];
+                if (browserForm != null)
+                {
+                    browserForm.Dispose();
+                }
                 regularExpressionControl.SaveSettings();
                 Settings.Default.CustomDataEditorFormWinState = WindowState == FormWindowState.Minimized ? FormWindowState.Normal : WindowState;
                 if (WindowState == FormWindowState.Normal)

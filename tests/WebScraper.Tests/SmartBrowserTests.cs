@@ -1,0 +1,73 @@
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using Engine.MultiThreading.Web.Expressions;
+using Engine.MultiThreading.WebScraper;
+using Engine.MultiThreading.WebScraper.GUI.Controls;
+using SmartBrowser;
+using Xunit;
+
+namespace WebScraper.Tests
+{
+	/// <summary>
+	/// The smart browser without a page engine: what it does on the page's text.
+	/// </summary>
+	[Collection( "GUI" )]
+	public class SmartBrowserTests
+	{
+		private const string Page = "<ul>\n<li class=\"item\"><b>Apple</b> pie</li>\n<li class=\"item\">Pear &amp; plum</li>\n<li class=\"item\">Fig</li>\n</ul>\n";
+
+		[Fact]
+		public void BrowserOpensOnTheEditorsPageAndOptimisedExpressionsComeBackIntoTheEditor()
+		{
+			SearchCustomData item = new SearchCustomData( "Fruit" );
+			CustomDataEditorTests.Edit( item, form =>
+			{
+				CustomDataEditorTests.Find<Button>( form, "btnSmartBrowser" ).PerformClick();
+				BrowserForm browser = (BrowserForm)Application.OpenForms["BrowserForm"];
+				Assert.True( browser.Visible );
+				Assert.Equal( Page, browser.WdeHtml );
+				Assert.EndsWith( "Fruit", browser.Text );
+
+				// The start and end around the two picked items and the texts of all three found
+				// (picking them needs a page engine).
+				Set( browser, "totalStrMem", Regex.Escape( "<ul>\n<li class=\"item\">" ) );
+				Set( browser, "endStr", Regex.Escape( "</li>" ) );
+				Set( browser, "textArr", new[] { "Apple pie", "Pear & plum", "Fig" } );
+				browser.equalBut_Click( null, null );
+
+				Assert.False( browser.Visible );
+				RegularExpressionControl editor = form.regularExpressionControl;
+				Regex found = new Regex( RegularExpression.GenerateBlockRegexText( editor.DataStarts, editor.DataEnds, editor.IsMatchCase, editor.IsMatchNewLine ) );
+				Assert.Equal( new[] { "<b>Apple</b> pie", "Pear &amp; plum", "Fig" }, found.Matches( Page ).Cast<Match>().Select( m => m.Groups[1].Value ) );
+				form.Close();
+			}, Page );
+		}
+
+		[Fact]
+		public void HighlightColoursAreNamedAsThePagesStyleTakesThem()
+		{
+			using ( BrowserForm browser = new BrowserForm() )
+			{
+				Panel light = CustomDataEditorTests.Find<Panel>( browser, "lightColorPanel" );
+				light.BackColor = Color.FromArgb( 128, 255, 128 );
+				Assert.Equal( "#80ff80", ColorName( browser, "1" ) );
+				light.BackColor = Color.Cyan;
+				Assert.Equal( "Cyan", ColorName( browser, "1" ) );
+			}
+		}
+
+		private static string ColorName( BrowserForm browser, string type )
+		{
+			MethodInfo getColorName = typeof( BrowserForm ).GetMethod( "GetColorName", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof( string ) }, null );
+			return (string)getColorName.Invoke( browser, new object[] { type } );
+		}
+
+		private static void Set( object target, string field, object value )
+		{
+			target.GetType().GetField( field, BindingFlags.NonPublic | BindingFlags.Instance ).SetValue( target, value );
+		}
+	}
+}
