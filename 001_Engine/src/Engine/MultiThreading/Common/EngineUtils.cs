@@ -1,7 +1,10 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
 using System.Xml;
 
 namespace Engine.MultiThreading.Common
@@ -119,12 +122,64 @@ namespace Engine.MultiThreading.Common
 		}
 
 		/// <summary>
-		/// The text with its HTML escapes (an entity or a character reference) replaced by the
-		/// characters they stand for, or with isEncode the other way round.
+		/// The text with each control character a text box cannot show (NUL and the like) as a
+		/// space; with isReplaceLineBreaks, line breaks too. Tabs stay.
 		/// </summary>
-		public static string ReplaceEscapeSymbols( string text, bool isEncode )
+		public static string ReplaceEscapeSymbols( string text, bool isReplaceLineBreaks )
 		{
-			return isEncode ? System.Net.WebUtility.HtmlEncode( text ) : System.Net.WebUtility.HtmlDecode( text );
+			return Regex.Replace( text, isReplaceLineBreaks ? @"[\x00-\x08\x0A-\x1F]" : @"[\x00-\x08\x0B\x0C\x0E-\x1F]", " " );
+		}
+
+		/// <summary>
+		/// Runs the action on the value in a thread of its own and waits for it at most
+		/// milliseconds: then it aborts the thread and throws a TimeoutException. An exception of
+		/// the action is thrown here.
+		/// </summary>
+		public static void RunTimed( Action<string> action, string value, int milliseconds )
+		{
+			Exception error = null;
+			Thread thread = new Thread( () =>
+			{
+				try
+				{
+					action( value );
+				}
+				catch ( Exception e )
+				{
+					error = e;
+				}
+			} );
+			thread.IsBackground = true;
+			thread.Start();
+			if ( !thread.Join( milliseconds ) )
+			{
+				thread.Abort();
+				throw new TimeoutException();
+			}
+			if ( error != null )
+			{
+				throw error;
+			}
+		}
+
+		/// <summary>
+		/// Opens the URL in the system's browser; a failure is thrown with isThrowOnError,
+		/// otherwise only logged.
+		/// </summary>
+		public static void OpenUrlInDefaultBrowser( string url, bool isThrowOnError )
+		{
+			try
+			{
+				Process.Start( url );
+			}
+			catch ( Exception e )
+			{
+				if ( isThrowOnError )
+				{
+					throw;
+				}
+				TaskLog.Exception( e );
+			}
 		}
 	}
 }

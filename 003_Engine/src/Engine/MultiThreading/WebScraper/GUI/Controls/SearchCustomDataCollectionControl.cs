@@ -128,6 +128,12 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
         /// </summary>
         private void btnEditCustomData_Click(object sender, EventArgs e)
         {
+            int selectedIndex = tcCustomDataCollection.SelectedIndex;
+            if (Forms.CustomDataEditorForm.Edit((SearchCustomData)((Control)sender).Tag))
+            {
+                BuildControls();
+                tcCustomDataCollection.SelectedIndex = selectedIndex;
+            }
         }
     }
 }
