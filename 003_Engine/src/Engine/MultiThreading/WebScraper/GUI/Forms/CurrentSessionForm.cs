@@ -47,7 +47,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Forms
 		{
 			Name = "CurrentSessionForm";
 			Text = "Web Scraper";
-			ClientSize = new Size( 800, 760 );
+			ClientSize = new Size( 1000, 760 );
 
 			// The progress view finds its value labels in this strip by name.
 			string[] names = { "tsslProcessingTime", "tsslProcessedItems", "tsslTotalDownloaded", "tsslAvgSpeed" };
@@ -97,7 +97,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Forms
 			{
 				downloaderControl.LoadSettings();
 				downloaderControl.Init();
-				sessionControl.NewSession();
+				sessionControl.NewSessionWithCleanControls();
 				WebScraperEngine.BatchStatusReceiver = statusReceiver;
 				BatchSessions.OnNextSessionMustStarted += WebScraperEngine.RunBatchSession;
 			};
