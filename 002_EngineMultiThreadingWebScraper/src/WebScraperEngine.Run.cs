@@ -98,8 +98,8 @@ namespace Engine.MultiThreading.WebScraper
 			SaveSession();
 			OpenResults();
 			PrepareSources();
-			base.Start();
 			progressTimer = new Timer(state => AsyncCollectProgressInfo(this, ProgressInfoCollected), null, 0, TaskShared.ProgressInfoPeriod);
+			base.Start();
 		}
 
 		/// <summary>
