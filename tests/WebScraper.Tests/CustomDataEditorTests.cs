@@ -6,6 +6,7 @@ using Engine.MultiThreading.WebScraper;
 using Engine.MultiThreading.WebScraper.GUI;
 using Engine.MultiThreading.WebScraper.GUI.Controls;
 using Engine.MultiThreading.WebScraper.GUI.Forms;
+using Engine.MultiThreading.WebScraper.Search;
 using Xunit;
 
 namespace WebScraper.Tests
@@ -67,7 +68,8 @@ namespace WebScraper.Tests
 		}
 
 		/// <summary>
-		/// Opens the editor on the item as the session editor does, loads the test page from its URL
+		/// Opens the editor on the item from its tab's Edit button in the session editor, loads the test
+		/// page from its URL
 		/// and runs the steps in the open editor.
 		/// </summary>
 		internal static bool Edit( SearchCustomData item, Action<CustomDataEditorForm> steps, string page = Page )
@@ -99,7 +101,16 @@ namespace WebScraper.Tests
 					}
 				};
 				Application.Idle += idle;
-				bool isOk = CustomDataEditorForm.Edit( item );
+				SearchCustomDataCollection collection = new SearchCustomDataCollection();
+				collection.SearchCustomDataList.Add( item );
+				using ( SearchCustomDataCollectionControl tabs = new SearchCustomDataCollectionControl() )
+				{
+					tabs.CustomDataCollection = collection;
+					tabs.BuildControls();
+					Control edit = tabs.Controls.Find( "btnEditCustomData", true )[0];
+					new SessionEditorTests.Clicker().Press( edit );
+				}
+				bool isOk = item.IsChanged;
 				if ( error != null )
 				{
 					ExceptionDispatchInfo.Capture( error ).Throw();

@@ -32,7 +32,7 @@ namespace WebScraper.Tests
 		/// <summary>
 		/// Raises a control's Click as a user's click does.
 		/// </summary>
-		private class Clicker : Control
+		internal class Clicker : Control
 		{
 			public void Press( Control control ) { InvokeOnClick( control, EventArgs.Empty ); }
 		}

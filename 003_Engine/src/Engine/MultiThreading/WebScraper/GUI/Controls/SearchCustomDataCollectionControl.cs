@@ -102,7 +102,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             AddCheckBox(page, "Match new line", 1, item.IsMatchNewLine, value => item.IsMatchNewLine = value);
             AddCheckBox(page, "Remove HTML tags", 2, item.IsRemoveHtmlTags, value => item.IsRemoveHtmlTags = value);
             AddCheckBox(page, "Get redirected URL", 3, item.IsGetRedirectedUrl, value => item.IsGetRedirectedUrl = value);
-            Button btnEditCustomData = new Button { Text = "Edit...", Left = 70, Top = 108, Tag = item };
+            Button btnEditCustomData = new Button { Name = "btnEditCustomData", Text = "Edit...", Left = 70, Top = 108, Tag = item };
             btnEditCustomData.Click += new EventHandler(btnEditCustomData_Click);
             page.Controls.Add(btnEditCustomData);
             tcCustomDataCollection.TabPages.Add(page);
