@@ -68,9 +68,8 @@ namespace WebScraper.Tests
 		}
 
 		/// <summary>
-		/// Opens the editor on the item from its tab's Edit button in the session editor, loads the test
-		/// page from its URL
-		/// and runs the steps in the open editor.
+		/// Opens the editor on the item from its tab's Edit button in the session editor, loads the
+		/// test page from its URL and runs the steps in the open editor.
 		/// </summary>
 		internal static bool Edit( SearchCustomData item, Action<CustomDataEditorForm> steps, string page = Page )
 		{
