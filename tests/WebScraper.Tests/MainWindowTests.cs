@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Engine.MultiThreading.WebScraper;
 using Engine.MultiThreading.WebScraper.GUI;
@@ -34,16 +33,6 @@ namespace WebScraper.Tests
 			SessionDatabase.GetConnection().Close();
 			SessionDatabase.IsConnected = false;
 			Directory.Delete( folder, true );
-		}
-
-		private static void WaitFor( Func<bool> condition )
-		{
-			for ( int i = 0; i < 1500 && !condition(); i++ )
-			{
-				Application.DoEvents();
-				Thread.Sleep( 20 );
-			}
-			Assert.True( condition() );
 		}
 
 		private static T Find<T>( Control parent, Func<T, bool> match ) where T : Control
@@ -82,7 +71,7 @@ namespace WebScraper.Tests
 				control.Depth = Consts.UrlDepth.Depth2;
 				control.IsSearchEmail = true;
 				form.AcceptButton.PerformClick();
-				WaitFor( () => control.SessionId > 0 );
+				CustomDataEditorTests.WaitFor( () => control.SessionId > 0 );
 
 				string[] lines = File.ReadAllLines( Path.Combine( WebScraperEngine.GetResultFolderIncludeSessionGroup( "Default" ), "Run.csv" ) );
 				Assert.Contains( lines, l => l.EndsWith( "\"Email\",\"a@site.test\"" ) );
@@ -102,8 +91,8 @@ namespace WebScraper.Tests
 				form.Show();
 				Find<Button>( form, b => b.Text == "Start batch" ).PerformClick();
 				string results = Path.Combine( WebScraperEngine.GetBatchFolderIncludeSessionGroup( "Default" ), WSEResources.ResultsFolderName );
-				WaitFor( () => !BatchSessions.IsRunning || BatchSessions.CurrentSession == null );
-				WaitFor( () => Directory.Exists( Path.Combine( results, "second" ) ) && Directory.GetFiles( Path.Combine( results, "second" ) ).Length == 1 );
+				CustomDataEditorTests.WaitFor( () => !BatchSessions.IsRunning || BatchSessions.CurrentSession == null );
+				CustomDataEditorTests.WaitFor( () => Directory.Exists( Path.Combine( results, "second" ) ) && Directory.GetFiles( Path.Combine( results, "second" ) ).Length == 1 );
 				Assert.Equal( new[] { "a@site.test" }, File.ReadAllLines( Directory.GetFiles( Path.Combine( results, "first" ) ).Single() ) );
 				Assert.Equal( new[] { "b@site.test" }, File.ReadAllLines( Directory.GetFiles( Path.Combine( results, "second" ) ).Single() ) );
 				BatchSessions.Stop();
@@ -117,7 +106,7 @@ namespace WebScraper.Tests
 			Program.ParseCommandLine( new[] { "/load", WriteSessionFile( "cmd", "" ), "/output", output, "/exit" } );
 			CurrentSessionForm form = new CurrentSessionForm();
 			form.Show();
-			WaitFor( () => form.IsDisposed );
+			CustomDataEditorTests.WaitFor( () => form.IsDisposed );
 			Assert.Equal( new[] { "\"Data\",\"Value\"", "\"Email\",\"a@site.test\"" }, File.ReadAllLines( output ) );
 		}
 	}
