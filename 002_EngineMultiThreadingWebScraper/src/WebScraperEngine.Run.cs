@@ -56,9 +56,11 @@ namespace Engine.MultiThreading.WebScraper
 		public IDispatcherStatusReceiver DispatcherStatusReceiver { get; set; }
 
 		/// <summary>
-		/// Where the progress of batch sessions goes; the engine running one is BatchEngine.
+		/// Where the progress of batch sessions goes, and whether they use the proxy list; the engine
+		/// running one is BatchEngine.
 		/// </summary>
 		public static IDispatcherStatusReceiver BatchStatusReceiver;
+		public static bool IsBatchUseProxyServers;
 		public static WebScraperEngine BatchEngine { get; private set; }
 		private BatchSession batchSession;
 
@@ -115,6 +117,7 @@ namespace Engine.MultiThreading.WebScraper
 				WebScraperEngine engine = new WebScraperEngine(true);
 				engine.SetXml(File.ReadAllText(session.FileName));
 				engine.Settings[Names.SessionGuid] = Guid.NewGuid().ToString();
+				engine.Settings[Names.IsUseProxyServers] = IsBatchUseProxyServers;
 				engine.batchSession = session;
 				engine.DispatcherStatusReceiver = BatchStatusReceiver;
 				BatchEngine = engine;

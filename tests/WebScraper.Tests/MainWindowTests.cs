@@ -1,6 +1,11 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Engine.MultiThreading.WebScraper;
 using Engine.MultiThreading.WebScraper.GUI;
@@ -8,6 +13,7 @@ using Engine.MultiThreading.WebScraper.GUI.Controls;
 using Engine.MultiThreading.WebScraper.GUI.Forms;
 using SessionStorage;
 using Xunit;
+using Settings = Engine.MultiThreading.WebScraper.GUI.Properties.Settings;
 
 namespace WebScraper.Tests
 {
@@ -78,6 +84,63 @@ namespace WebScraper.Tests
 				Assert.Contains( lines, l => l.EndsWith( "\"Email\",\"b@site.test\"" ) );
 				Assert.Equal( site.Root, control.StartUrl );
 				Assert.True( Find<TextBox>( control, t => t.Text == site.Root ).ReadOnly );
+			}
+		}
+
+		/// <summary>
+		/// With the proxy setting on, the editor's session asks the list's enabled proxy for a
+		/// made-up host, which only that proxy answers; with it off, the proxy hears nothing.
+		/// </summary>
+		[Fact]
+		public void TheProxySettingSendsTheEditorsSessionThroughTheEnabledProxies()
+		{
+			TcpListener proxy = new TcpListener( IPAddress.Loopback, 0 );
+			proxy.Start();
+			ConcurrentQueue<string> requested = new ConcurrentQueue<string>();
+			new Thread( () =>
+			{
+				try
+				{
+					while ( true )
+					{
+						using ( TcpClient client = proxy.AcceptTcpClient() )
+						using ( StreamReader reader = new StreamReader( client.GetStream() ) )
+						{
+							requested.Enqueue( reader.ReadLine() );
+							while ( reader.ReadLine() != string.Empty ) { }
+							byte[] answer = Encoding.ASCII.GetBytes( "HTTP/1.1 200 OK\r\nContent-Type: text/html\r\nContent-Length: 11\r\nConnection: close\r\n\r\nc@site.test" );
+							client.GetStream().Write( answer, 0, answer.Length );
+						}
+					}
+				}
+				catch ( Exception )
+				{
+				}
+			} ) { IsBackground = true }.Start();
+			File.WriteAllLines( Path.Combine( folder, "ProxyServers.txt" ), new[] { "127.0.0.1;" + ( (IPEndPoint)proxy.LocalEndpoint ).Port + ";;;True;0" } );
+			try
+			{
+				foreach ( bool useProxy in new[] { true, false } )
+				{
+					Settings.Default.UseProxy = useProxy;
+					using ( CurrentSessionForm form = new CurrentSessionForm() )
+					{
+						form.Show();
+						CurrentSessionControl control = Find<CurrentSessionControl>( form, c => true );
+						control.StartUrl = "http://scraper.test/";
+						control.Title = "Proxy" + useProxy;
+						control.IsSearchEmail = true;
+						form.AcceptButton.PerformClick();
+						CustomDataEditorTests.WaitFor( () => control.SessionId > 0 );
+					}
+					string[] lines = File.ReadAllLines( Path.Combine( WebScraperEngine.GetResultFolderIncludeSessionGroup( "Default" ), "Proxy" + useProxy + ".csv" ) );
+					Assert.Equal( useProxy, lines.Any( l => l.EndsWith( "\"Email\",\"c@site.test\"" ) ) );
+				}
+				Assert.Equal( new[] { "GET http://scraper.test/ HTTP/1.1" }, requested.ToArray() );
+			}
+			finally
+			{
+				proxy.Stop();
 			}
 		}
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -138,6 +139,20 @@ namespace WebScraper.Tests
 			Assert.Equal( new[] { "10.0.0.2:3128", "10.0.0.4:81", "gate.local:80" }, reloaded );
 			Settings.Default.Reload();
 			Assert.True( Settings.Default.UseProxy );
+		}
+
+		[Fact]
+		public void ASaveKeepsTheSettingsThatWereNotTouched()
+		{
+			Settings.Default.Reload();
+			string[] names = Settings.Default.Properties.Cast<SettingsProperty>().Select( p => p.Name ).Where( n => n != "UseProxy" ).ToArray();
+			object[] loaded = names.Select( n => Settings.Default[n] ).ToArray();
+			Settings.Default.Reload();
+			Settings.Default.UseProxy = true;
+			Settings.Default.Save();
+			Settings.Default.Reload();
+			Assert.True( Settings.Default.UseProxy );
+			Assert.Equal( loaded, names.Select( n => Settings.Default[n] ).ToArray() );
 		}
 
 		[Fact]

@@ -535,6 +535,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls {
             webScraperEngine.Settings["KeywordsForSearchEngines"] = KeywordsForSearchEngines;
             webScraperEngine.Settings["IsUseUrlList"] = IsUseUrlList;
             webScraperEngine.Settings["UrlListFile"] = UrlListFile;
+            webScraperEngine.Settings["IsUseProxyServers"] = Properties.Settings.Default.UseProxy;
             urlFilter.Init();
             webScraperEngine.Settings["UrlFilter"] = urlFilter;
             emailFilter.Init();

@@ -182,6 +182,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Forms
 		private void btnStartBatch_Click( object sender, EventArgs e )
 		{
 			downloaderControl.Init();
+			WebScraperEngine.IsBatchUseProxyServers = Properties.Settings.Default.UseProxy;
 			BatchSessions.Load();
 			BatchSessions.Start();
 		}

@@ -13,6 +13,17 @@ namespace Engine.MultiThreading.WebScraper.GUI.Properties {
             }
         }
         
+        /// <summary>
+        /// Mono saves a setting not read since the settings were loaded as an empty value, so each
+        /// is read first.
+        /// </summary>
+        public override void Save() {
+            foreach (global::System.Configuration.SettingsPropertyValue value in this.PropertyValues) {
+                value.PropertyValue = value.PropertyValue;
+            }
+            base.Save();
+        }
+        
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("")]
         [global::System.Configuration.UserScopedSettingAttribute()]
