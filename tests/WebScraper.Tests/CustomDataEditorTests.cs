@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -17,10 +18,10 @@ namespace WebScraper.Tests
 		private const string Page = "<ul>\n<li>apple</li>\n<li>pear</li>\n<li>plum</li>\n</ul>\n";
 
 		[Fact]
-		public void EditorTriesTheMarkersOnTheTestPageAndOkWritesThemIntoTheItem()
+		public void EditorTriesTheMarkersOnTheTestPageAndOkWritesThemIntoTheSessionsCustomData()
 		{
 			SearchCustomData item = new SearchCustomData( "Fruit" );
-			bool isOk = Edit( item, form =>
+			SearchCustomData stored = Edit( item, form =>
 			{
 				RegularExpressionControl editor = form.regularExpressionControl;
 				Assert.Same( editor, form.Controls["RegularExpressionControl"] );
@@ -43,9 +44,8 @@ namespace WebScraper.Tests
 				Find<Button>( form, "btnOK" ).PerformClick();
 			} );
 
-			Assert.True( isOk );
-			Assert.Equal( new[] { "<li>", "", "</li>" }, new[] { item.DataStarts, item.DataContains, item.DataEnds } );
-			Assert.True( item.IsChanged );
+			Assert.Equal( new[] { "<li>", "", "</li>" }, new[] { stored.DataStarts, stored.DataContains, stored.DataEnds } );
+			Assert.True( stored.IsChanged );
 			Assert.Equal( "", CurrentSessionForm.CurrentDataName );
 		}
 
@@ -55,7 +55,7 @@ namespace WebScraper.Tests
 			SearchCustomData item = new SearchCustomData( "Cell" );
 			item.DataStarts = "<td>";
 			item.DataEnds = "</td>";
-			bool isOk = Edit( item, form =>
+			SearchCustomData stored = Edit( item, form =>
 			{
 				RegularExpressionControl editor = form.regularExpressionControl;
 				WaitFor( () => Find<GroupBox>( editor, "gbText" ).Text.EndsWith( "(0 matches)" ) );
@@ -63,18 +63,20 @@ namespace WebScraper.Tests
 				form.Close();
 			} );
 
-			Assert.False( isOk );
-			Assert.False( item.IsChanged );
+			Assert.False( stored.IsChanged );
 		}
 
 		/// <summary>
-		/// Opens the editor on the item from its tab's Edit button in the session editor, loads the
-		/// test page from its URL and runs the steps in the open editor.
+		/// Opens the editor on the item from its tab's Edit button in the main window with custom
+		/// data ticked, loads the test page from its URL and runs the steps in the open editor;
+		/// returns the session's custom data item after the editor closed.
 		/// </summary>
-		internal static bool Edit( SearchCustomData item, Action<CustomDataEditorForm> steps, string page = Page )
+		internal static SearchCustomData Edit( SearchCustomData item, Action<CustomDataEditorForm> steps, string page = Page )
 		{
 			using ( TestSite site = new TestSite() )
+			using ( CurrentSessionForm main = new CurrentSessionForm() )
 			{
+				main.Show();
 				site.Pages["/list"] = page;
 				Exception error = null;
 				EventHandler idle = null;
@@ -100,21 +102,20 @@ namespace WebScraper.Tests
 					}
 				};
 				Application.Idle += idle;
+				CurrentSessionControl session = Find<CurrentSessionControl>( main, "CurrentSessionControl" );
 				SearchCustomDataCollection collection = new SearchCustomDataCollection();
 				collection.SearchCustomDataList.Add( item );
-				using ( SearchCustomDataCollectionControl tabs = new SearchCustomDataCollectionControl() )
-				{
-					tabs.CustomDataCollection = collection;
-					tabs.BuildControls();
-					Control edit = tabs.Controls.Find( "btnEditCustomData", true )[0];
-					new SessionEditorTests.Clicker().Press( edit );
-				}
-				bool isOk = item.IsChanged;
+				session.CustomDataCollection = collection;
+				Find<CheckBox>( session, "chbSearchCustomData" ).Checked = true;
+				// A click leaves the focus on the button.
+				Control edit = Find<Control>( session, "btnEditCustomData" );
+				edit.Focus();
+				new SessionEditorTests.Clicker().Press( edit );
 				if ( error != null )
 				{
 					ExceptionDispatchInfo.Capture( error ).Throw();
 				}
-				return isOk;
+				return session.CustomDataCollection.SearchCustomDataList.Single();
 			}
 		}
 

@@ -131,6 +131,8 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             int selectedIndex = tcCustomDataCollection.SelectedIndex;
             if (Forms.CustomDataEditorForm.Edit((SearchCustomData)((Control)sender).Tag))
             {
+                // Mono's TabControl throws when its pages are cleared while a control on one has the focus.
+                tcCustomDataCollection.Focus();
                 BuildControls();
                 tcCustomDataCollection.SelectedIndex = selectedIndex;
             }
