@@ -448,7 +448,7 @@ namespace Engine.MultiThreading.WebScraper
 
 			if (downloader.RequestInfo.Level < maxDepth && depthType != Consts.UrlDepthType.NoPages)
 			{
-				Uri baseUri = new Uri(url);
+				Uri baseUri = HTTPUtils.CreateUri(url);
 				foreach (Match link in Regex.Matches(text, @"href\s*=\s*[""']?([^""'\s>#]+)", RegexOptions.IgnoreCase))
 				{
 					Uri linkUri;

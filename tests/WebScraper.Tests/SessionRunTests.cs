@@ -152,6 +152,28 @@ namespace WebScraper.Tests
 		}
 
 		[Fact]
+		public void AListWithLfEndingsLongerThanAPageOfTheCacheHasEveryUrlRequestedOnce()
+		{
+			WebScraperEngine list = Session( "LongList" );
+			string listFile = Path.Combine( folder, "long.txt" );
+			File.WriteAllText( listFile, string.Join( "\n", Enumerable.Range( 1, 1100 ).Select( n => site.Root + "u?n=" + n ) ) );
+			list.Settings["IsUseUrlList"] = true;
+			list.Settings["UrlListFile"] = listFile;
+			list.Settings["UrlDepth"] = Consts.UrlDepth.OnePage;
+			Run( list );
+			Assert.Equal( Enumerable.Range( 1, 1100 ).Select( n => "127.0.0.1/u?n=" + n ).OrderBy( u => u ), site.Requested.OrderBy( u => u ) );
+		}
+
+		[Fact]
+		public void TheLinksOfAStartUrlWithoutSchemeAreFollowed()
+		{
+			WebScraperEngine engine = Session( "NoScheme" );
+			engine.Settings["StartUrl"] = site.OtherRoot.Substring( "http://".Length ) + "p1";
+			Run( engine );
+			Assert.Contains( "localhost/p3", site.Requested );
+		}
+
+		[Fact]
 		public void StopEndsTheRunAbortedKeepingWhatWasFound()
 		{
 			site.Delays["/p1"] = 20000;

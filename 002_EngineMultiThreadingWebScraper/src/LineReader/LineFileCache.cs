@@ -65,6 +65,7 @@ namespace LineReader
             lines.Clear();
 
             using (StreamReader sr = new StreamReader(FilePath, Encoding.UTF8))
+            using (FileStream endings = File.OpenRead(FilePath))
             {
                 sr.BaseStream.Seek(cursorStreamPossition, System.IO.SeekOrigin.Begin);
 
@@ -72,9 +73,12 @@ namespace LineReader
                 string rowText;
                 while ((rowText = sr.ReadLine()) != null)
                 {
-                    // Each line counts its UTF-8 bytes plus 2 for a CR LF ending, so abc moves the
-                    // offset by 5; the offset matches the file only when lines end in CR LF.
-                    cursorStreamPossition = cursorStreamPossition + (Encoding.UTF8.GetByteCount(rowText) + 2);
+                    // Each line counts its UTF-8 bytes plus its ending as the file has it: 2 for
+                    // CR LF, 1 for LF or CR, none for a last line without one.
+                    cursorStreamPossition = cursorStreamPossition + Encoding.UTF8.GetByteCount(rowText);
+                    endings.Seek(cursorStreamPossition, SeekOrigin.Begin);
+                    int ending = endings.ReadByte();
+                    cursorStreamPossition = cursorStreamPossition + (ending == '\r' && endings.ReadByte() == '\n' ? 2 : ending < 0 ? 0 : 1);
 
                     if (rowText.Trim() == string.Empty)
                         continue;
