@@ -807,7 +807,6 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls {
             this.gbGeneral.Controls.Add(this.lblSessionTitle);
             this.gbGeneral.Dock = System.Windows.Forms.DockStyle.Top;
             this.gbGeneral.Location = new System.Drawing.Point(0, 3);
-            this.gbGeneral.MaximumSize = new System.Drawing.Size(775, 64);
             this.gbGeneral.Name = "gbGeneral";
             this.gbGeneral.Size = new System.Drawing.Size(760, 64);
             this.gbGeneral.TabIndex = 0;

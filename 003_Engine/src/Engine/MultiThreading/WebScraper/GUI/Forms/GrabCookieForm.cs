@@ -3,7 +3,8 @@ using System.Windows.Forms;
 namespace Engine.MultiThreading.WebScraper.GUI.Forms
 {
     /// <summary>
-    /// A browser window where the user signs in to the site; OK takes the page's cookie.
+    /// A browser window where the user signs in to the site; OK takes the page's cookie, and
+    /// answers Cancel when there is none.
     /// </summary>
     public class GrabCookieForm : Form
     {
@@ -19,7 +20,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Forms
             Text = "Sign in, then press OK";
             Width = 800; Height = 600;
             btnOk.Text = "OK";
-            btnOk.DialogResult = DialogResult.OK;
+            btnOk.Click += delegate { DialogResult = !string.IsNullOrEmpty(GrabbedCookie) ? DialogResult.OK : DialogResult.Cancel; };
             btnCancel.Text = "Cancel";
             btnCancel.DialogResult = DialogResult.Cancel;
             AcceptButton = btnOk;
