@@ -431,7 +431,7 @@ namespace Engine.MultiThreading.WebScraper
 				bool isMatched = false;
 				foreach (ParsedText node in dataTree)
 				{
-					foreach (ParsedMatch match in node.Parse(text))
+					foreach (ParsedMatch match in node.Rule is EmailRule ? ((EmailRule)node.Rule).ParsePage(node, text, url, downloader.Title) : node.Parse(text))
 					{
 						isMatched |= StoreMatch(match, url, downloader.Title);
 					}
@@ -524,11 +524,11 @@ namespace Engine.MultiThreading.WebScraper
 				FoundData.Add(match.Name, new List<string>());
 			}
 			int id;
-			if (!table.AddHashValueToHashList(match.Value.ToUpper(), out id))
+			if (!table.AddHashValueToHashList(match.Value, out id))
 			{
 				return false;
 			}
-			table.UpdateHashValue(match.Value.ToUpper(), table.AddItem(id.ToString(), string.Empty, new List<string> { match.Value }).ToString());
+			table.UpdateHashValue(match.Value, table.AddItem(id.ToString(), string.Empty, new List<string> { match.Value }).ToString());
 			FoundData[match.Name].Add(match.Value);
 			if (resultWriter != null)
 			{

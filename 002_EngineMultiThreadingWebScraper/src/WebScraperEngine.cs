@@ -13,6 +13,7 @@ using System.Text.RegularExpressions;
 using System.Xml;
 using Engine.MultiThreading.Web;
 using Engine.MultiThreading.Web.Expressions;
+using Engine.MultiThreading.Web.Model.Requester;
 using Engine.MultiThreading.Web.Rules;
 using Engine.MultiThreading.WebScraper.Filters;
 using Engine.MultiThreading.WebScraper.Override;
@@ -333,7 +334,8 @@ namespace Engine.MultiThreading.WebScraper
 
 		/// <summary>
 		/// A node for each kind of data the session searches, named as its results are; the
-		/// e-mail and phone/fax filters decide through their rules which values are kept.
+		/// e-mail and phone/fax filters decide through their rules which values are kept. With
+		/// isTextOnPageAddInResults, the texts the URL filter requires of a page are found too.
 		/// </summary>
 		public static List<ParsedText> BuildParsedTextTree(bool isSearchEmail, EmailFilter emailFilter, FaxPhoneFilter faxPhoneFilter, UrlFilter urlFilter, bool isSearchUrl,
 			bool isSearchDomain, bool isSearchMetaTag, bool isSearchPhone, bool isSearchFax, bool isSearchProxy, bool isTextOnPageAddInResults, bool isUseSearchEngines,
@@ -364,16 +366,21 @@ namespace Engine.MultiThreading.WebScraper
 			if (isSearchPhone)
 			{
 				tree.Add(new ParsedText(new RegularExpression("Phone", @"(?:phone|tel)[a-z]*\.?\s*:?\s*(\+?[0-9(][0-9 ().-]{5,}[0-9])"), false, false, true, false,
-					AddRule(new DigitsRule(faxPhoneFilter.PhoneMustContain, faxPhoneFilter.IsPhoneDigitsNumber ? faxPhoneFilter.PhoneDigitsNumber : 0)), true));
+					AddRule(new DigitsRule(faxPhoneFilter.PhoneMustContain, faxPhoneFilter.IsPhoneDigitsNumber ? faxPhoneFilter.PhoneDigitsNumber : 0, faxPhoneFilter.IsRemoveDuplicates)), true));
 			}
 			if (isSearchFax)
 			{
 				tree.Add(new ParsedText(new RegularExpression("Fax", @"fax[a-z]*\.?\s*:?\s*(\+?[0-9(][0-9 ().-]{5,}[0-9])"), false, false, true, false,
-					AddRule(new DigitsRule(faxPhoneFilter.FaxMustContain, faxPhoneFilter.IsFaxDigitsNumber ? faxPhoneFilter.FaxDigitsNumber : 0)), true));
+					AddRule(new DigitsRule(faxPhoneFilter.FaxMustContain, faxPhoneFilter.IsFaxDigitsNumber ? faxPhoneFilter.FaxDigitsNumber : 0, faxPhoneFilter.IsRemoveDuplicates)), true));
 			}
 			if (isSearchProxy)
 			{
 				tree.Add(new ParsedText(new RegularExpression("Proxy", @"\b(\d{1,3}(?:\.\d{1,3}){3}:\d{2,5})\b"), false, false, false, false, null, true));
+			}
+			if (isTextOnPageAddInResults)
+			{
+				tree.Add(new ParsedText(new RegularExpression("PageText", (urlFilter.IsSearchOnlyInMetaTags ? "<meta[^>]*?" : "") +
+					"(" + string.Join("|", urlFilter.PageMustContainsText.Where(t => t.Trim() != string.Empty).Select(t => Regex.Escape(t.Trim()))) + ")"), false, false, false, false, null, true));
 			}
 			return tree;
 		}
@@ -385,34 +392,66 @@ namespace Engine.MultiThreading.WebScraper
 		}
 
 		/// <summary>
-		/// Keeps the e-mails the filter's lists allow: none of a left-out mail service or domain,
-		/// none with a word to remove, only those with a word to include; with no duplicate domains,
-		/// one e-mail per domain.
+		/// Keeps the e-mails the filter's lists allow: none of a left-out domain, none with a word to
+		/// remove, only those with a word to include, and when so set only those of the page's site
+		/// (its host, "www." aside, under it or ending it) and of a page whose title holds a word; with no
+		/// duplicate domains, one e-mail per domain but for mail services and preferred ones; with
+		/// no duplicate URL domains, one per page host; with remove duplicates, none that differs
+		/// from a kept one only in case.
 		/// </summary>
 		private class EmailRule : ParsedTextAdditionalRule
 		{
 			private readonly EmailFilter filter;
 			private readonly HashSet<string> domains = new HashSet<string>();
+			private readonly HashSet<string> hosts = new HashSet<string>();
+			private readonly HashSet<string> emails = new HashSet<string>();
+			private string pageHost = string.Empty;
+			private string pageTitle = string.Empty;
 
 			public EmailRule(EmailFilter filter)
 			{
 				this.filter = filter;
 			}
 
+			/// <summary>
+			/// What the node finds in the page of the URL and title; with "collect domains w/o
+			/// e-mails", a page of which no e-mail is kept gives its host as a domain.
+			/// </summary>
+			public List<ParsedMatch> ParsePage(ParsedText node, string text, string url, string title)
+			{
+				pageHost = Regex.Replace(HTTPUtils.GetHost(url).ToUpper(), @"^WWW\.", "");
+				pageTitle = title.ToUpper();
+				List<ParsedMatch> matches = node.Parse(text);
+				if (matches.Count == 0 && filter.IsCollectDomainsWithoutEmails)
+				{
+					matches.Add(new ParsedMatch("Domain", HTTPUtils.GetHost(url)));
+				}
+				return matches;
+			}
+
 			public override bool IsValid(string value)
 			{
 				string email = value.ToUpper();
 				string domain = email.Substring(email.IndexOf('@') + 1);
-				if ((filter.IsExceptMailServices && Upper(filter.ExceptMailServices).Any(s => domain.Contains(s))) ||
-					(filter.IsRemoveAddressInTheseDomains && Upper(filter.RemoveAddressInTheseDomains).Any(s => domain.EndsWith(s))) ||
+				if ((filter.IsRemoveAddressInTheseDomains && Upper(filter.RemoveAddressInTheseDomains).Any(s => domain.EndsWith(s))) ||
 					(filter.IsRemoveAddressIfItContainsWords && Upper(filter.RemoveAddressIfItContainsWords).Any(s => email.Contains(s))) ||
-					(filter.IsIncludeAddressIfItContainsWords && !Upper(filter.IncludeAddressIfItContainsWords).Any(s => email.Contains(s))))
+					(filter.IsIncludeAddressIfItContainsWords && !Upper(filter.IncludeAddressIfItContainsWords).Any(s => email.Contains(s))) ||
+					(filter.IsEachEmailMustMatchUrlDomain && !("." + domain).EndsWith("." + pageHost) && !("." + pageHost).EndsWith("." + domain)) ||
+					(filter.IsIncludeAddressIfPageTitleContainsWords && !Upper(filter.IncludeAddressIfPageTitleContainsWords).Any(s => pageTitle.Contains(s))))
 				{
 					return false;
 				}
 				lock (domains)
 				{
-					return !filter.IsNoDuplicateDomains || domains.Add(domain);
+					bool isDuplicateDomain = filter.IsNoDuplicateDomains && domains.Contains(domain) &&
+						!(filter.IsExceptMailServices && Upper(filter.ExceptMailServices).Any(s => domain.Contains(s))) && !(filter.IsPreferences && Upper(filter.Preferences).Any(s => email.Contains(s)));
+					if (isDuplicateDomain || (filter.IsNoDuplicateUrlDomains && hosts.Contains(pageHost)) || (filter.RemoveDuplicates && !emails.Add(email)))
+					{
+						return false;
+					}
+					domains.Add(domain);
+					hosts.Add(pageHost);
+					return true;
 				}
 			}
 
@@ -423,23 +462,31 @@ namespace Engine.MultiThreading.WebScraper
 		}
 
 		/// <summary>
-		/// Keeps the numbers that hold one of the texts (when there are any) and at least the
-		/// number of digits (when one is set).
+		/// Keeps the numbers that hold one of the texts (when there are any) and at most the
+		/// number of digits (when one is set); with remove duplicates, none with the digits of a
+		/// kept one.
 		/// </summary>
 		private class DigitsRule : ParsedTextAdditionalRule
 		{
 			private readonly List<string> mustContain;
 			private readonly int digits;
+			private readonly bool isRemoveDuplicates;
+			private readonly HashSet<string> numbers = new HashSet<string>();
 
-			public DigitsRule(List<string> mustContain, int digits)
+			public DigitsRule(List<string> mustContain, int digits, bool isRemoveDuplicates)
 			{
 				this.mustContain = mustContain;
 				this.digits = digits;
+				this.isRemoveDuplicates = isRemoveDuplicates;
 			}
 
 			public override bool IsValid(string value)
 			{
-				return (mustContain.Count == 0 || mustContain.Any(s => value.Contains(s.Trim()))) && Regex.Replace(value, @"\D", "").Length >= digits;
+				string number = Regex.Replace(value, @"\D", "");
+				lock (numbers)
+				{
+					return (mustContain.Count == 0 || mustContain.Any(s => value.Contains(s.Trim()))) && (digits == 0 || number.Length <= digits) && (!isRemoveDuplicates || numbers.Add(number));
+				}
 			}
 		}
 

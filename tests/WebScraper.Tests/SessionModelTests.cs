@@ -119,7 +119,7 @@ namespace WebScraper.Tests
 			List<ParsedText> tree = WebScraperEngine.BuildParsedTextTree( true, emailFilter, new FaxPhoneFilter(), new UrlFilter(), false, false, false, true, false, false, false, false, false, "" );
 			string page = "<p>sales@shop.example, joe@freemail.example, info@shop.example</p><p>Phone: +1 (555) 123-4567</p><p>Fax: 555 765 4321</p>";
 
-			Assert.Equal( new[] { "sales@shop.example" }, tree[0].Parse( page ).Select( m => m.Value ) );
+			Assert.Equal( new[] { "sales@shop.example", "joe@freemail.example" }, tree[0].Parse( page ).Select( m => m.Value ) );
 			Assert.Equal( new[] { "+1 (555) 123-4567" }, tree[1].Parse( page ).Select( m => m.Value ) );
 		}
 

@@ -130,6 +130,42 @@ namespace WebScraper.Tests
 		}
 
 		[Fact]
+		public void TheEmailPhoneAndUrlFilterOptionsDecideWhatARunWrites()
+		{
+			site.Pages["/f"] = "<title>Contact us</title> x@other.test sales@shop.localhost info@shop.localhost vip@shop.localhost joe@mail.localhost ann@mail.localhost " +
+				"Joe@mail.localhost <p>Phone: 555 123 4567</p><p>Phone: 555 1234</p><p>Phone: +1 555 123 4567 89</p><p>Tel: (555) 123-4567</p> <a href=\"/g\">g</a>";
+			site.Pages["/g"] = "<title>About</title> Contact ok@else.localhost";
+			WebScraperEngine options = Session( "Options" );
+			options.Settings["StartUrl"] = site.OtherRoot + "f";
+			options.Settings["IsSearchPhone"] = true;
+			EmailFilter emailFilter = new EmailFilter { IsEachEmailMustMatchUrlDomain = true, IsIncludeAddressIfPageTitleContainsWords = true, IsNoDuplicateDomains = true,
+				IsExceptMailServices = true, IsPreferences = true, RemoveDuplicates = true };
+			emailFilter.IncludeAddressIfPageTitleContainsWords.Add( "contact" );
+			emailFilter.ExceptMailServices.Add( "mail.localhost" );
+			emailFilter.Preferences.Add( "vip" );
+			options.Settings["EmailFilter"] = emailFilter;
+			options.Settings["FaxPhoneFilter"] = new FaxPhoneFilter { IsPhoneDigitsNumber = true, PhoneDigitsNumber = 10, IsRemoveDuplicates = true };
+			UrlFilter urlFilter = new UrlFilter { IsTextOnPageAddInResults = true };
+			urlFilter.PageMustContainsText.AddRange( new[] { "Contact", "warehouse" } );
+			options.Settings["UrlFilter"] = urlFilter;
+			Run( options );
+			Assert.Equal( new[] { "sales@shop.localhost", "vip@shop.localhost", "joe@mail.localhost", "ann@mail.localhost" }, options.FoundData["Email"] );
+			Assert.Equal( new[] { "555 123 4567", "555 1234" }, options.FoundData["Phone"] );
+			Assert.Equal( new[] { "Contact" }, options.FoundData["PageText"] );
+
+			site.Pages["/h"] = "a@one.test b@one.test <a href=\"{other}k\">k</a> <a href=\"/e\">e</a>";
+			site.Pages["/k"] = "A@one.test";
+			site.Pages["/e"] = "no address";
+			WebScraperEngine sites = Session( "Sites" );
+			sites.Settings["StartUrl"] = site.Root + "h";
+			sites.Settings["UrlDepthType"] = Consts.UrlDepthType.PagesAndOffsite;
+			sites.Settings["EmailFilter"] = new EmailFilter { IsNoDuplicateUrlDomains = true, IsCollectDomainsWithoutEmails = true };
+			Run( sites );
+			Assert.Equal( new[] { "a@one.test", "A@one.test" }, sites.FoundData["Email"] );
+			Assert.Equal( new[] { "127.0.0.1" }, sites.FoundData["Domain"] );
+		}
+
+		[Fact]
 		public void UrlListAndSearchEngineSessionsReadTheirPages()
 		{
 			WebScraperEngine list = Session( "List" );
