@@ -24,6 +24,7 @@ using Engine.MultiThreading.WebScraper.Search;
 using Keywords;
 using LineReader;
 using WDEPro.Addin.Common;
+using WDEPro.Addin.Common.Model;
 using WDEPro.Addin.Common.Model.Abstract;
 using Names = Engine.MultiThreading.WebScraper.Consts.SessionSettingNames;
 
@@ -48,6 +49,11 @@ namespace Engine.MultiThreading.WebScraper
 		private List<ProxyServer> proxies;
 		private int proxyIndex;
 		private int scheduledCount;
+		/// <summary>
+		/// The search engines' or the add-in's emitter of a session that uses them; it judges the
+		/// pages and links the run reads.
+		/// </summary>
+		private ISearchEngineUrlEmitter urlEmitter;
 		private Timer progressTimer;
 
 		public int TaskSavedStatesInPercents { get { return 100; } }
@@ -114,7 +120,7 @@ namespace Engine.MultiThreading.WebScraper
 			{
 				WebScraperEngine engine = new WebScraperEngine(true);
 				engine.SetXml(File.ReadAllText(session.FileName));
-				engine.Settings[Names.SessionGuid] = Guid.NewGuid().ToString();
+				engine.Settings[Names.SessionGuid] = NewSessionGuid((string)engine.Settings[Names.SessionGuid]);
 				engine.batchSession = session;
 				engine.DispatcherStatusReceiver = BatchStatusReceiver;
 				BatchEngine = engine;
@@ -164,7 +170,7 @@ namespace Engine.MultiThreading.WebScraper
 			}
 			else if ((bool)Settings[Names.IsUseSearchEngines] || (bool)Settings[Names.IsUseAddins])
 			{
-				if (((string)Settings[Names.KeywordsForSearchEngines]).Trim() == string.Empty)
+				if ((bool)Settings[Names.IsUseSearchEngines] && ((string)Settings[Names.KeywordsForSearchEngines]).Trim() == string.Empty)
 				{
 					throw new Exception("The field 'Keywords' is empty.");
 				}
@@ -275,7 +281,8 @@ namespace Engine.MultiThreading.WebScraper
 			{
 				maxDepth = 1;
 				depthType = Consts.UrlDepthType.PagesAndOffsite;
-				ISearchEngineUrlEmitter emitter = SearchEngineUrlEmitter();
+				ISearchEngineUrlEmitter emitter = urlEmitter = SearchEngineUrlEmitter();
+				emitter.ResultParsing += result => FollowResult(result, string.Empty);
 				for (string[] urls = emitter.EmitSearchEngineUrls(); urls.Length > 0; urls = emitter.EmitSearchEngineUrls())
 				{
 					foreach (string url in urls)
@@ -371,7 +378,7 @@ namespace Engine.MultiThreading.WebScraper
 						proxy = Engine.proxies[Engine.proxyIndex++ % Engine.proxies.Count];
 					}
 				}
-				NetworkCredential credentials = requestInfo.Level == 0 && (bool)Engine.Settings[Names.IsFirstPageAuthentification] ?
+				NetworkCredential credentials = (requestInfo.Level == 0 && (bool)Engine.Settings[Names.IsFirstPageAuthentification]) || (Engine.urlEmitter != null && Engine.urlEmitter.DoesUrlRequireAuthorization(requestInfo.URL)) ?
 					new NetworkCredential((string)Engine.Settings[Names.UserName], (string)Engine.Settings[Names.UserPassword]) : null;
 				info.Download(requestInfo.URL, requestInfo.Referer, requestInfo.Level, proxy, (string)Engine.Settings[Names.UserAgent], credentials);
 			}
@@ -421,6 +428,17 @@ namespace Engine.MultiThreading.WebScraper
 			{
 				text = HTTPUtils.GetHtmlPageFromStream(stream, 65536, ref downloader.CharacterSet, true);
 			}
+			string bodyRedirect = null;
+			if (urlEmitter != null && urlEmitter.DoesUrlRequireAuthorization(downloader.RequestInfo.URL) && !urlEmitter.DidBodyAuthorize(url, text))
+			{
+				info.StateDescription = System.Net.HttpStatusCode.Unauthorized.ToString();
+				return;
+			}
+			if (urlEmitter != null && urlEmitter.HasBodyRedirect(url, text, ref bodyRedirect))
+			{
+				Schedule(bodyRedirect, url, downloader.RequestInfo.Level);
+				return;
+			}
 			foreach (string remove in urlFilter.RemoveTheseTextsFromWebPage.Where(r => r.Trim() != string.Empty))
 			{
 				text = text.Replace(remove.Trim(), string.Empty);
@@ -446,6 +464,11 @@ namespace Engine.MultiThreading.WebScraper
 				info.StateDescription = HttpStatusCode.Filtered;
 			}
 
+			bool isResultPage = urlEmitter != null && downloader.RequestInfo.Level == 0;
+			if (isResultPage)
+			{
+				FollowResult(urlEmitter.Parse(new Uri(downloader.RequestInfo.URL), new Uri(url), downloader.FileName, text), url);
+			}
 			if (downloader.RequestInfo.Level < maxDepth && depthType != Consts.UrlDepthType.NoPages)
 			{
 				Uri baseUri = new Uri(url);
@@ -453,11 +476,34 @@ namespace Engine.MultiThreading.WebScraper
 				{
 					Uri linkUri;
 					if (Uri.TryCreate(baseUri, WebUtility.HtmlDecode(link.Groups[1].Value), out linkUri) && (linkUri.Scheme == Uri.UriSchemeHttp || linkUri.Scheme == Uri.UriSchemeHttps) &&
+						(!isResultPage || IsResultLinkValid(ref linkUri)) &&
 						IsLinkAccepted(linkUri, downloader.RequestInfo.Host))
 					{
 						Schedule(linkUri.AbsoluteUri, url, downloader.RequestInfo.Level + 1);
 					}
 				}
+			}
+		}
+
+		/// <summary>
+		/// The emitter's word on a link of a search engine's result page: false keeps it from being
+		/// followed, and a URL it gives replaces the link.
+		/// </summary>
+		private bool IsResultLinkValid(ref Uri link)
+		{
+			string updatedUrl;
+			return urlEmitter.IsValidHyperLinkFromSearchEngineResultPage(new AddinHyperLink { Url = link.AbsoluteUri }, out updatedUrl) &&
+				(updatedUrl == null || Uri.TryCreate(link, updatedUrl, out link));
+		}
+
+		/// <summary>
+		/// Follows the pages the emitter read from a search engine's result page.
+		/// </summary>
+		private void FollowResult(SearchEngineResult result, string referer)
+		{
+			foreach (string url in result == null ? new string[0] : result.Urls)
+			{
+				Schedule(url, referer, 1);
 			}
 		}
 

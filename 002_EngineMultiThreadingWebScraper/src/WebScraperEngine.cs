@@ -94,6 +94,17 @@ namespace Engine.MultiThreading.WebScraper
 		}
 
 		/// <summary>
+		/// A new GUID for a session given one (a batch run, a session file loaded), with a copy of
+		/// the session's search-engine list.
+		/// </summary>
+		public static string NewSessionGuid(string sessionGuid)
+		{
+			string newGuid = Guid.NewGuid().ToString();
+			File.Copy(SearchEnginesFileForSession(sessionGuid), SearchEnginesFileForSession(newGuid), true);
+			return newGuid;
+		}
+
+		/// <summary>
 		/// The user's proxy list, made from the list the program ships.
 		/// </summary>
 		public static string ProxyServersFile

@@ -109,5 +109,28 @@ namespace WebScraper.Tests
 			CustomDataEditorTests.WaitFor( () => form.IsDisposed );
 			Assert.Equal( new[] { "\"Data\",\"Value\"", "\"Email\",\"a@site.test\"" }, File.ReadAllLines( output ) );
 		}
+
+		[Fact]
+		public void ASearchEnginesSessionSavedByTheEditorRunsFromTheCommandLineWithItsEngines()
+		{
+			site.Pages["/search?q=tea"] = "<a href=\"/p1\">1</a>";
+			string file = Path.Combine( folder, "search.xml" );
+			using ( CurrentSessionForm editor = new CurrentSessionForm() )
+			{
+				editor.Show();
+				CurrentSessionControl control = Find<CurrentSessionControl>( editor, c => true );
+				control.IsUseSearchEngines = true;
+				control.KeywordsForSearchEngines = "tea";
+				File.WriteAllText( WebScraperEngine.SearchEnginesFileForSession( control.SessionGuid ),
+					"{Local} {LocalSearch} {" + site.Root + "search?q={SEARCH_KEYWORD}} {Enabled}\r\n" );
+				control.SaveCurrentSessionToFiles( file, new string[0] );
+			}
+			string output = Path.Combine( folder, "out.csv" );
+			Program.ParseCommandLine( new[] { "/load", file, "/output", output, "/exit" } );
+			CurrentSessionForm form = new CurrentSessionForm();
+			form.Show();
+			CustomDataEditorTests.WaitFor( () => form.IsDisposed );
+			Assert.Equal( new[] { "\"Data\",\"Value\"", "\"Email\",\"b@site.test\"" }, File.ReadAllLines( output ) );
+		}
 	}
 }

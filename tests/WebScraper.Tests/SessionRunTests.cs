@@ -9,6 +9,9 @@ using Engine.MultiThreading.WebScraper;
 using Engine.MultiThreading.WebScraper.Filters;
 using Engine.MultiThreading.WebScraper.Override;
 using SessionStorage;
+using WDEPro.Addin.Common;
+using WDEPro.Addin.Common.Model;
+using WDEPro.Addin.Common.Model.Abstract;
 using Xunit;
 
 namespace WebScraper.Tests
@@ -149,6 +152,51 @@ namespace WebScraper.Tests
 				"{Local} {Shop} {" + site.Root + "search?q={SEARCH_KEYWORD}} {Enabled}\r\n" );
 			Run( search );
 			Assert.Equal( new[] { "d@site.test" }, search.FoundData["Email"] );
+		}
+
+		/// <summary>
+		/// Takes the default engines' URLs, refuses the result page's link to p3, puts p2 in place
+		/// of its link to p1 and reads the off page from it.
+		/// </summary>
+		private class Addin : CommonAddin, ISearchEngineUrlEmitter
+		{
+			private ISearchEngineUrlEmitter defaultEmitter;
+			public override string Name { get { return "Test"; } }
+			public override ISearchEngineUrlEmitter SearchEngineUrlEmitter { get { return this; } }
+			public IKeywordGenerator KeywordGenerator { get; set; }
+			public ISearchEngineUrlEmitter DefaultUrlEmitter { set { defaultEmitter = value; } }
+			public event Action<SearchEngineResult> ResultParsing { add { } remove { } }
+			public string[] EmitSearchEngineUrls() { return defaultEmitter.EmitSearchEngineUrls(); }
+			public bool DoesUrlRequireAuthorization( string url ) { return false; }
+			public bool DidBodyAuthorize( string url, string body ) { return true; }
+			public bool HasBodyRedirect( string url, string body, ref string redirectedUrl ) { return false; }
+
+			public bool IsValidHyperLinkFromSearchEngineResultPage( AddinHyperLink link, out string updatedUrl )
+			{
+				updatedUrl = link.Url.EndsWith( "/p1" ) ? link.Url.Replace( "/p1", "/p2" ) : null;
+				return !link.Url.EndsWith( "/p3" );
+			}
+
+			public SearchEngineResult Parse( Uri referrerSearchEngineUri, Uri downloadedUri, string cachedBodyFileName, string body )
+			{
+				return new SearchEngineResult { Urls = new[] { new Uri( downloadedUri, "/off" ).AbsoluteUri } };
+			}
+		}
+
+		[Fact]
+		public void AnAddinSessionAsksForTheEscapedKeywordsAndTheAddinJudgesTheResultPage()
+		{
+			site.Pages["/search?q=c%23%20tools"] = "<a href=\"/p1\">1</a> <a href=\"/p3\">3</a>";
+			WebScraperEngine engine = Session( "Addin" );
+			engine.Settings["IsUseAddins"] = true;
+			engine.Settings["ActiveAddin"] = new Addin();
+			engine.Settings["KeywordsForSearchEngines"] = "c# tools";
+			File.WriteAllText( WebScraperEngine.SearchEnginesFileForSession( (string)engine.Settings["SessionGuid"] ),
+				"{Local} {LocalSearch} {" + site.Root + "search?q={SEARCH_KEYWORD}} {Enabled}\r\n" );
+			Run( engine );
+
+			Assert.Contains( "127.0.0.1/search?q=c%23%20tools", site.Requested );
+			Assert.Equal( new[] { "a@site.test", "c@site.test", "e@off.test" }, engine.FoundData["Email"].OrderBy( e => e ) );
 		}
 
 		[Fact]

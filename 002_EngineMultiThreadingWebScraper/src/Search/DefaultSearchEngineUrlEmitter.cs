@@ -61,7 +61,7 @@ namespace Engine.MultiThreading.WebScraper.Search
                 int tempCurrentSearchEngineIndex;
                 // GetNextUrl reports the engine position it used through the out parameter, and
                 // that position is stored for the next call.
-                urls = searchEngines.GetNextUrl(CurrentSearchEngineIndex, keyword, out tempCurrentSearchEngineIndex);
+                urls = searchEngines.GetNextUrl(CurrentSearchEngineIndex, HttpUtility.UrlEncode(keyword), out tempCurrentSearchEngineIndex);
                 CurrentSearchEngineIndex = tempCurrentSearchEngineIndex;
 
                 // An empty result means no engine is left for this keyword. Example: after the

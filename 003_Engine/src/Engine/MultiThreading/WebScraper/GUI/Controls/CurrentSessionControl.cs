@@ -950,7 +950,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls {
 
                     webScraperEngine.Settings["SessionGroup"] = group;
                     webScraperEngine.Settings["SessionTitle"] = title;
-                    webScraperEngine.Settings["SessionGuid"] = Guid.NewGuid().ToString();
+                    webScraperEngine.Settings["SessionGuid"] = WebScraperEngine.NewSessionGuid((string)webScraperEngine.Settings["SessionGuid"]);
                     webScraperEngine.Settings["ResultFileName"] = Engine.MultiThreading.Common.EngineUtils.GetSafeFileName(title); 
                     
                     // Set before the controls are filled, so they are editable; on the very first
@@ -1050,6 +1050,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls {
                         ChangeEnabledUserNameAndPasssword();
                         UpdateDepthControl();
                         UpdateSearchCustomData();
+                        edtSearchEngineKeywords_Leave(null, null);
                         this.FindForm().AcceptButton.PerformClick();
                     } else {
                         MessageBox.Show("File ''" + CmdSession.InputSessionFileName + "'' not found", this.FindForm().Text, MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -20,12 +20,12 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls.Addins
         }
 
         /// <summary>
-        /// Null when none is chosen.
+        /// Null when none is chosen; the add-in of the given one's name is chosen.
         /// </summary>
         public CommonAddin ActiveAddin
         {
             get { return cmbAddins.SelectedItem as CommonAddin; }
-            set { cmbAddins.SelectedItem = value; }
+            set { cmbAddins.SelectedItem = cmbAddins.Items.Cast<CommonAddin>().FirstOrDefault(a => value != null && a.Name == value.Name); }
         }
 
         public void Fill(IEnumerable<CommonAddin> addins)
