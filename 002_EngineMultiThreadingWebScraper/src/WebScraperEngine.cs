@@ -95,6 +95,17 @@ namespace Engine.MultiThreading.WebScraper
 		}
 
 		/// <summary>
+		/// A new GUID for a session given one (a batch run, a session file loaded), with a copy of
+		/// the session's search-engine list.
+		/// </summary>
+		public static string NewSessionGuid(string sessionGuid)
+		{
+			string newGuid = Guid.NewGuid().ToString();
+			File.Copy(SearchEnginesFileForSession(sessionGuid), SearchEnginesFileForSession(newGuid), true);
+			return newGuid;
+		}
+
+		/// <summary>
 		/// The user's proxy list, made from the list the program ships.
 		/// </summary>
 		public static string ProxyServersFile
@@ -377,9 +388,9 @@ namespace Engine.MultiThreading.WebScraper
 			{
 				tree.Add(new ParsedText(new RegularExpression("Proxy", @"\b(\d{1,3}(?:\.\d{1,3}){3}:\d{2,5})\b"), false, false, false, false, null, true));
 			}
-			if (isTextOnPageAddInResults)
+			if (isTextOnPageAddInResults && urlFilter.PageMustContainsText.Any(t => t.Trim() != string.Empty))
 			{
-				tree.Add(new ParsedText(new RegularExpression("PageText", (urlFilter.IsSearchOnlyInMetaTags ? "<meta[^>]*?" : "") +
+				tree.Add(new ParsedText(new RegularExpression("PageText", "(?i)" + (urlFilter.IsSearchOnlyInMetaTags ? "<meta[^>]*?" : "") +
 					"(" + string.Join("|", urlFilter.PageMustContainsText.Where(t => t.Trim() != string.Empty).Select(t => Regex.Escape(t.Trim()))) + ")"), false, false, false, false, null, true));
 			}
 			return tree;
