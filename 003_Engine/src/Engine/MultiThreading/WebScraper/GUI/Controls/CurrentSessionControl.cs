@@ -491,7 +491,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls {
             // no URL list file, and every other read expects its key to exist.
             IsUseUrlList = webScraperEngine.Settings.Contains("IsUseUrlList") ? (bool)webScraperEngine.Settings["IsUseUrlList"] : false;
             UrlListFile = webScraperEngine.Settings.Contains("UrlListFile") ? (string)webScraperEngine.Settings["UrlListFile"] : string.Empty;
-            IsUseStartUrl = !IsUseSearchEngines && !IsUseUrlList;
+            IsUseStartUrl = !IsUseSearchEngines && !IsUseUrlList && !IsUseAddins;
             urlFilter = ((UrlFilter)webScraperEngine.Settings["UrlFilter"]);
             emailFilter = (EmailFilter)webScraperEngine.Settings["EmailFilter"];
             faxPhoneFilter = (FaxPhoneFilter)webScraperEngine.Settings["FaxPhoneFilter"];
