@@ -431,12 +431,12 @@ namespace Engine.MultiThreading.WebScraper
 			{
 				text = HTTPUtils.GetHtmlPageFromStream(stream, 65536, ref downloader.CharacterSet, true);
 			}
-			string bodyRedirect = null;
 			if (urlEmitter != null && urlEmitter.DoesUrlRequireAuthorization(downloader.RequestInfo.URL) && !urlEmitter.DidBodyAuthorize(url, text))
 			{
 				info.StateDescription = System.Net.HttpStatusCode.Unauthorized.ToString();
 				return;
 			}
+			string bodyRedirect = null;
 			if (urlEmitter != null && urlEmitter.HasBodyRedirect(url, text, ref bodyRedirect))
 			{
 				Schedule(bodyRedirect, url, downloader.RequestInfo.Level);

@@ -430,12 +430,13 @@ namespace Engine.MultiThreading.WebScraper
 			/// </summary>
 			public List<ParsedMatch> ParsePage(ParsedText node, string text, string url, string title)
 			{
-				pageHost = Regex.Replace(HTTPUtils.GetHost(url).ToUpper(), @"^WWW\.", "");
+				string host = HTTPUtils.GetHost(url);
+				pageHost = Regex.Replace(host.ToUpper(), @"^WWW\.", "");
 				pageTitle = title.ToUpper();
 				List<ParsedMatch> matches = node.Parse(text);
 				if (matches.Count == 0 && filter.IsCollectDomainsWithoutEmails)
 				{
-					matches.Add(new ParsedMatch("Domain", HTTPUtils.GetHost(url)));
+					matches.Add(new ParsedMatch("Domain", host));
 				}
 				return matches;
 			}

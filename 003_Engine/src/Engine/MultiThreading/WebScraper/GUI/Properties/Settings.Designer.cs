@@ -14,8 +14,8 @@ namespace Engine.MultiThreading.WebScraper.GUI.Properties {
         }
         
         /// <summary>
-        /// Mono saves a setting not read since the settings were loaded as an empty value, so each
-        /// is read first.
+        /// Mono gives a value taken from its default an empty serialized form, which Save would
+        /// write; each value is assigned again first, so it is written as it is.
         /// </summary>
         public override void Save() {
             foreach (global::System.Configuration.SettingsPropertyValue value in this.PropertyValues) {
