@@ -240,11 +240,11 @@ namespace WebScraper.Tests
 		{
 			WebScraperEngine list = Session( "LongList" );
 			string listFile = Path.Combine( folder, "long.txt" );
-			File.WriteAllText( listFile, string.Join( "\n", Enumerable.Range( 1, 1100 ).Select( n => site.Root + "u?n=" + n ) ) );
+			File.WriteAllText( listFile, string.Join( "\n", Enumerable.Range( 1, 1100 ).Select( n => site.Root + "u?n=" + n ) ), new System.Text.UTF8Encoding( true ) );
 			list.Settings["IsUseUrlList"] = true;
 			list.Settings["UrlListFile"] = listFile;
 			list.Settings["UrlDepth"] = Consts.UrlDepth.OnePage;
-			Run( list );
+			Assert.Equal( 1100, Run( list ).Last.TotalTasksCount );
 			Assert.Equal( Enumerable.Range( 1, 1100 ).Select( n => "127.0.0.1/u?n=" + n ).OrderBy( u => u ), site.Requested.OrderBy( u => u ) );
 		}
 

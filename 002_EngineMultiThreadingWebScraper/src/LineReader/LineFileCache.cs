@@ -59,6 +59,7 @@ namespace LineReader
         /// <summary>
         /// Replaces the page with lines read from the given byte offset, and advances the offset
         /// past every line read, blank ones included, so it ends just after the last line taken.
+        /// From offset 0 it also counts a UTF-8 byte-order mark, which the reader skips.
         /// </summary>
         public void LoadLinesFrom(ref long cursorStreamPossition)
         {
@@ -68,6 +69,8 @@ namespace LineReader
             using (FileStream endings = File.OpenRead(FilePath))
             {
                 sr.BaseStream.Seek(cursorStreamPossition, System.IO.SeekOrigin.Begin);
+                if (cursorStreamPossition == 0 && endings.ReadByte() == 0xEF && endings.ReadByte() == 0xBB && endings.ReadByte() == 0xBF)
+                    cursorStreamPossition = 3;
 
                 // Read
                 string rowText;
