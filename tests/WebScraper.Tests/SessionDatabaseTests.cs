@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Engine.MultiThreading;
+using Engine.MultiThreading.Common;
+using Engine.State;
 using SessionStorage;
 using Xunit;
 
@@ -67,6 +70,47 @@ namespace WebScraper.Tests
 
 			SessionDatabase.DeleteSession( first );
 			Assert.Single( SessionDatabase.GetSessions( day.AddHours( -1 ), day.AddDays( 2 ), string.Empty ) );
+			Assert.Equal( 0, SessionDatabase.CountAllSessions() );
+		}
+
+		[Fact]
+		public void ItemsLinksAndASessionGroupAreDeletedByTheirOwnColumns()
+		{
+			Open();
+			foreach ( string table in new[] { "Items (ID INTEGER PRIMARY KEY, Parent INTEGER, Type TEXT, Name TEXT, Data TEXT, Value TEXT)",
+				"ItemLinks (ID INTEGER PRIMARY KEY, Type INTEGER)", "SessionItems (ID INTEGER PRIMARY KEY, SessionId INTEGER)", "Attachments (ID INTEGER PRIMARY KEY, MessageId INTEGER)" } )
+				SessionDatabase.GetConnection().Execute( "CREATE TABLE " + table );
+			ConnectionOptions parent = new ConnectionOptions { Location = "list" };
+			SessionDatabase.SaveItem( parent, "parent" );
+			SessionDatabase.SaveItem( new ConnectionOptions { Location = "url", Limit = parent.Timeout }, "child" );
+			SessionDatabase.DeleteChildren( parent.Timeout );
+			List<KeyValuePair<ConnectionOptions, string>> children = new List<KeyValuePair<ConnectionOptions, string>>();
+			SessionDatabase.LoadChildren( parent.Timeout, children );
+			Assert.Empty( children );
+			Assert.Equal( "parent", SessionDatabase.GetItemText( parent ) );
+
+			SessionDatabase.GetConnection().Execute( "INSERT INTO ItemLinks VALUES (5, 9)" );
+			Assert.Equal( new[] { 9, 0 }, new[] { SessionDatabase.GetItemId( 5 ), SessionDatabase.GetItemId( 6 ) } );
+
+			// Session 3 has a message (id 40) with an attachment, session 4 has none; both have session items.
+			SessionDatabase.GetConnection().Execute( "INSERT INTO Messages (ID, Progress, SessionId) VALUES (40, 0, 3); INSERT INTO Attachments VALUES (1, 40); " +
+				"INSERT INTO SessionItems (SessionId) VALUES (3); INSERT INTO SessionItems (SessionId) VALUES (4)" );
+			SessionDatabase.DeleteSessionGroup( new SessionInfo { Id = 3, gt4oQnNMjO = 3 } );
+			SessionDatabase.DeleteSessionGroup( new SessionInfo { Id = 4, gt4oQnNMjO = 4 } );
+			Assert.Equal( 0, EngineUtils.ToInt( SessionDatabase.GetConnection().GetScalar( "SELECT (SELECT count(*) FROM Attachments) + (SELECT count(*) FROM Messages) + (SELECT count(*) FROM SessionItems)" ) ) );
+		}
+
+		[Fact]
+		public void AFailedSchemaUpgradeLeavesNoTransactionOpen()
+		{
+			SessionDatabase.GetConnection().Settings["FilePath"] = Path.Combine( folder, "sessions.db" );
+			SessionDatabase.GetConnection().Settings["IsExclusive"] = false;
+			SessionDatabase.GetConnection().Open();
+			SessionDatabase.IsConnected = true;
+			SessionDatabase.GetConnection().Execute( "CREATE TABLE Version (Version integer)" );
+			Assert.ThrowsAny<Exception>( () => SessionDatabase.UpgradeSchema() );
+			SessionDatabase.GetConnection().StartTransaction();
+			SessionDatabase.GetConnection().RollbackTransaction();
 		}
 
 		[Fact]

@@ -63,24 +63,32 @@ namespace SessionStorage
             }
 
             Database.StartTransaction();
+            try
+            {
+                Database.Execute(string.Format("CREATE TABLE IF NOT EXISTS {0} (ID integer PRIMARY KEY, Version integer); INSERT OR IGNORE INTO {0}(Id, Version) VALUES(1, {1})", SessionSchema.VersionTable, SchemaVersion));
 
-            Database.Execute(string.Format("CREATE TABLE IF NOT EXISTS {0} (ID integer PRIMARY KEY, Version integer); INSERT OR IGNORE INTO {0}(Id, Version) VALUES(1, {1})", SessionSchema.VersionTable, SchemaVersion));
+                Database.Execute(string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, Name text NULL)", SessionSchema.GroupsTable));
 
-            Database.Execute(string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, Name text NULL)", SessionSchema.GroupsTable));
+                Database.Execute(string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, Name text NULL)", SessionSchema.TitlesTable));
 
-            Database.Execute(string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, Name text NULL)", SessionSchema.TitlesTable));
+                Database.Execute(string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, Name text NULL)", SessionSchema.NamesTable));
 
-            Database.Execute(string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, Name text NULL)", SessionSchema.NamesTable));
+                Database.Execute(string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, SessionId INTEGER NULL, GroupName TEXT, Name TEXT, Data TEXT NULL, StartTime TEXT NULL, PauseTime TEXT NULL, StopTime TEXT NULL)", SessionSchema.SessionsTable));
 
-            Database.Execute(string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, SessionId INTEGER NULL, GroupName TEXT, Name TEXT, Data TEXT NULL, StartTime TEXT NULL, PauseTime TEXT NULL, StopTime TEXT NULL)", SessionSchema.SessionsTable));
+                Database.Execute(string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, MsgType integer NULL, msgText Text, DateTime Text, Progress Real Not Null, Att1 text NULL, Att2 Text NULL, Att3 Text NULL, SessionId Integer, Disk Text, Tag Text)", SessionSchema.MessagesTable));
 
-            Database.Execute(string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, MsgType integer NULL, msgText Text, DateTime Text, Progress Real Not Null, Att1 text NULL, Att2 Text NULL, Att3 Text NULL, SessionId Integer, Disk Text, Tag Text)", SessionSchema.MessagesTable));
+                Database.Execute(string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, MessageId integer NOT NULL)", SessionSchema.MessageLinksTable));
 
-            Database.Execute(string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INTEGER PRIMARY KEY NOT NULL, MessageId integer NOT NULL)", SessionSchema.MessageLinksTable));
+                Database.Execute(string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INT PRIMARY KEY NOT NULL, DateTime TEXT NOT NULL, Count INTEGER NOT NULL, Bytes INTEGER NULL, ElapsedMilliseconds TEXT NULL)", SessionSchema.StatisticsTable));
 
-            Database.Execute(string.Format("CREATE TABLE IF NOT EXISTS {0} (ID INT PRIMARY KEY NOT NULL, DateTime TEXT NOT NULL, Count INTEGER NOT NULL, Bytes INTEGER NULL, ElapsedMilliseconds TEXT NULL)", SessionSchema.StatisticsTable));
-
-            Database.CommitTransaction();
+                Database.CommitTransaction();
+            }
+            catch
+            {
+                // A failed statement undoes the whole upgrade, so no transaction is left open.
+                Database.RollbackTransaction();
+                throw;
+            }
         }
 
         public static void RunMigrations()
@@ -283,10 +291,10 @@ namespace SessionStorage
             }
 
             // Yields the largest data value among the values that occur more than five times.
-            return (int)Database.GetScalar(
+            return EngineUtils.ToInt(Database.GetScalar(
                 string.Format(
                 "SELECT  MAX(S.{0}) AS {0} FROM ( SELECT {0} FROM {1} GROUP BY {0} HAVING  COUNT({0}) > 5 ORDER BY {0} DESC ) AS S",
-                SessionSchema.DataColumn, SessionSchema.SessionsTable));
+                SessionSchema.DataColumn, SessionSchema.SessionsTable)));
         }
         public static SessionInfo[] GetSessions(DateTime dateTimeStart, DateTime dateTimeEnd, string sessionGroup)
         {
@@ -387,7 +395,7 @@ namespace SessionStorage
         {
             if (parentId != 0)
             {
-                string query = string.Format("DELETE FROM {0} WHERE ID ={1}", SessionSchema.ItemsTable, parentId);
+                string query = string.Format("DELETE FROM {0} WHERE {1} ={2}", SessionSchema.ItemsTable, SessionSchema.ParentColumn, parentId);
                 Database.Execute(query);
             }
         }
@@ -485,22 +493,20 @@ namespace SessionStorage
                 }
             }
 
-            // With no messages the list is empty, and all the deletes are skipped, since IN ()
-            // would not be valid SQL.
+            // With no messages the list is empty, and the attachment and message deletes are
+            // skipped, since IN () would not be valid SQL.
             if (ids.Length != 0)
             {
                 // Attachments go before their messages, so no attachment row is left pointing at a
                 // deleted message id.
-                Database.Execute(string.Format("DELETE FROM {0} WHERE {1} IN ({2})", SessionSchema.AttachmentsTable, SessionSchema.SessionIdColumn, ids.ToString()));
+                Database.Execute(string.Format("DELETE FROM {0} WHERE {1} IN ({2})", SessionSchema.AttachmentsTable, SessionSchema.MessageIdColumn, ids.ToString()));
 
                 Database.Execute(string.Format("DELETE FROM {0} WHERE {1} IN ({2})", SessionSchema.MessagesTable, SessionSchema.IdColumn, ids.ToString()));
-
-
-                Database.Execute(string.Format("DELETE FROM {0} WHERE {1} = {2}", SessionSchema.SessionItemsTable, SessionSchema.SessionIdColumn, e.gt4oQnNMjO));
-
-                Database.Execute(string.Format("DELETE FROM {0} WHERE {1} = {2}", SessionSchema.ItemsTable, SessionSchema.TypeColumn, e.Id));
-
             }
+
+            Database.Execute(string.Format("DELETE FROM {0} WHERE {1} = {2}", SessionSchema.SessionItemsTable, SessionSchema.SessionIdColumn, e.gt4oQnNMjO));
+
+            Database.Execute(string.Format("DELETE FROM {0} WHERE {1} = {2}", SessionSchema.ItemsTable, SessionSchema.TypeColumn, e.Id));
         }
         public static int GetOrCreateId(string name)
         {
@@ -591,12 +597,12 @@ namespace SessionStorage
 
             int result = 0;
 
-            valueObj = Database.GetScalar(string.Format("SELECT {2} FROM {0} WHERE {1} = {3}", SessionSchema.ItemLinksTable, SessionSchema.TypeColumn, SessionSchema.KeyColumn, id));
+            valueObj = EngineUtils.ToInt(Database.GetScalar(string.Format("SELECT {2} FROM {0} WHERE {1} = {3}", SessionSchema.ItemLinksTable, SessionSchema.KeyColumn, SessionSchema.TypeColumn, id)));
             // When there is no stored value or it is zero, the largest value for the key is used
             // instead and stored back, so later reads find it directly.
             if (valueObj == null || (int)valueObj == 0)
             {
-                valueObj = Database.GetScalar(string.Format("SELECT MAX({2}) FROM {0} WHERE {1} = {3}", SessionSchema.ItemLinksTable, SessionSchema.TypeColumn, SessionSchema.KeyColumn, id));
+                valueObj = EngineUtils.ToInt(Database.GetScalar(string.Format("SELECT MAX({2}) FROM {0} WHERE {1} = {3}", SessionSchema.ItemLinksTable, SessionSchema.TypeColumn, SessionSchema.KeyColumn, id)));
                 if (valueObj != null)
                 {
                     UpdateItemId(id, (int)valueObj);

@@ -38,6 +38,7 @@ namespace SessionStorage
 		public const string ItemDataColumn = "Data";
 		public const string ValueColumn = "Value";
 		public const string MessageSessionColumn = "SessionId";
+		public const string MessageIdColumn = "MessageId";
 		public const string NameIdColumn = "ID";
 		public const string LibraryOwnerColumn = "LibraryOwner";
 		public const string LibraryKeyColumn = "LibraryKey";
