@@ -1,9 +1,11 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;
+using Engine.Export.Excel;
 using Engine.MultiThreading.Export;
 using Xunit;
 
@@ -44,9 +46,34 @@ namespace WebScraper.Tests
 					Assert.Equal( "B2", count.CellReference.Value );
 					Assert.Null( count.DataType );
 				}
+
+				AsyncExcelFileCreatorCore unsaved = new AsyncExcelFileCreatorCore( Path.Combine( file, "in-a-file.xlsx" ), 0 );
+				unsaved.AddDataRowToAsyncDataRowsWriter( table.Rows[0] );
+				Assert.ThrowsAny<Exception>( () => unsaved.Dispose() );
 			}
 			finally
 			{
+				File.Delete( file );
+			}
+		}
+
+		[Fact]
+		public void FractionsAreWrittenWithAPointUnderACommaCulture()
+		{
+			string file = Path.Combine( Path.GetTempPath(), Guid.NewGuid().ToString( "N" ) + ".xlsx" );
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			try
+			{
+				CultureInfo.CurrentCulture = new CultureInfo( "de-DE" );
+				Assert.True( new ExcelExporter().ExportList( new[] { new { Price = 1.5 } }.ToList(), file ) );
+				using ( SpreadsheetDocument document = SpreadsheetDocument.Open( file, false ) )
+				{
+					Assert.Equal( "1.5", document.WorkbookPart.WorksheetParts.Single().Worksheet.Descendants<Cell>().Last().CellValue.Text );
+				}
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
 				File.Delete( file );
 			}
 		}

@@ -73,8 +73,9 @@ namespace WebScraper.Tests
 			TaskSerializator<List<string>> serializator = new TaskSerializator<List<string>>();
 			try
 			{
-				serializator.Save( new List<string> { "a", "b" }, file );
-				Assert.Equal( new[] { "a", "b" }, serializator.Load( file ) );
+				serializator.Save( new List<string> { "a", "b", "café" }, file );
+				Assert.Equal( new[] { "a", "b", "café" }, serializator.Load( file ) );
+				Assert.Equal( new[] { "a", "b", "café" }, serializator.LoadXml( File.ReadAllText( file ) ) );
 			}
 			finally
 			{

@@ -158,8 +158,8 @@ namespace Engine.MultiThreading
         public T LoadXml(string xml)
         {
             T item = default(T);
-            // Encoding.ASCII turns every non-ASCII character into '?' before parsing.
-            byte[] info = Encoding.ASCII.GetBytes(xml);
+            // UTF-8 keeps every character; the reader takes text with no byte order mark as UTF-8.
+            byte[] info = Encoding.UTF8.GetBytes(xml);
             using (MemoryStream ms = new MemoryStream(info))
             {
 

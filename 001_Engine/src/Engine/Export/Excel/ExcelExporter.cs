@@ -255,8 +255,9 @@ namespace Engine.Export.Excel
                         if (double.TryParse(text, out parsedValue))
                         {
                             // Writing the parsed double back keeps the stored text to what double
-                            // formatting produces.
-                            text = parsedValue.ToString();
+                            // formatting produces, with the point that the file format reads as
+                            // the decimal separator.
+                            text = parsedValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
                             this.AppendNumberCell(columnNames[i] + contentRowIndex.ToString(), text, cells2);
                         }
                     }

@@ -69,7 +69,8 @@ namespace Engine.MultiThreading.Export
                 this.writeTask = Task.Factory.StartNew(() =>
                 {
                     TaskLog.Message("Start save document...");
-                    this.exporter.ExportTable(dataTable, this.fileName);
+                    if (!this.exporter.ExportTable(dataTable, this.fileName))
+                        throw new System.IO.IOException("The workbook could not be saved: " + this.fileName);
                 }).ContinueWith(this.OnWriteCompleted);
             }
         }
@@ -107,6 +108,8 @@ namespace Engine.MultiThreading.Export
         private void OnWriteCompleted(Task task)
         {
             TaskLog.Message(string.Format("End save document... Rows writed {0}", rowsWritten));
+            // Rethrows a failed export, so the Wait in Dispose reports it.
+            task.GetAwaiter().GetResult();
         }
     }
 }
