@@ -341,8 +341,10 @@ namespace Engine.MultiThreading
 				{
 					if ( !progressInfoRequested )
 					{
-						progressInfoRequested = true;
+						// The callback is in place before the flag, so the loop never sees the
+						// request without it.
 						progressInfoCallback = asyncCallback;
+						progressInfoRequested = true;
 					}
 					else
 					{

@@ -25,7 +25,8 @@ namespace Engine.MultiThreading
 
 		/// <summary>
 		/// The directory is resolved on the first call only. Logging is enabled only if a Log
-		/// folder already exists under the current directory. Each call creates a new file.
+		/// folder already exists under the current directory. Each call closes the previous file
+		/// and creates a new one.
 		/// </summary>
 		public static void Init()
 		{
@@ -36,6 +37,7 @@ namespace Engine.MultiThreading
 				logEnabled = Directory.Exists( logDirectory );
 			}
 
+			Close();
 			if ( logEnabled )
 				logStream = new FileStream( logDirectory + TaskUtils.DateTimeToNormalizeString( DateTime.Now ) + ".txt", FileMode.Create, FileAccess.Write );
 		}
@@ -84,6 +86,8 @@ namespace Engine.MultiThreading
 		{
 			if ( logStream == null )
 			{
+				// With no file open the lines have nowhere to go, so they are dropped.
+				buffer.Remove( 0, buffer.Length );
 				return;
 			}
 			byte[] bytes = new byte[buffer.Length];

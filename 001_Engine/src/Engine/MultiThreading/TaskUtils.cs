@@ -28,7 +28,7 @@ namespace Engine.MultiThreading
 		
 		public static string FormatNumber( long value )
 		{
-			return string.Format( "{0:#,#}", value );
+			return string.Format( "{0:#,0}", value );
 		}
 
 		/// <summary>
