@@ -776,9 +776,8 @@ namespace SmartBrowser
 								#endregion
 
 								// arrIHElePrice takes SubItems[2] after each row. If StyleCompare
-								// set nothing, this is null, and the Length checks below throw
-								// into the outer catch.
-								arrIHElePrice = SubItems[2];
+								// set nothing, it keeps its empty array.
+								arrIHElePrice = SubItems[2] ?? arrIHElePrice;
 							}
 						}
 
@@ -1030,6 +1029,7 @@ namespace SmartBrowser
 					}
 
 					//By default, we select the first element
+					nUpDAutoSelectedItemCount.Maximum = SubItems.Count;
 					if (SubItems.Count > 0)
 					{
 						nUpDAutoSelectedItemCount.Value = 1;
@@ -1038,7 +1038,6 @@ namespace SmartBrowser
 						nUpDAutoSelectedItemCount_ValueChanged(sender, null);
 					}
 					nUpDAutoSelectedItemCount.Enabled = true;
-					nUpDAutoSelectedItemCount.Maximum = SubItems.Count;
 
 					nUpDAllItemCount.Maximum = subItemsIntAll.Count;
 					nUpDAllItemCount.Enabled = true;

@@ -43,7 +43,7 @@ namespace SmartBrowser
                 { 
                     // When webB is set, the pointer is moved to the middle of the browser before
                     // the tip is shown. It is moved back as soon as the tip is up.
-                    Cursor.Position = new Point(webBrowser1.Width / 2,webBrowser1.Height / 2);
+                    Cursor.Position = webBrowser1.PointToScreen(new Point(webBrowser1.Width / 2,webBrowser1.Height / 2));
                 }
                 // Pending messages are pumped on both sides of Show so the cursor move and the
                 // balloon are painted before the wait loop starts.
@@ -775,9 +775,8 @@ namespace SmartBrowser
                     }
                 } 
                 while(rite != "");
-                // The unescaped trial part is written back. Later steps escape only through
-                // UnescapeSpaceSymbols.
-                strToArr[j] = part;
+                // The trial part is written back escaped, as the alternatives came in.
+                strToArr[j] = Regex.Escape(part);
             }
             // With verAlternative, only the first two parts are tested one at a time. If both
             // match, the shorter one is kept. If one matches, that one is kept. If neither

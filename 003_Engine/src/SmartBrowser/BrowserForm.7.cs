@@ -435,13 +435,13 @@ namespace SmartBrowser
         }
         private void form_FormClosing(Object sender, FormClosingEventArgs e)
         {
-            // The log form is disposed only when its owner closes. A user close only hides it, so
-            // it can be shown again.
+            // The log form is disposed when its owner closes. A user close only hides it, so it can
+            // be shown again; other closes, such as an application exit, go ahead.
             if (e.CloseReason == CloseReason.FormOwnerClosing)
             {
                 browserFormLog.Dispose();
             }
-            else
+            else if (e.CloseReason == CloseReason.UserClosing)
             {
                 e.Cancel = true;
                 browserFormLog.Hide();
@@ -586,7 +586,7 @@ namespace SmartBrowser
                         // 1) the pointer is directly on the subitem container
                         if (backLightSourceIndex[i] == currentSourceIndex)
                         {
-                            if (backLightItemcount > -1 || (int)nUpDBackLightItemCount.Maximum > backLightItemcount)
+                            if (backLightItemcount > -1 && (int)nUpDBackLightItemCount.Maximum > backLightItemcount)
                             {
                                 nUpDBackLightItemCount.Value = backLightItemcount + 1;
                             }
@@ -605,7 +605,10 @@ namespace SmartBrowser
                                 int sourceIndex = currentElem.sourceIndex;
                                 if (backLightSourceIndex[i] == sourceIndex)
                                 {
-                                    nUpDBackLightItemCount.Value = backLightItemcount + 1;
+                                    if ((int)nUpDBackLightItemCount.Maximum > backLightItemcount)
+                                    {
+                                        nUpDBackLightItemCount.Value = backLightItemcount + 1;
+                                    }
                                     return;
                                 }
                                 // If commonparent in the hierarchy is higher than this item, then to the next time
@@ -689,12 +692,10 @@ namespace SmartBrowser
                     int i = 0;
                     if (!nUpDAutoSelectedItemCount.Enabled)
                     {
+                        // Only the second pass, over all items, runs.
                         commonParentIndex = subItemsIntAll;
-                        // i is reset to 0 straight after this, so both passes always run and the
-                        // first one always uses the list picked here.
                         i = 1;
                     }
-                    i = 0;
                     for (; i < 2; i++)
                     {
                         for (int j = 0; j < commonParentIndex.Count; j++)
@@ -756,7 +757,7 @@ namespace SmartBrowser
                                     return;
                                 }
                                 lockSelectItems = false;
-                                if (nUpDAutoSelectedItemCount.Value == j + 1)
+                                if (nUpDAllItemCount.Value == j + 1)
                                 {
                                     nUpDAllItemCount_ValueChanged(null, null);
                                 }

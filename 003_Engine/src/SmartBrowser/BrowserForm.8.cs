@@ -526,10 +526,10 @@ namespace SmartBrowser
 
         private void webBrowser1_ProgressChanged(Object sender, WebBrowserProgressChangedEventArgs e)
         {
-            // Convert.ToInt32 throws when the progress values are outside the int range. If Value
-            // ends up above the new Maximum, the ProgressBar throws.
+            // Convert.ToInt32 throws when the progress values are outside the int range. Value is
+            // kept within the bar's range, since the browser reports -1 when the download ends.
             toolStripProgressBar1.Maximum = Convert.ToInt32(e.MaximumProgress);
-            toolStripProgressBar1.Value = Convert.ToInt32(e.CurrentProgress);
+            toolStripProgressBar1.Value = Math.Max(0, Math.Min(Convert.ToInt32(e.CurrentProgress), toolStripProgressBar1.Maximum));
             if (e.MaximumProgress == e.CurrentProgress)
             {
                 butGo.ImageKey = "refresh2.gif";
@@ -833,7 +833,7 @@ namespace SmartBrowser
                         beg = beg.Replace(comment, ".*?");
                         optBegEnd = beg;
                         matchColl = DynMatchColl(body, beg, ContainsStr, endStr, lines, ref b2);
-                    } while (matchColl != null);
+                    } while (matchColl != null && matchColl.Length != 0);
                     b2 = true;
                     itemCount1 = lines.Length;
                     matchColl = DynMatchColl(body, beg, ContainsStr, endStr, null, ref b2);
@@ -953,7 +953,7 @@ namespace SmartBrowser
             // Tag info for the samples is computed once and cached in origTags1/2. GetOrigTags is
             // retried while it keeps adding to IgnorTags or InvalidInCurrentContextTags, and stops
             // once neither list grows.
-            if (origTags1 == null)
+            if (origTags1 == null || origTags2 == null)
             {
                 int ignorTagsCount = IgnorTags.Length;
                 int invalidTagsCount = InvalidInCurrentContextTags.Length;

@@ -120,7 +120,7 @@ namespace SmartBrowser
         {
             InitFormLog();
             var browserForm = (BrowserForm) Application.OpenForms["BrowserForm"];
-            webBrowserLog.Document.MouseDown += Document_MouseDown;
+            if (webBrowserLog.Document != null) webBrowserLog.Document.MouseDown += Document_MouseDown;
         }
 
         public void Document_MouseDown(object sender, HtmlElementEventArgs e)
@@ -377,9 +377,14 @@ namespace SmartBrowser
             if (cbSynchronize.Checked)
             {
                 var customDataEditorForm = (CustomDataEditorForm)Application.OpenForms["CustomDataEditorForm"];
+                // With the editor closed there is nothing to synchronize with.
+                if (customDataEditorForm == null)
+                {
+                    return;
+                }
                 RegularExpressionControl regularExpressionControl = customDataEditorForm.regularExpressionControl;
-                // Expects CustomDataEditorForm to be open when the box is checked. Assigning Value
-                // raises ValueChanged, which writes the same value back to the editor.
+                // Assigning Value raises ValueChanged, which writes the same value back to the
+                // editor.
                 nUpDBackLightItemCount.Value = customDataEditorForm.regularExpressionControl.nUpDBackLightItemCount.Value;
             }
          
