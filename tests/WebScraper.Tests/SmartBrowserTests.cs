@@ -36,6 +36,13 @@ namespace WebScraper.Tests
 				Set( browser, "totalStrMem", Regex.Escape( "<ul>\n<li class=\"item\">" ) );
 				Set( browser, "endStr", Regex.Escape( "</li>" ) );
 				Set( browser, "textArr", new[] { "Apple pie", "Pear & plum", "Fig" } );
+
+				// The log shows without a page document; an application exit closes it, a user's close hides it.
+				browser.showLogs_Click( null, null );
+				BrowserLogForm log = (BrowserLogForm)Get( browser, "browserFormLog" );
+				Assert.True( log.Visible );
+				Assert.False( Closing( log, CloseReason.ApplicationExitCall ) );
+				Assert.True( Closing( log, CloseReason.UserClosing ) );
 				browser.equalBut_Click( null, null );
 
 				Assert.False( browser.Visible );
@@ -57,6 +64,40 @@ namespace WebScraper.Tests
 				light.BackColor = Color.Cyan;
 				Assert.Equal( "Cyan", ColorName( browser, "1" ) );
 			}
+		}
+
+		[Fact]
+		public void EndPatternKeepsItsEscapesAndTheLogAndProgressBarTakeWhatComesWithoutAnEditor()
+		{
+			using ( BrowserForm browser = new BrowserForm() )
+			{
+				Set( browser, "totalStrMem", Regex.Escape( "<p>" ) );
+				Set( browser, "endStr", Regex.Escape( ".</p>" ) );
+				Set( browser, "textArr", new[] { "Apple", "Pear", "Fig" } );
+				Invoke( browser, "RegExprOptimEndStr", false, "<p>Apple.</p><p>Pear.</p><p>Fig.</p>" );
+				Assert.Equal( @"\.", Get( browser, "endStr" ) );
+
+				// The browser reports -1 when a download ends; no editor is open to synchronize with.
+				Invoke( browser, "webBrowser1_ProgressChanged", null, new WebBrowserProgressChangedEventArgs( -1, 100 ) );
+				( (BrowserLogForm)Get( browser, "browserFormLog" ) ).cbSynchronize.Checked = true;
+			}
+		}
+
+		private static bool Closing( Form form, CloseReason reason )
+		{
+			FormClosingEventArgs e = new FormClosingEventArgs( reason, false );
+			typeof( Form ).GetMethod( "OnFormClosing", BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( form, new object[] { e } );
+			return e.Cancel;
+		}
+
+		private static void Invoke( object target, string method, params object[] args )
+		{
+			target.GetType().GetMethod( method, BindingFlags.NonPublic | BindingFlags.Instance, null, args.Select( a => a == null ? typeof( object ) : a.GetType() ).ToArray(), null ).Invoke( target, args );
+		}
+
+		private static object Get( object target, string field )
+		{
+			return target.GetType().GetField( field, BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( target );
 		}
 
 		private static string ColorName( BrowserForm browser, string type )
