@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using Engine.MultiThreading;
 using Engine.MultiThreading.WebScraper;
+using Engine.MultiThreading.WebScraper.GUI;
 using Engine.MultiThreading.WebScraper.GUI.Controls;
 using Engine.MultiThreading.WebScraper.GUI.ViewModel;
 using Xunit;
@@ -48,7 +50,7 @@ namespace WebScraper.Tests
 		}
 
 		[Fact]
-		public void CheckableButtonTogglesOnPressAndADisabledOneRaisesNoClick()
+		public void CheckableButtonTogglesOnPressAndADisabledOneNeitherTogglesNorRaisesAClick()
 		{
 			using ( Bitmap normal = new Bitmap( 1, 1 ), pressed = new Bitmap( 1, 1 ), disabled = new Bitmap( 1, 1 ) )
 			using ( PressableButton button = new PressableButton { BackgroundNormal = normal, BackgroundPressed = pressed, BackgroundDisabled = disabled, IsCheckable = true } )
@@ -62,7 +64,20 @@ namespace WebScraper.Tests
 				button.Enabled = false;
 				button.Press();
 				Assert.Same( disabled, button.BackgroundImage );
+				Assert.False( button.IsChecked );
 				Assert.Equal( new[] { true, false }, clicks );
+				button.IsChecked = true;
+				button.Enabled = true;
+				Assert.Same( pressed, button.BackgroundImage );
+			}
+		}
+
+		[Fact]
+		public void TheDesignerWritesADoubleClickCheckingListsSetting()
+		{
+			using ( ListViewNonFlick list = new ListViewNonFlick { DoubleClickDoesCheck = true } )
+			{
+				Assert.True( TypeDescriptor.GetProperties( list )["DoubleClickDoesCheck"].ShouldSerializeValue( list ) );
 			}
 		}
 

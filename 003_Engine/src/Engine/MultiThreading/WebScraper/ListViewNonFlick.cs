@@ -34,7 +34,7 @@ namespace Engine.MultiThreading.WebScraper.GUI
             // OwnerDraw must be on for the DrawItem handler that shades alternate rows to run.
             this.OwnerDraw = true;
             // The field initializer says true, so this constructor line is what makes double-click
-            // checking off by default, despite the DefaultValue(true) attribute on the property.
+            // checking off by default, as the DefaultValue(false) attribute on the property says.
             m_doubleClickDoesCheck = false;
         }
 
@@ -176,7 +176,7 @@ namespace Engine.MultiThreading.WebScraper.GUI
 
         bool m_doubleClickDoesCheck = true;
 
-        [Category("My Controls"), Browsable(true), Description("When CheckBoxes is true, this controls whether or not double clicking will toggle the check."), DefaultValue(true)]
+        [Category("My Controls"), Browsable(true), Description("When CheckBoxes is true, this controls whether or not double clicking will toggle the check."), DefaultValue(false)]
         public bool DoubleClickDoesCheck
         {
             get { return m_doubleClickDoesCheck; }

@@ -69,9 +69,9 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             set
             {
                 isEnabled = value;
-                // Repaints with the normal or disabled image. Because `new` hides the base
-                // property, the control still gets mouse events while disabled; only ButtonClick
-                // is held back.
+                // Repaints with the normal, pressed or disabled image. Because `new` hides the
+                // base property, the control still gets mouse events while disabled; only
+                // ButtonClick and the toggle are held back.
                 ButtonControl_Load(null, null);
             }
         }
@@ -142,18 +142,27 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
 
         private void ButtonControl_Load(object sender, EventArgs e)
         {
-            ShowNormalButton();
+            // A checked toggle keeps its pressed image.
+            if (isCheckable && isChecked)
+            {
+                ShowPressedButton();
+            }
+            else
+            {
+                ShowNormalButton();
+            }
         }
 
         private void ButtonControl_MouseDown(object sender, MouseEventArgs e)
         {
             // A plain button shows the pressed image only until MouseUp. A checkable one toggles
-            // here, on press, so ButtonClick handlers already see the new IsChecked value.
+            // here, on press, so ButtonClick handlers already see the new IsChecked value; a
+            // disabled one does not toggle.
             if (!isCheckable)
             {
                 ShowPressedButton();
             }
-            else
+            else if (isEnabled)
             {
                 if (isChecked)
                 {
