@@ -119,6 +119,10 @@ namespace WebScraper.Tests
 					Find<Button>( dialog, "btnSelectAll" ).PerformClick();
 					allChecked = list.Items.Cast<ListViewItem>().All( i => i.Checked );
 					Find<Button>( dialog, "btnDeselectAll" ).PerformClick();
+					// An edited proxy keeps its check and distrust.
+					list.Items[0].Selected = true;
+					Edit( "10.0.0.2", "3129" );
+					Click( dialog, "editToolStripMenuItem" );
 					Find<CheckBox>( dialog, "cbUseProxy" ).Checked = true;
 					Find<Button>( dialog, "btnOK" ).PerformClick();
 				} );
@@ -135,8 +139,8 @@ namespace WebScraper.Tests
 			}
 			Assert.Equal( new[] { "10.0.0.1:8080", "10.0.0.2:3128", "gate.local:80" }, shown );
 			Assert.True( allChecked );
-			Assert.Equal( new[] { "10.0.0.2;3128;user;pw;False;5", "10.0.0.4;81;;;False;0", "gate.local;80;;;False;0" }, File.ReadAllLines( listFile ) );
-			Assert.Equal( new[] { "10.0.0.2:3128", "10.0.0.4:81", "gate.local:80" }, reloaded );
+			Assert.Equal( new[] { "10.0.0.2;3129;user;pw;False;5", "10.0.0.4;81;;;False;0", "gate.local;80;;;False;0" }, File.ReadAllLines( listFile ) );
+			Assert.Equal( new[] { "10.0.0.2:3129", "10.0.0.4:81", "gate.local:80" }, reloaded );
 			Settings.Default.Reload();
 			Assert.True( Settings.Default.UseProxy );
 		}

@@ -126,11 +126,15 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             ps.Password = password;
 
             // The new entry goes in before the old one is removed, so an edit replaces the entry
-            // rather than updating it in place.
+            // rather than updating it in place; it keeps the old entry's check and distrust.
             proxyServers.Insert(index, ps);
 
             if (proxyServerToRemove != null)
+            {
+                ps.IsEnabled = proxyServerToRemove.IsEnabled;
+                ps.PercentOfDistrust = proxyServerToRemove.PercentOfDistrust;
                 proxyServers.Remove(proxyServerToRemove);
+            }
 
             FillListView();
 
