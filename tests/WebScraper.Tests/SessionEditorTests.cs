@@ -3,9 +3,11 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
+using Engine.MultiThreading;
 using Engine.MultiThreading.WebScraper;
 using Engine.MultiThreading.WebScraper.Filters;
 using Engine.MultiThreading.WebScraper.GUI.Controls;
+using SessionStorage;
 using Xunit;
 
 namespace WebScraper.Tests
@@ -26,6 +28,8 @@ namespace WebScraper.Tests
 		public void Dispose()
 		{
 			control.Dispose();
+			SessionDatabase.GetConnection().Close();
+			SessionDatabase.IsConnected = false;
 			Directory.Delete( folder, true );
 		}
 
@@ -171,6 +175,18 @@ namespace WebScraper.Tests
 			engines.Load();
 			Assert.False( engines.Items[0].IsEnabled );
 			Assert.True( engines.Items[1].IsEnabled );
+		}
+
+		[Fact]
+		public void AStoredSessionThatFailsToLoadLeavesTheEditorOnANewSession()
+		{
+			WebScraperEngine engine = new WebScraperEngine( true );
+			engine.GetSessionData( new SessionInfo() );
+			int id = SessionDatabase.InsertSession( "Broken" );
+			SessionDatabase.SaveSession( new SessionInfo { Id = id, gt4oQnNMjO = id, SessionGroup = "Default", SessionTitle = "Broken",
+				SessionData = "<Session><Setting Name='FixedNumberOfPages' Type='System.Int32'>0</Setting></Session>" } );
+			Assert.False( control.LoadSession( id, engine ) );
+			Assert.Equal( 0, control.SessionId );
 		}
 
 		/// <summary>

@@ -435,7 +435,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls {
                 result = false;
                 btnNewSession_Click(null, null);
             }
-            SessionId = sessionId;
+            if (result) { SessionId = sessionId; }
             return result;
         }
         /// <summary>
@@ -989,7 +989,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls {
         private void HideFilterControl(BaseFilterControl control, bool isApplied) {
             currentFilterControl = null;
             control.Applied -= new EventHandler(filterControl_Applied);
-            control.Applied -= new EventHandler(filterControl_Cancelled);
+            control.Cancelled -= new EventHandler(filterControl_Cancelled);
             warningControl.Visible = (sessionId > 0);
             if (isApplied) { control.SaveSettings(); }
             
