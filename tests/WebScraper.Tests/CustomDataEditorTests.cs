@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Threading;
@@ -41,6 +42,17 @@ namespace WebScraper.Tests
 				Find<Button>( editor, "btnPrev" ).PerformClick();
 				Assert.Equal( "pear", editor.edtText.SelectedText );
 				Assert.EndsWith( "(3 matches, selected 2)", Find<GroupBox>( editor, "gbText" ).Text );
+
+				// A repaint in other colours keeps the three matches: Next stops at the last.
+				Color normal = ColorManager.LightNormalColor;
+				ColorManager.LightNormalColor = Color.Red;
+				editor.SetColors();
+				ColorManager.LightNormalColor = normal;
+				for ( int i = 0; i < 4; i++ )
+				{
+					Find<Button>( editor, "btnNext" ).PerformClick();
+				}
+				Assert.Equal( "plum", editor.edtText.SelectedText );
 				Find<Button>( form, "btnOK" ).PerformClick();
 			} );
 
@@ -58,12 +70,38 @@ namespace WebScraper.Tests
 			SearchCustomData stored = Edit( item, form =>
 			{
 				RegularExpressionControl editor = form.regularExpressionControl;
-				WaitFor( () => Find<GroupBox>( editor, "gbText" ).Text.EndsWith( "(0 matches)" ) );
+				WaitFor( () => Find<GroupBox>( editor, "gbText" ).Text.EndsWith( "(no matches)" ) );
 				Assert.False( Find<Button>( editor, "btnNext" ).Enabled );
 				form.Close();
 			} );
 
 			Assert.False( stored.IsChanged );
+		}
+
+		[Fact]
+		public void APageLoadedWhileAnotherStillLoadsIsTheOneShown()
+		{
+			Edit( new SearchCustomData( "Page" ), form =>
+			{
+				using ( TestSite site = new TestSite() )
+				{
+					site.Pages["/slow"] = "slow page";
+					site.Delays["/slow"] = 1000;
+					site.Pages["/fast"] = "fast page";
+					RegularExpressionControl editor = form.regularExpressionControl;
+					editor.GoToSmartBrowserUrl = site.Root + "slow";
+					editor.GoToSmartBrowserUrl = site.Root + "fast";
+					WaitFor( () => editor.edtText.Text == "fast page" );
+					DateTime end = DateTime.Now.AddSeconds( 2 );
+					while ( DateTime.Now < end )
+					{
+						Application.DoEvents();
+						Thread.Sleep( 20 );
+					}
+					Assert.Equal( "fast page", editor.edtText.Text );
+					form.Close();
+				}
+			} );
 		}
 
 		/// <summary>

@@ -60,10 +60,12 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             }
         }
         /// <summary>
-        /// This is static and shared by all instances. The worker thread writes it and
-        /// EndLoadFromUrlSafe reads it on the UI thread.
+        /// This is static and shared by all instances. Only the UI thread writes it: a load's
+        /// worker keeps its own text, which becomes this one when the load ends, unless a later
+        /// load has started since.
         /// </summary>
         private static string downloadedPage = "";
+        private int loadCount = 0;
 
         public RegularExpressionControl()
         {
@@ -325,7 +327,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
 
             // The visual builder loads the same URL and cookie at the same time as the raw
             // download.
-            ThreadPool.QueueUserWorkItem(BeginLoadFromUrl);
+            ThreadPool.QueueUserWorkItem(BeginLoadFromUrl, ++loadCount);
             visualExpressionBuilderControl.Url = pureUrl;
             visualExpressionBuilderControl.Cookie = cookie;
             visualExpressionBuilderControl.Go();
@@ -338,7 +340,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
         /// </summary>
         private void BeginLoadFromUrl(object state)
         {
-            downloadedPage = string.Empty;
+            string page = string.Empty;
             WebContext __webContext = null;
             TimeSpan __timeSpan = default(TimeSpan);
             try
@@ -385,7 +387,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                                 ProgressLoadFromUrl(total_DownloadedResourceSize);
                             }
                         }
-                        downloadedPage = HTTPUtils.GetHtmlPageFromStream(outStream, 65536, ref __characterSet, true).ToString();
+                        page = HTTPUtils.GetHtmlPageFromStream(outStream, 65536, ref __characterSet, true).ToString();
                     }
                 }
                 finally
@@ -408,11 +410,11 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             catch (Exception e)
             {
                 TaskLog.Exception(e);
-                downloadedPage = "Error message:\n" + e.Message;
+                page = "Error message:\n" + e.Message;
             }
             
-            downloadedPage = EngineUtils.ReplaceEscapeSymbols(downloadedPage, false);
-            EndLoadFromUrl();
+            page = EngineUtils.ReplaceEscapeSymbols(page, false);
+            EndLoadFromUrl(page, (int)state);
         }
 
         private void ProgressLoadFromUrl(int downloadedSize)
@@ -429,13 +431,20 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             Application.DoEvents();
         }
 
-        private void EndLoadFromUrl()
+        private void EndLoadFromUrl(string page, int load)
         {
             try
             {
                 // Invoke throws once the control's handle is gone, for example after closing. That
                 // is ignored, and the page is still marked as downloaded.
-                Invoke(new EventHandler(EndLoadFromUrlSafe));
+                Invoke(new MethodInvoker(delegate
+                {
+                    if (load == loadCount)
+                    {
+                        downloadedPage = page;
+                        EndLoadFromUrlSafe(null, EventArgs.Empty);
+                    }
+                }));
             }
             catch
             {
@@ -966,6 +975,9 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                     else
                     {
                         isRelightComplete = false;
+                        // The repaint adds each match's position again.
+                        matchesPosList.Clear();
+                        matchesLengthList.Clear();
                     }
                 }
                 finally
@@ -1027,8 +1039,12 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                     }
 
                     // The caption must end in "matches)". GbTextTextComplete finds "hes" to append
-                    // the selected number to it.
-                    gbText.Text = string.Format(pageContent + "({0} matches)", matchescount);
+                    // the selected number to it. A search that ended early keeps its own caption
+                    // ("no filter", "no matches", or none after a timeout).
+                    if (!findNewMatches || gbText.Text == pageContent + "(processing)")
+                    {
+                        gbText.Text = string.Format(pageContent + "({0} matches)", matchescount);
+                    }
                     isRelightComplete = true;
                     if (btnPrev.Enabled)
                     {
@@ -1080,7 +1096,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             // Substring test on the character before it rejects an escaped "\|". For example,
             // "</td>|</tr>" gives val "</td>" and val2 "</tr>".
             Match match = Regex.Match(val, @"(?!\\)\|", RegexOptions.Singleline | RegexOptions.Multiline);
-            if (match.Success && val.Substring(match.Index - 1, 1) != "\\")
+            if (match.Success && (match.Index == 0 || val.Substring(match.Index - 1, 1) != "\\"))
             {
                 val2 = val.Remove(0, match.Index + 1); // +1 - skip |
                 val = val.Substring(0, match.Index);
