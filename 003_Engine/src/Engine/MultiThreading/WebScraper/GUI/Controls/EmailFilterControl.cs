@@ -130,15 +130,16 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
         /// Works out the enabled and read-only state of every control from the read-only flag and
         /// the current check marks. For example, with value false and "no duplicate domains"
         /// unticked, the mail-service and preference check boxes stay disabled. Each text box is
-        /// editable only when value is false and its own box is ticked.
+        /// editable only when value is false and its own box is ticked (and, for those two, the
+        /// "no duplicate domains" box too).
         /// </summary>
         protected override void SetIsReadOnly(bool value)
         {
             chbNoDuplicateDomains.Enabled = !value;
             chbExceptMailServices.Enabled = !value && chbNoDuplicateDomains.Checked;
-            edtExceptMailServices.ReadOnly = value || !chbExceptMailServices.Checked;
+            edtExceptMailServices.ReadOnly = value || !chbNoDuplicateDomains.Checked || !chbExceptMailServices.Checked;
             chbPreferences.Enabled = !value && chbNoDuplicateDomains.Checked;
-            edtPreferences.ReadOnly = value || !chbPreferences.Checked;
+            edtPreferences.ReadOnly = value || !chbNoDuplicateDomains.Checked || !chbPreferences.Checked;
             chbNoDuplicateUrlDomains.Enabled = !value;
             chbCollectDomainsWoEmails.Enabled = !value;
             chbEachEmailMustMatchUrlDomain.Enabled = !value;
