@@ -1,7 +1,9 @@
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
 using Engine.MultiThreading.Web.Expressions;
 using Engine.MultiThreading.WebScraper;
@@ -56,6 +58,30 @@ namespace WebScraper.Tests
 				Assert.Equal( "#80ff80", ColorName( browser, "1" ) );
 				light.BackColor = Color.Cyan;
 				Assert.Equal( "Cyan", ColorName( browser, "1" ) );
+			}
+		}
+
+		[Fact]
+		public void PricesAreReadWithTheirDecimalsAndItemsFoundAfterTagsWithRegexCharacters()
+		{
+			using ( BrowserForm browser = new BrowserForm() )
+			{
+				CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+				Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+				try
+				{
+					MethodInfo convert = typeof( BrowserForm ).GetMethod( "StringToDecimalConvert", BindingFlags.NonPublic | BindingFlags.Instance );
+					Assert.Equal( new[] { 1234.5m, 12.5m, 5m }, new[] { "1,234.50 $", "12,5 €", "5 $" }.Select( p => (decimal)convert.Invoke( browser, new object[] { p } ) ) );
+				}
+				finally
+				{
+					Thread.CurrentThread.CurrentCulture = culture;
+				}
+
+				// Highlighting looks up the tag before each match, here one whose title holds a '('.
+				MethodInfo match = typeof( BrowserForm ).GetMethod( "DynMatchColl", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof( string ), typeof( string ), typeof( string ), typeof( string ), typeof( string[] ), typeof( bool ).MakeByRefType() }, null );
+				match.Invoke( browser, new object[] { "<p title=\"a(b\">Apple</p><p title=\"a(b\">Pear</p>", "\">", "", "</p>", null, true } );
+				Assert.Equal( new[] { "Apple", "Pear" }, (string[])typeof( BrowserForm ).GetField( "textArr", BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( browser ) );
 			}
 		}
 

@@ -130,7 +130,7 @@ namespace SmartBrowser
                         // tag.
                         if(!pattern.TrimStart().StartsWith("<"))
                         {
-                            pattern = Regex.Match(txt, "<.*?"+beg, RegexOptions.IgnoreCase | RegexOptions.Singleline | RegexOptions.Multiline | RegexOptions.RightToLeft).Value;
+                            pattern = Regex.Escape(Regex.Match(txt, "<.*?"+beg, RegexOptions.IgnoreCase | RegexOptions.Singleline | RegexOptions.Multiline | RegexOptions.RightToLeft).Value);
                         }
                         itemsIndex[itemsIndex.Length - 1] = Regex.Match(txt, "(?i)" +
                                                                         pattern, RegexOptions.RightToLeft).Value;
@@ -486,7 +486,7 @@ namespace SmartBrowser
                                         }
                                         else
                                         {
-                                            difTxt = fictTxt.Remove(0, fictTxt.Length - itmText.Length);
+                                            difTxt = fictTxt.Remove(0, itmText.Length);
                                             if(fictTxt.EndsWith(difTxt))
                                             {
                                                 if(itmText + difTxt == fictTxt)
@@ -517,7 +517,7 @@ namespace SmartBrowser
                                         // text stays within itmText.
                                         MSHTML.IHTMLElementCollection dik = (MSHTML.IHTMLElementCollection)el.all;
                                         toolStripProgressBar1.Maximum = dik.length;
-                                        for(int n2 = i; n2 < i + dik.length; n2++)
+                                        for(int n2 = i + 1; n2 <= i + dik.length; n2++)
                                         {
                                             if(!abortProc.Enabled || CustomDataEditorForm.ExitProc)
                                             {
@@ -861,7 +861,7 @@ namespace SmartBrowser
                 // Drops the last character of end. If an unescaped '|' remains, end is an
                 // alternation and its first and last characters are removed as well.
                 end = end.Substring(0, end.Length - 1);
-                if(Regex.Match(end, "(?!\\\\)\\|").Success)
+                if(Regex.Match(end, "(?<!\\\\)\\|").Success)
                 {
                     end = end.Remove(0, 1);
                     end = end.Remove(end.Length - 1, 1);
@@ -878,7 +878,7 @@ namespace SmartBrowser
         private decimal StringToDecimalConvert(string data)
         {
             decimal result = new decimal(0);
-            MatchCollection mc = Regex.Matches(data, @"\d[\d\.,\""\']+");
+            MatchCollection mc = Regex.Matches(data, @"\d[\d\.,\""\']*");
             if (mc.Count == 1)
             {
                 data = mc[0].Value;
@@ -922,9 +922,9 @@ namespace SmartBrowser
             data = data.Replace(",", ".");
             data = data.Replace("'", "");
             data = data.Replace("\"", "");
-            // Turns the decimal point into ','. Convert.ToDecimal uses the current culture, so
-            // this parses correctly only where ',' is the decimal separator.
-            data = data.Replace(".", ",");
+            // Turns the decimal point into the current culture's separator, which Convert.ToDecimal
+            // reads.
+            data = data.Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator);
             try
             {
                 result = Convert.ToDecimal(data);

@@ -179,7 +179,7 @@ namespace SmartBrowser
         {
             // Keeps only the leading text up to the first '>' with no '<' before it, e.g. "
             // id='a'>x<b>" becomes "  id='a'>"; with no such prefix the result is empty.
-            threadStr = Regex.Match(threadStr, @"^\s*[^<]*?>", RegexOptions.Multiline).Value;
+            threadStr = Regex.Match(threadStr, @"^\s*[^<]*?>").Value;
         }
 
         string RemoveComment(string s1)
@@ -208,7 +208,7 @@ namespace SmartBrowser
                     if (count > 100)
                     {
                         this.NewWebbrowser1(comboBox1.Text);
-
+                        count = 0;
                     }
                     if (CustomDataEditorForm.ExitProc) return;
                 }

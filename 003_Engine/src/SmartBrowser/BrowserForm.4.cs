@@ -402,7 +402,7 @@ namespace SmartBrowser
             string curItmText;
             if (itm2 == null)
             {
-                curItmText = itm.innerText;
+                curItmText = itm.innerText ?? "";
                 if (!string.IsNullOrEmpty(curItmText))
                 {
                     curItmText = Regex.Replace(curItmText, @"\s", "");

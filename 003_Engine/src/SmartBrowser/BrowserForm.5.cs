@@ -271,13 +271,13 @@ namespace SmartBrowser
                         else
                         {
                             // When the last tags differ, the surplus trailing tags are cut
-                            // instead. lenMem ends at the position of tagArr2[mcountMin + 1], the
-                            // lowest index the loop reaches.
+                            // instead. lenMem ends at the position of tagArr2[mcountMin], the
+                            // first surplus tag, each found before the one after it.
                             int lenMem = tagss2.Length;
-                            for (int j = tagArr2.Length - 1; j > mcountMin; j--)
+                            for (int j = tagArr2.Length - 1; j >= mcountMin; j--)
                             {
                                 string my = tagArr2[j];
-                                lenMem = tagss2.LastIndexOf(my);
+                                lenMem = tagss2.LastIndexOf(my, lenMem);
                             }
 
                             tagss2 = tagss2.Substring(0, lenMem);
@@ -642,7 +642,7 @@ namespace SmartBrowser
                     if (qq1 > 5)
                     {
                         tagss2 = Regex.Match(tagss2, @"(?s)(.*?\.\*\?){5}").Value;
-                        tagss2 = tagss2.TrimEnd(".*?".ToCharArray());
+                        tagss2 = Regex.Replace(tagss2, @"(\.\*\?)+$", "");
                     }
                     else
                     {
@@ -684,7 +684,7 @@ namespace SmartBrowser
                         if (qq1 > 3)
                         {
                             tagss2 = Regex.Match(tagss2, @"(.*?\.\*\?){3}").Value;
-                            tagss2 = tagss2.TrimEnd(".*?".ToCharArray());
+                            tagss2 = Regex.Replace(tagss2, @"(\.\*\?)+$", "");
                         }
                         else
                         {
@@ -697,9 +697,8 @@ namespace SmartBrowser
 
 
                     browserFormLog.InitFormLog();
-                    // TrimEnd removes any trailing '.', '*' or '?' characters, not only a ".*?"
-                    // suffix. A literal trailing '?' or '.' is lost too.
-                    tagss2 = tagss2.TrimEnd(".*?".ToCharArray());
+                    // Trailing ".*?" wildcards are removed; an escaped '.' or '?' before them stays.
+                    tagss2 = Regex.Replace(tagss2, @"(\.\*\?)+$", "");
 
                     totalStrMem = tagss2;
                     onlyTextRestriction = true;
@@ -740,7 +739,7 @@ namespace SmartBrowser
                             }
                             else
                             {
-                                endStr1 = origTags1[1] + origTags1[5];
+                                endStr1 = Regex.Escape(origTags1[1] + origTags1[5]);
                             }
                         }
 
@@ -754,7 +753,7 @@ namespace SmartBrowser
                             }
                             else
                             {
-                                endStr2 = origTags2[1] + origTags2[5];
+                                endStr2 = Regex.Escape(origTags2[1] + origTags2[5]);
                             }
                         }
 
@@ -767,7 +766,7 @@ namespace SmartBrowser
                         writePromptPhase(ref promptCount, "Creating a regular expression");
 
 
-                        tagss2 = tagss2.TrimEnd(".*?".ToCharArray());
+                        tagss2 = Regex.Replace(tagss2, @"(\.\*\?)+$", "");
                         onlyTextRestriction = true;
                         matchCollParM = DynMatchColl(bodyPrep, totalStrMem, ContainsStr, endStr, null, ref onlyTextRestriction);
                         if (!onlyTextRestriction)
@@ -920,7 +919,6 @@ namespace SmartBrowser
                         {
                             string debug1_ = totalStrMem;
                             debug1_ = debug1_.Replace(".*?", comm1);
-                            debug1_ = Regex.Escape(debug1_);
                             debug1_ = FonMatchCalc.UnescapeSpaceSymbols(debug1_);
 
                             string debug1_1 = Regex.Match(debug1_, @"<!--1-->.*?" + tokenMain).Value;

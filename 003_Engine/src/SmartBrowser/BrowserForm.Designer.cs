@@ -356,7 +356,7 @@ namespace SmartBrowser {
 			Color prevSubItemsLightColor = subItemsLightColor.BackColor;
 
 			middleColorLight.BackColor = ColorManager.MiddleTonColor(lightColorPanel.BackColor, lightAltColorPanel.BackColor);
-			subItemsLightColor.BackColor = ColorManager.TingeColor(prevMiddleColorLight, 30);
+			subItemsLightColor.BackColor = ColorManager.TingeColor(middleColorLight.BackColor, 30);
 
 			if (prevMiddleColorLight != middleColorLight.BackColor || prevSubItemsLightColor != subItemsLightColor.BackColor) {
 				ColorManager.MiddleLightColor = middleColorLight.BackColor;
@@ -595,10 +595,11 @@ namespace SmartBrowser {
 				flRefresh = true;
 				butGo_Click(chbBroom, e);
 
+				int tries = 100;
 				do {
 					Thread.Sleep(200);
 					Application.DoEvents();
-				} while (webBrowser1.ReadyState != WebBrowserReadyState.Complete);
+				} while (webBrowser1.ReadyState != WebBrowserReadyState.Complete && --tries > 0);
 
 				navigLock.Checked = true;
 				DocumentPrepare();

@@ -69,7 +69,7 @@ namespace SmartBrowser
                     case "TABLE":
                     case "TBODY":
                     case "THEAD":
-                    case "TFOOD":
+                    case "TFOOT":
                     case "TH":
                     case "TR":
                     case "TD":
@@ -86,7 +86,7 @@ namespace SmartBrowser
                         {
                             par = par.Parent;
                         }while(par.TagName == "TABLE" || par.TagName == "TBODY" || 
-                               par.TagName == "THEAD" || par.TagName == "TFOOD" ||
+                               par.TagName == "THEAD" || par.TagName == "TFOOT" ||
                                par.TagName == "TH" || par.TagName == "TR" || par.TagName == "TD");
 
                         this.itemToAppend = par;
