@@ -61,8 +61,8 @@ namespace Engine.MultiThreading.WebScraper
         private void Initialize(string text, string htmlText, IHTMLElement parentElement)
         {
             // Trimmed once here; GetContainerElement, SetTextContext and the matching code all
-            // compare against this trimmed value.
-            this.Text = text.Trim();
+            // compare against this trimmed value. An element with no text gives an empty one.
+            this.Text = (text ?? String.Empty).Trim();
             this.Html = htmlText;
 
             // Pega o elemento pai que contém o mesmo texto que foi selecionado para ele
@@ -294,9 +294,10 @@ namespace Engine.MultiThreading.WebScraper
             }
 
             // The visible text is removed from the HTML, and what remains, mostly markup and
-            // tokens, becomes the pattern, with each token turned into (.*). Empty visible text
-            // gives no pattern, and CheckChildren then compares tag paths instead.
-            string selectedText1Pattern = !(String.IsNullOrEmpty(selectedText1HtmlWithoutCaptureText)) ? pharasedPattern.Replace(selectedText1Html.Replace(selectedText1HtmlWithoutCaptureText, ""), @"(.*)") : String.Empty;
+            // tokens, becomes the pattern, matched as written, with each token turned into (.*).
+            // Empty visible text gives no pattern, and CheckChildren then compares tag paths
+            // instead.
+            string selectedText1Pattern = !(String.IsNullOrEmpty(selectedText1HtmlWithoutCaptureText)) ? pharasedPattern.Replace(Regex.Escape(selectedText1Html.Replace(selectedText1HtmlWithoutCaptureText, "")), @"(.*)") : String.Empty;
 
             Regex pattern = !String.IsNullOrEmpty(selectedText1Pattern) ? new Regex(selectedText1Pattern) : null;
 
@@ -395,8 +396,8 @@ namespace Engine.MultiThreading.WebScraper
                             // with the container's text.
                             string selectedText1Context2 = hasDifferentTextAfterClassName ?
                              selectedText1.ParentElement.parentElement.innerText.Replace(selectedText1.ParentElement.innerText, "").Trim() : String.Empty;
-                            string commonParentContext2 = hasDifferentTextAfterClassName ?
-                                child.parentElement.innerText.Replace(child.innerText, "").Trim() : String.Empty;
+                            string commonParentContext2 = hasDifferentTextAfterClassName ? (String.IsNullOrEmpty(child.innerText) ?
+                                child.parentElement.innerText ?? String.Empty : child.parentElement.innerText.Replace(child.innerText, "")).Trim() : String.Empty;
 
                             // Skips a candidate when its surrounding text and text1's differ
                             // overall, differ in their first three characters and both end with
@@ -430,11 +431,11 @@ namespace Engine.MultiThreading.WebScraper
                     }
 
                     // Only the first accepted element becomes the second capture, built from the
-                    // saved outer text and HTML, with its container resolved from the common
-                    // parent. Because selectedText2 is passed by ref, the caller sees it, and
-                    // later candidates exclude its container.
+                    // saved outer text and HTML, with its container resolved from that element.
+                    // Because selectedText2 is passed by ref, the caller sees it, and later
+                    // candidates exclude its container.
                     if (selectedText2 == null && isValidParentElement)
-                        selectedText2 = new CapturedText(textContainerElementClonedOuterText, textContainerElementClonedOuterHtml, parent);
+                        selectedText2 = new CapturedText(textContainerElementClonedOuterText, textContainerElementClonedOuterHtml, child);
                 }
 
                 // Verifica se precisa aprofundar avaliação dos textos em outros elementos

@@ -56,9 +56,9 @@ namespace Engine.MultiThreading.WebScraper
             RegexPatternBefore = regexPatternBefore;
             RegexPatternAfter = regexPatternAfter;
 
-            // The before and after patterns are placed side by side: 'A' and 'B' give
-            // '(?<value>AB)'.
-            RegexPattern = String.Format(@"(?<value>{0}{1})", regexPatternBefore, regexPatternAfter);
+            // The value is the shortest text between the before and after patterns: 'A' and 'B'
+            // give 'A(?<value>.*?)B'.
+            RegexPattern = String.Format(@"{0}(?<value>.*?){1}", regexPatternBefore, regexPatternAfter);
         }
     }
 }

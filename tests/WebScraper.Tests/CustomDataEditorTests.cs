@@ -1,6 +1,9 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.ExceptionServices;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using Engine.MultiThreading.WebScraper;
@@ -8,6 +11,7 @@ using Engine.MultiThreading.WebScraper.GUI;
 using Engine.MultiThreading.WebScraper.GUI.Controls;
 using Engine.MultiThreading.WebScraper.GUI.Forms;
 using Engine.MultiThreading.WebScraper.Search;
+using MSHTML;
 using Xunit;
 
 namespace WebScraper.Tests
@@ -64,6 +68,74 @@ namespace WebScraper.Tests
 			} );
 
 			Assert.False( stored.IsChanged );
+		}
+
+		[Fact]
+		public void VisualBuilderFindsTheItemsLikeTheSelectionAndItsExpressionTakesTheValue()
+		{
+			// Markup with brackets and parentheses is matched as written, and the match, though its
+			// text is also the first item's, becomes the second selection.
+			Element first = new Element( "LI", null, "In stock", "In stock <img src=\"ok.png\" alt=\"(ok)\">" );
+			Element second = new Element( "LI", null, "In stock", "In stock <img src=\"ok.png\" alt=\"(ok)\">" );
+			Element list = new Element( "UL", null, "In stock In stock", "", first, second );
+			CapturedText other = null;
+			Assert.Equal( new[] { second }, CapturedText.GetAllSimilarTextInsideOfCommonParent( list, new CapturedText( "In stock", first.innerHTML, first ), ref other ) );
+			Assert.Same( second, other.ParentElement );
+
+			// An item with only an image is taken like the others.
+			first = new Element( "LI", null, "Fish & chips", "<b>Fish</b> &amp; chips", new Element( "B", null, "Fish", "Fish" ) );
+			second = new Element( "LI", null, null, "<img src=\"cup.png\">", new Element( "IMG", null, null, null ) );
+			list = new Element( "UL", null, "Menu Fish & chips", "", new Element( "LI", "head", "Menu", "Menu" ), first, second );
+			other = null;
+			Assert.Equal( new[] { second }, CapturedText.GetAllSimilarTextInsideOfCommonParent( list, new CapturedText( "Fish & chips", first.innerHTML, first ), ref other ) );
+
+			Regex expression = new Regex( new VisualExpressionBuilderResult( "<b>", "</b>" ).RegexPattern );
+			Assert.Equal( "Tea", expression.Match( "<p><b>Tea</b> 12</p>" ).Groups["value"].Value );
+		}
+
+		/// <summary>
+		/// An element as the page engine gives it; the members the visual builder does not use are empty.
+		/// </summary>
+		private class Element : IHTMLElement, IHTMLElementCollection
+		{
+			private readonly List<Element> items = new List<Element>();
+
+			public Element( string tag, string className, string text, string html, params Element[] children )
+			{
+				tagName = tag;
+				this.className = className;
+				innerText = outerText = text;
+				innerHTML = html;
+				outerHTML = "<" + tag + ">" + html + "</" + tag + ">";
+				foreach ( Element child in children )
+				{
+					child.parentElement = this;
+					items.Add( child );
+				}
+			}
+
+			public object children => this;
+			public string tagName { get; }
+			public string className { get; set; }
+			public string innerText { get; set; }
+			public string innerHTML { get; set; }
+			public string outerHTML { get; set; }
+			public string outerText { get; set; }
+			public IHTMLElement parentElement { get; private set; }
+			public int length => items.Count;
+			public IEnumerator GetEnumerator() => items.GetEnumerator();
+			public object all => null;
+			public string id { get; set; }
+			public int sourceIndex => 0;
+			public int offsetLeft => 0;
+			public int offsetTop => 0;
+			public IHTMLElement offsetParent => null;
+			public IHTMLStyle style => null;
+			public object getAttribute( string strAttributeName, int lFlags ) => null;
+			public void setAttribute( string strAttributeName, object AttributeValue, int lFlags ) { }
+			public bool removeAttribute( string strAttributeName, int lFlags ) => false;
+			public void scrollIntoView( object varargStart ) { }
+			public object item( object name, object index ) => null;
 		}
 
 		/// <summary>

@@ -115,7 +115,7 @@ namespace Engine.MultiThreading.WebScraper.Override
 			// These fields are copied whatever the connection state.
 			taskStatusInfo.TaskUniqueName = base.UniqueName;
 			taskStatusInfo.ParentTaskUniqueName = base.ParentUniqueName;
-			taskStatusInfo.ReferrerUrl = webPageData.WebPageInfo.Downloader.RequestInfo.Referer;
+			taskStatusInfo.ReferrerUrl = webPageData.WebPageInfo.Downloader.RequestInfo != null ? webPageData.WebPageInfo.Downloader.RequestInfo.Referer : String.Empty;
 			taskStatusInfo.ErrorMessage = webPageData.WebPageInfo.ErrorMessage;
 			taskStatusInfo.BodyFileName = webPageData.WebPageInfo.Downloader.FileName;
 			taskStatusInfo.BodyCharacterSet = webPageData.WebPageInfo.Downloader.CharacterSet;
