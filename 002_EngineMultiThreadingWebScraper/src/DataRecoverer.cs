@@ -51,8 +51,8 @@ namespace Engine.MultiThreading.WebScraper
                 if (file.CreationTime >= FromDate && file.CreationTime < ToDate)
                 {
                     // Only names containing ".dat" qualify, minus those ending in "_cache.dat" or
-                    // in "s_4x4.dat", the text sizeof(int) produces.
-                    if (fileName.Contains(".dat") && !fileName.EndsWith("_cache.dat") && !fileName.EndsWith("s_" + sizeof(int) + "x" + sizeof(int) + ".dat"))
+                    // in "s_4x4.dat", the text sizeof(int) produces; the folders above do not count.
+                    if (file.Name.Contains(".dat") && !fileName.EndsWith("_cache.dat") && !fileName.EndsWith("s_" + sizeof(int) + "x" + sizeof(int) + ".dat"))
                     {
                         string uid = file.Name;
                         using (ResultsStorableDataTable rsdt_Tree_Complete = new ResultsStorableDataTable())

@@ -361,7 +361,7 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public void CloseStreams()
         {
-            // This is the only member that closes the hash list; Dispose releases just the table.
+            // Dispose closes the hash list as well.
             hashList.Close();
             dataTable.CloseStreams();
         }
@@ -501,9 +501,9 @@ namespace Engine.MultiThreading.WebScraper
                     }
                     catch (Exception exc)
                     {
-                        // When a value does not parse, the raw text is assigned instead and the
+                        // When a value does not parse, the int column is left empty and the
                         // parse error is logged.
-                        row[i + 2] = values[i];
+                        row[i + 2] = DBNull.Value;
                         TaskLog.Exception(exc);
                     }
                 }
@@ -518,6 +518,7 @@ namespace Engine.MultiThreading.WebScraper
             // and a second Dispose does nothing.
             if (dataTable != null)
             {
+                hashList.Close();
                 dataTable.Dispose();
 
                 dataTable = null;

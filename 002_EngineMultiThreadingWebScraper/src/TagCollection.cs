@@ -226,15 +226,16 @@ namespace Engine.MultiThreading.WebScraper
                     if (!bFind)
                     {
                         // Skips past this occurrence and one further character. If this moves
-                        // startIndex beyond FullText, the loop ends without a match, but iLeft and
-                        // iRight still hold the last occurrence tried and its blocks are returned
-                        // below.
+                        // startIndex beyond FullText, the loop ends without a match, and iLeft is
+                        // reset below so that no blocks are returned.
                         startIndex = iRight + 1;
                     }
                 }
                 else
                     break;
             }
+            if (!bFind)
+                iLeft = -1;
 
             int iLeftIndex = -1;
             int iRigthdex = -1;

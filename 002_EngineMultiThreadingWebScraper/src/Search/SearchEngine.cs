@@ -31,9 +31,9 @@ namespace Engine.MultiThreading.WebScraper.Search
 			// such as the URL's {SEARCH_KEYWORD}.
 			Regex r = new Regex(@"{((?:[^{}]|{[^{}]*})*)}");
 			mc = r.Matches(value);
-			// Text with no brace group returns false and leaves the fields untouched; otherwise
-			// four groups are read in the order country, name, URL, state.
-			if (mc.Count > 0)
+			// Text with fewer than four brace groups returns false and leaves the fields untouched;
+			// otherwise four groups are read in the order country, name, URL, state.
+			if (mc.Count > 3)
 			{
 				Country = mc[0].Groups[1].Value;
 			}
