@@ -226,16 +226,16 @@ namespace Engine.MultiThreading.WebScraper
                     if (!bFind)
                     {
                         // Skips past this occurrence and one further character. If this moves
-                        // startIndex beyond FullText, the loop ends without a match, and iLeft is
-                        // reset below so that no blocks are returned.
+                        // startIndex beyond FullText, the loop ends without a match; an occurrence
+                        // that failed the context check gives no blocks, as iLeft is -1.
                         startIndex = iRight + 1;
+                        if (compareTextList.Count > 0)
+                            iLeft = -1;
                     }
                 }
                 else
                     break;
             }
-            if (!bFind)
-                iLeft = -1;
 
             int iLeftIndex = -1;
             int iRigthdex = -1;
