@@ -77,9 +77,7 @@ namespace Engine.MultiThreading.WebScraper
             // The HTML_WP_SPACE value is added only when no attribute was collected and the tag
             // text does not start with HTML_TAG_START.
             string nameSpace = !tagName.StartsWith(DEC.HTML_TAG_START) && fuzzyTag.Length == 0 ? DEC.HTML_WP_SPACE : "";
-            string fuzzyTagResult = String.Format(DEC.WQL_FUZZY_TAG, tagName, fuzzyTag.ToString(), nameSpace);
-
-            return fuzzyTagResult;
+            return String.Format(DEC.WQL_FUZZY_TAG, tagName, fuzzyTag.ToString(), nameSpace);
         }
 
         /// <summary>

@@ -41,8 +41,7 @@ namespace Engine.MultiThreading.WebScraper.Override
 
 			// A tick is 100 ns, 1E7 per second; e.g. 500000 bytes over 20000000 ticks (2 s) gives
 			// 250000 bytes per second.
-			int speedInBytesPerSec = (int)((long)downloadedSize / (ticks / 1E7));
-			return speedInBytesPerSec;
+			return (int)(downloadedSize / (ticks / 1E7));
 		}
 	}
 }

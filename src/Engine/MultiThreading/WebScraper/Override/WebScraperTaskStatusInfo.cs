@@ -74,9 +74,7 @@ namespace Engine.MultiThreading.WebScraper.Override
 		{
 			// MemberwiseClone is shallow: strings and value fields are copied, but the ParsedData
 			// dictionary is shared between the clone and the original.
-			WebScraperTaskStatusInfo clone = (WebScraperTaskStatusInfo)this.MemberwiseClone();
-
-			return clone;
+			return this.MemberwiseClone();
 		}
 	}
 }
