@@ -144,7 +144,6 @@ namespace Engine.MultiThreading.WebScraper
             // O parent element que sera utilizado para montar o TextContext deve ser o elemento que não possui
             // innerText igual ao Text que sera coletado, no caso...
             this.TextContext = String.Empty;
-            string tccTemp = String.Empty;
             // Starts one level above ParentElement and skips ancestors whose innerText is empty
             // or, once trimmed, equals Text, since they add no context. Example: for Text "Price"
             // in <li><b>Price</b></li> inside a <ul> reading "Price Qty", the li is skipped and

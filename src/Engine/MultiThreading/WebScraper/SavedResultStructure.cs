@@ -139,7 +139,7 @@ namespace Engine.MultiThreading.WebScraper
             // InnerXml leaves out the rootElement tag itself, so the result is two sibling
             // elements rather than a document, for example <Config
             // .../><JsonParcerFieldTitles>...</JsonParcerFieldTitles>.
-            return rootElement.InnerXml.ToString();
+            return rootElement.InnerXml;
         }
 
         /// <summary>

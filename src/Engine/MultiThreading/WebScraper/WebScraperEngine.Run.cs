@@ -416,7 +416,7 @@ namespace Engine.MultiThreading.WebScraper
 			}
 			finally
 			{
-				((IDisposable)task).Dispose();
+				task.Dispose();
 				DecTotalTasksCount();
 				Settings[Names.FixedNumberOfPagesProcessed] = (int)Settings[Names.FixedNumberOfPagesProcessed] + 1;
 			}
