@@ -238,7 +238,7 @@ namespace Engine.MultiThreading.WebScraper
             }
 
             int iLeftIndex = -1;
-            int iRigthdex = -1;
+            int iRightIndex = -1;
             for (int i = 0; i < textBlocks.Count; i++)
             {
                 TextBlock block = textBlocks[i];
@@ -256,7 +256,7 @@ namespace Engine.MultiThreading.WebScraper
 
                 if (iRight > iBegin && iRight <= iEnd)
                 {
-                    iRigthdex = i;
+                    iRightIndex = i;
                 }
             }
 
@@ -264,7 +264,7 @@ namespace Engine.MultiThreading.WebScraper
             // inclusive. If no block holds the end, the range is empty.
             if (iLeftIndex != -1)
             {
-                for (int i = iLeftIndex; i <= iRigthdex; i++)
+                for (int i = iLeftIndex; i <= iRightIndex; i++)
                 {
                     result.Add(textBlocks[i]);
                 }
