@@ -221,7 +221,7 @@ namespace SessionStorage
             {
                 try
                 {
-                    e.gt4oQnNMjO = EngineUtils.ToInt(row[SessionSchema.SessionIdColumn]);
+                    e.SessionId = EngineUtils.ToInt(row[SessionSchema.SessionIdColumn]);
                     e.SessionGroup = row[SessionSchema.GroupColumn].ToString();
                     e.SessionTitle = row[SessionSchema.TitleColumn].ToString();
                     e.SessionData = row[SessionSchema.DataColumn].ToString();
@@ -255,7 +255,7 @@ namespace SessionStorage
             Database.Execute(string.Format("REPLACE INTO {0} ({1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}) VALUES({9},{10}, '{11}', '{12}','{13}', '{14}', '{15}', '{16}')",
                 SessionSchema.SessionsTable, SessionSchema.KeyColumn, SessionSchema.SessionIdColumn, SessionSchema.GroupColumn, SessionSchema.TitleColumn, SessionSchema.DataColumn, SessionSchema.StartTimeColumn, SessionSchema.PauseTimeColumn, SessionSchema.StopTimeColumn,
                 e.Id,
-                e.gt4oQnNMjO, Database.EscapeSqlString(e.SessionGroup),
+                e.SessionId, Database.EscapeSqlString(e.SessionGroup),
                 Database.EscapeSqlString(e.SessionTitle), Database.EscapeSqlString(e.SessionData),
                 Database.ConvertDateTimeToSql(e.DateTimeStarted), Database.ConvertDateTimeToSql(e.DateTimePaused), Database.ConvertDateTimeToSql(e.DateTimeStopped)));
 
@@ -326,7 +326,7 @@ namespace SessionStorage
                             sessions.Add(session);
 
                             session.Id = EngineUtils.ToInt(row[SessionSchema.IdColumn]);
-                            session.gt4oQnNMjO = EngineUtils.ToInt(row[SessionSchema.SessionIdColumn]);
+                            session.SessionId = EngineUtils.ToInt(row[SessionSchema.SessionIdColumn]);
                             session.SessionGroup = row[SessionSchema.GroupColumn].ToString();
                             session.SessionTitle = row[SessionSchema.TitleColumn].ToString();
                             session.DateTimeStarted = Database.ConvertDateTimeFromSql(row[SessionSchema.StartTimeColumn]);
@@ -476,7 +476,7 @@ namespace SessionStorage
             System.Text.StringBuilder ids = new System.Text.StringBuilder();
 
             using (System.Data.DataTable dt = Database.GetTable(
-                string.Format("SELECT * FROM {0} WHERE {1} ={2}", SessionSchema.MessagesTable, SessionSchema.MessageSessionColumn, e.gt4oQnNMjO)))
+                string.Format("SELECT * FROM {0} WHERE {1} ={2}", SessionSchema.MessagesTable, SessionSchema.MessageSessionColumn, e.SessionId)))
             {
                 if (dt != null)
                 {
@@ -504,7 +504,7 @@ namespace SessionStorage
                 Database.Execute(string.Format("DELETE FROM {0} WHERE {1} IN ({2})", SessionSchema.MessagesTable, SessionSchema.IdColumn, ids.ToString()));
             }
 
-            Database.Execute(string.Format("DELETE FROM {0} WHERE {1} = {2}", SessionSchema.SessionItemsTable, SessionSchema.SessionIdColumn, e.gt4oQnNMjO));
+            Database.Execute(string.Format("DELETE FROM {0} WHERE {1} = {2}", SessionSchema.SessionItemsTable, SessionSchema.SessionIdColumn, e.SessionId));
 
             Database.Execute(string.Format("DELETE FROM {0} WHERE {1} = {2}", SessionSchema.ItemsTable, SessionSchema.TypeColumn, e.Id));
         }

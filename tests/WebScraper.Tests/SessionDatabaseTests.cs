@@ -39,7 +39,7 @@ namespace WebScraper.Tests
 		private static int Store( string group, string title, DateTime stopped )
 		{
 			int id = SessionDatabase.InsertSession( title );
-			SessionInfo info = new SessionInfo { Id = id, gt4oQnNMjO = id, SessionGroup = group, SessionTitle = title, SessionData = "<s a='1'/>",
+			SessionInfo info = new SessionInfo { Id = id, SessionId = id, SessionGroup = group, SessionTitle = title, SessionData = "<s a='1'/>",
 				DateTimeStarted = stopped.AddMinutes( -5 ), DateTimeStopped = stopped };
 			SessionDatabase.SaveSession( info );
 			return id;
@@ -95,8 +95,8 @@ namespace WebScraper.Tests
 			// Session 3 has a message (id 40) with an attachment, session 4 has none; both have session items.
 			SessionDatabase.GetConnection().Execute( "INSERT INTO Messages (ID, Progress, SessionId) VALUES (40, 0, 3); INSERT INTO Attachments VALUES (1, 40); " +
 				"INSERT INTO SessionItems (SessionId) VALUES (3); INSERT INTO SessionItems (SessionId) VALUES (4)" );
-			SessionDatabase.DeleteSessionGroup( new SessionInfo { Id = 3, gt4oQnNMjO = 3 } );
-			SessionDatabase.DeleteSessionGroup( new SessionInfo { Id = 4, gt4oQnNMjO = 4 } );
+			SessionDatabase.DeleteSessionGroup( new SessionInfo { Id = 3, SessionId = 3 } );
+			SessionDatabase.DeleteSessionGroup( new SessionInfo { Id = 4, SessionId = 4 } );
 			Assert.Equal( 0, EngineUtils.ToInt( SessionDatabase.GetConnection().GetScalar( "SELECT (SELECT count(*) FROM Attachments) + (SELECT count(*) FROM Messages) + (SELECT count(*) FROM SessionItems)" ) ) );
 		}
 

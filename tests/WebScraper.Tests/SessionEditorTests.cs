@@ -183,7 +183,7 @@ namespace WebScraper.Tests
 			WebScraperEngine engine = new WebScraperEngine( true );
 			engine.GetSessionData( new SessionInfo() );
 			int id = SessionDatabase.InsertSession( "Broken" );
-			SessionDatabase.SaveSession( new SessionInfo { Id = id, gt4oQnNMjO = id, SessionGroup = "Default", SessionTitle = "Broken",
+			SessionDatabase.SaveSession( new SessionInfo { Id = id, SessionId = id, SessionGroup = "Default", SessionTitle = "Broken",
 				SessionData = "<Session><Setting Name='FixedNumberOfPages' Type='System.Int32'>0</Setting></Session>" } );
 			Assert.False( control.LoadSession( id, engine ) );
 			Assert.Equal( 0, control.SessionId );

@@ -94,7 +94,7 @@ namespace WebScraper.Tests
 			reader.GetSessionData( new SessionInfo() );
 			int id = SessionDatabase.InsertSession( "Shops" );
 			DateTime started = new DateTime( 2026, 5, 1, 8, 0, 0 );
-			SessionDatabase.SaveSession( new SessionInfo { Id = id, gt4oQnNMjO = id, SessionGroup = "Default", SessionTitle = "Shops",
+			SessionDatabase.SaveSession( new SessionInfo { Id = id, SessionId = id, SessionGroup = "Default", SessionTitle = "Shops",
 				SessionData = engine.GetXml(), DateTimeStarted = started, DateTimeStopped = started.AddHours( 1 ) } );
 
 			reader.LoadSession( id );

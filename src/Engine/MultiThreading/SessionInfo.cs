@@ -10,7 +10,7 @@ namespace Engine.MultiThreading
 		public delegate void SessionSavingHandler( SessionInfo sessionInfo );
 
 		public int Id { get; set; }
-		public int gt4oQnNMjO;
+		public int SessionId;
 		public string SessionGroup = string.Empty;
 		public string SessionTitle = string.Empty;
 		public string SessionData = string.Empty;

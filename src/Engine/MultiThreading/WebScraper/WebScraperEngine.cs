@@ -307,7 +307,7 @@ namespace Engine.MultiThreading.WebScraper
 			{
 				ActiveSessionInfo = new SessionInfo();
 				ActiveSessionInfo.Id = SessionDatabase.InsertSession((string)Settings[Names.SessionTitle]);
-				ActiveSessionInfo.gt4oQnNMjO = ActiveSessionInfo.Id;
+				ActiveSessionInfo.SessionId = ActiveSessionInfo.Id;
 				ActiveSessionInfo.DateTimeStarted = DateTime.Now;
 				Settings[Names.SessionId] = ActiveSessionInfo.Id;
 			}
