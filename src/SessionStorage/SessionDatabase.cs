@@ -347,7 +347,7 @@ namespace SessionStorage
         }
         public static string GetItemText(ConnectionOptions e)
         {
-            object textObj = Database.GetScalar(string.Format("SELECT {1} FROM {0} WHERE {2} = {3}", SessionSchema.ItemsTable, SessionSchema.ItemNameColumn, SessionSchema.KeyColumn, e.Timeout));
+            object textObj = Database.GetScalar(string.Format("SELECT {1} FROM {0} WHERE {2} = {3}", SessionSchema.ItemsTable, SessionSchema.ItemNameColumn, SessionSchema.KeyColumn, e.Id));
 
             // A missing item yields an empty string, not null.
             if (textObj != null)
@@ -367,19 +367,19 @@ namespace SessionStorage
         public static void UpsertItem(ConnectionOptions e, string text, string data)
         {
             string query = string.Empty;
-            // A nonzero Timeout is taken as the id of an existing row, which is updated in place.
-            if (e.Timeout != 0)
+            // A nonzero Id is taken as the id of an existing row, which is updated in place.
+            if (e.Id != 0)
             {
-                query = string.Format("UPDATE {0} SET {1} = {2}, {4} = '{5}', {6} = '{7}', {8} = '{9}' WHERE ID={3}", SessionSchema.ItemsTable, SessionSchema.ParentColumn, e.Limit, e.Timeout, SessionSchema.TypeColumn, Database.EscapeSqlString(e.Location), SessionSchema.ItemNameColumn, Database.EscapeSqlString(text), SessionSchema.ItemDataColumn, Database.EscapeSqlString(data));
+                query = string.Format("UPDATE {0} SET {1} = {2}, {4} = '{5}', {6} = '{7}', {8} = '{9}' WHERE ID={3}", SessionSchema.ItemsTable, SessionSchema.ParentColumn, e.ParentId, e.Id, SessionSchema.TypeColumn, Database.EscapeSqlString(e.Location), SessionSchema.ItemNameColumn, Database.EscapeSqlString(text), SessionSchema.ItemDataColumn, Database.EscapeSqlString(data));
                 Database.Execute(query);
             }
             else
             {
                 query = string.Format("INSERT INTO {0}({1}, {2}, {3}, {4}) VALUES({5}, '{6}' , '{7}', '{8}')",
-                   SessionSchema.ItemsTable, SessionSchema.ParentColumn, SessionSchema.TypeColumn, SessionSchema.ItemNameColumn, SessionSchema.ItemDataColumn, e.Limit, Database.EscapeSqlString(e.Location), Database.EscapeSqlString(text), Database.EscapeSqlString(data));
-                // The new id is written back into e.Timeout, so the next save of the same object
+                   SessionSchema.ItemsTable, SessionSchema.ParentColumn, SessionSchema.TypeColumn, SessionSchema.ItemNameColumn, SessionSchema.ItemDataColumn, e.ParentId, Database.EscapeSqlString(e.Location), Database.EscapeSqlString(text), Database.EscapeSqlString(data));
+                // The new id is written back into e.Id, so the next save of the same object
                 // updates the row instead of inserting another.
-                e.Timeout = Database.ExecuteWithGetLastInsertedId(query);
+                e.Id = Database.ExecuteWithGetLastInsertedId(query);
             }
         }
 
@@ -413,11 +413,11 @@ namespace SessionStorage
                     foreach (System.Data.DataRow row in dt.Rows)
                     {
                         option = new ConnectionOptions();
-                        option.Timeout = (int)row[SessionSchema.IdColumn];
+                        option.Id = (int)row[SessionSchema.IdColumn];
                         option.Location = row[SessionSchema.ItemNameColumn].ToString();
-                        // Children carry the parent id in Limit, so passing them to UpsertItem
+                        // Children carry the parent id in ParentId, so passing them to UpsertItem
                         // keeps them under the same parent.
-                        option.Limit = parentId;
+                        option.ParentId = parentId;
                         childs.Add(new KeyValuePair<ConnectionOptions, string>(option, row[SessionSchema.ValueColumn].ToString()));
                     }
                 }

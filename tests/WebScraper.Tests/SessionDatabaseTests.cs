@@ -82,10 +82,10 @@ namespace WebScraper.Tests
 				SessionDatabase.GetConnection().Execute( "CREATE TABLE " + table );
 			ConnectionOptions parent = new ConnectionOptions { Location = "list" };
 			SessionDatabase.SaveItem( parent, "parent" );
-			SessionDatabase.SaveItem( new ConnectionOptions { Location = "url", Limit = parent.Timeout }, "child" );
-			SessionDatabase.DeleteChildren( parent.Timeout );
+			SessionDatabase.SaveItem( new ConnectionOptions { Location = "url", ParentId = parent.Id }, "child" );
+			SessionDatabase.DeleteChildren( parent.Id );
 			List<KeyValuePair<ConnectionOptions, string>> children = new List<KeyValuePair<ConnectionOptions, string>>();
-			SessionDatabase.LoadChildren( parent.Timeout, children );
+			SessionDatabase.LoadChildren( parent.Id, children );
 			Assert.Empty( children );
 			Assert.Equal( "parent", SessionDatabase.GetItemText( parent ) );
 

@@ -9,9 +9,9 @@ namespace Engine.State
     [LicenseProvider(typeof(LicenseHost.ColumnLicenseProvider))]
     internal class ConnectionOptions
     {
-        public Int32 Timeout = 0;
+        public Int32 Id = 0;
         public string Location = string.Empty;
-        public Int32 Limit = 0;
+        public Int32 ParentId = 0;
 
         static ConnectionOptions()
         {
