@@ -174,7 +174,7 @@ namespace SessionStorage
                 TaskLog.Exception(ex);
             }
         }
-        public static int CountSessions()
+        public static int GetMaxSessionId()
         {
             if (!IsConnected)
             {
@@ -268,7 +268,7 @@ namespace SessionStorage
                     SessionSchema.SessionsTable, SessionSchema.SessionIdColumn, SessionSchema.SessionIdColumn, e.Id.ToString(), SessionSchema.KeyColumn));
             }
         }
-        public static void DeleteSession(int e)
+        public static void DeleteSession(int sessionId)
         {
             if (!IsConnected)
             {
@@ -277,9 +277,9 @@ namespace SessionStorage
 
             Database.StartTransaction();
 
-            Database.Execute(string.Format("DELETE FROM {0} WHERE {1} IN ( SELECT {1} FROM {0} WHERE {2} = {3})", SessionSchema.MessagesTable, SessionSchema.MessageSessionColumn, SessionSchema.SessionIdColumn, e));
+            Database.Execute(string.Format("DELETE FROM {0} WHERE {1} IN ( SELECT {1} FROM {0} WHERE {2} = {3})", SessionSchema.MessagesTable, SessionSchema.MessageSessionColumn, SessionSchema.SessionIdColumn, sessionId));
 
-            Database.Execute(string.Format("DELETE FROM {0} WHERE {1} = {2}", SessionSchema.SessionsTable, SessionSchema.SessionIdColumn, e));
+            Database.Execute(string.Format("DELETE FROM {0} WHERE {1} = {2}", SessionSchema.SessionsTable, SessionSchema.SessionIdColumn, sessionId));
 
             Database.CommitTransaction();
         }
@@ -383,11 +383,11 @@ namespace SessionStorage
             }
         }
 
-        public static void DeleteLink(int parentId, string location)
+        public static void RenameItem(int itemId, string name)
         {
-            if (parentId != 0)
+            if (itemId != 0)
             {
-                string query = string.Format("UPDATE {0} SET {1} = '{2}' WHERE ID= {3}", SessionSchema.ItemsTable, SessionSchema.ItemNameColumn, Database.EscapeSqlString(location), parentId);
+                string query = string.Format("UPDATE {0} SET {1} = '{2}' WHERE ID= {3}", SessionSchema.ItemsTable, SessionSchema.ItemNameColumn, Database.EscapeSqlString(name), itemId);
                 Database.Execute(query);
             }
         }
@@ -458,11 +458,11 @@ namespace SessionStorage
                 }
             }
         }
-        public static int GetItemValue(int e)
+        public static int CountSessionItems(int sessionId)
         {
             object result = Database.GetScalar(
                 string.Format("SELECT Count(*) FROM {0} WHERE {1} = {2}",
-                SessionSchema.SessionItemsTable, SessionSchema.SessionIdColumn, e));
+                SessionSchema.SessionItemsTable, SessionSchema.SessionIdColumn, sessionId));
 
             // A null scalar is taken as a count of zero.
             if (result == null)
@@ -527,9 +527,9 @@ namespace SessionStorage
         }
         public static bool TryAddItem(int ownerId, string key, string value, out int id)
         {
-            // CountMatches returns the id of an existing row, not a count. When the id is
+            // FindItemId returns the id of an existing row. When the id is
             // positive, the out parameter holds that id and nothing is inserted.
-            id = CountMatches(ownerId, key);
+            id = FindItemId(ownerId, key);
 
             if (id > 0)
             {
@@ -541,7 +541,7 @@ namespace SessionStorage
 
             return true;
         }
-        public static void AddItemIfMissing(int ownerId, string key, string value)
+        public static void UpdateExistingItem(int ownerId, string key, string value)
         {
             object existingId = Database.GetScalar(string.Format("SELECT {5} FROM {0} WHERE {1} ={2} AND {3} ='{4}'",
                 SessionSchema.LibraryTable, SessionSchema.LibraryOwnerColumn,
@@ -627,7 +627,7 @@ namespace SessionStorage
                 SessionSchema.ItemLinksTable, SessionSchema.TypeColumn, newId,
                 SessionSchema.KeyColumn, id));
         }
-        public static int CountMatches(int ownerId, string key)
+        public static int FindItemId(int ownerId, string key)
         {
             int ret = 0;
             object value = Database.GetScalar(
