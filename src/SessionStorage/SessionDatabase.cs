@@ -198,7 +198,7 @@ namespace SessionStorage
             // flag are committed together.
             Database.StartTransaction();
 
-            sessionId = Database.ExecuteWithGetLastInsertedId(string.Format("INSERT INTO {0}({1}, {2}) VALUES('{3}' , '{4}')", SessionSchema.SessionsTable, SessionSchema.SessionNameColumn, SessionSchema.CreatedColumn, EngineUtils.UnQuote(sessionName), Database.ConvertDateTimeToSql(DateTime.Now)));
+            sessionId = Database.ExecuteWithGetLastInsertedId(string.Format("INSERT INTO {0}({1}, {2}) VALUES('{3}' , '{4}')", SessionSchema.SessionsTable, SessionSchema.SessionNameColumn, SessionSchema.CreatedColumn, EngineUtils.EscapeQuotes(sessionName), Database.ConvertDateTimeToSql(DateTime.Now)));
 
             // The new row is found by the id returned from the insert, and its session id column
             // is set to 1.

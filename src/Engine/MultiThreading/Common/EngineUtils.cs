@@ -30,7 +30,7 @@ namespace Engine.MultiThreading.Common
 		/// <summary>
 		/// Doubles single quotes, so the text can stand inside a quoted SQL string.
 		/// </summary>
-		public static string UnQuote( string value )
+		public static string EscapeQuotes( string value )
 		{
 			return value == null ? string.Empty : value.Replace( "'", "''" );
 		}
