@@ -24,7 +24,7 @@ namespace DataAccessAbstractions
         }
 
         /// <summary>
-        /// Off by default; when set, each step is written through MTLog with a "[DATABASE]" prefix.
+        /// Off by default; when set, each step is written through TaskLog with a "[DATABASE]" prefix.
         /// </summary>
         internal bool LogEnabled = false;
         protected void Log(string line)
