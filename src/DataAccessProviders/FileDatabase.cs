@@ -104,10 +104,9 @@ namespace DataAccessProviders
                     File.Move(filePath, fileBrokenPath);
 
                     // Report the damaged database.
-                    DatabaseWasDamaged exException = new DatabaseWasDamaged(fileBrokenPath, string.Format("The file [{0}] is not a database or has a broken database schema.\n{1}", fileBrokenPath, ex.Message));
                     // The damaged file is already moved aside, so the next Open at this path
                     // starts a new, empty database.
-                    throw exException;
+                    throw new DatabaseWasDamaged(fileBrokenPath, string.Format("The file [{0}] is not a database or has a broken database schema.\n{1}", fileBrokenPath, ex.Message));
                 }
             }
             else
@@ -297,13 +296,9 @@ namespace DataAccessProviders
         }
         public override object ConvertDateTimeToSql(DateTime dt)
         {
-            string result = string.Empty;
-
             // Pads each part, e.g. 7 Mar 2021 9:05:03 becomes "2021-03-07 09:05:03", so text order
             // matches date order. Fractions of a second are dropped.
-            result = string.Format("{0}-{1}-{2} {3}:{4}:{5}", dt.Year.ToString().PadLeft(4, '0'), dt.Month.ToString().PadLeft(2, '0'), dt.Day.ToString().PadLeft(2, '0'), dt.Hour.ToString().PadLeft(2, '0'), dt.Minute.ToString().PadLeft(2, '0'), dt.Second.ToString().PadLeft(2, '0'));
-
-            return result;
+            return string.Format("{0}-{1}-{2} {3}:{4}:{5}", dt.Year.ToString().PadLeft(4, '0'), dt.Month.ToString().PadLeft(2, '0'), dt.Day.ToString().PadLeft(2, '0'), dt.Hour.ToString().PadLeft(2, '0'), dt.Minute.ToString().PadLeft(2, '0'), dt.Second.ToString().PadLeft(2, '0'));
         }
 
         public string EscapeSqlString(string str)
