@@ -90,9 +90,8 @@ namespace Engine.MultiThreading
 				buffer.Remove( 0, buffer.Length );
 				return;
 			}
-			byte[] bytes = new byte[buffer.Length];
 			// ASCII encoding turns every non-ASCII character into '?'.
-			bytes = Encoding.ASCII.GetBytes( buffer.ToString() );
+			byte[] bytes = Encoding.ASCII.GetBytes( buffer.ToString() );
 			try
 			{
 				logStream.Write( bytes, 0, bytes.Length );
