@@ -174,7 +174,7 @@ namespace SessionStorage
                 TaskLog.Exception(ex);
             }
         }
-        public static int CountSessions()
+        public static int GetMaxSessionId()
         {
             if (!IsConnected)
             {
@@ -198,7 +198,7 @@ namespace SessionStorage
             // flag are committed together.
             Database.StartTransaction();
 
-            sessionId = Database.ExecuteWithGetLastInsertedId(string.Format("INSERT INTO {0}({1}, {2}) VALUES('{3}' , '{4}')", SessionSchema.SessionsTable, SessionSchema.SessionNameColumn, SessionSchema.CreatedColumn, EngineUtils.UnQuote(sessionName), Database.ConvertDateTimeToSql(DateTime.Now)));
+            sessionId = Database.ExecuteWithGetLastInsertedId(string.Format("INSERT INTO {0}({1}, {2}) VALUES('{3}' , '{4}')", SessionSchema.SessionsTable, SessionSchema.SessionNameColumn, SessionSchema.CreatedColumn, EngineUtils.EscapeQuotes(sessionName), Database.ConvertDateTimeToSql(DateTime.Now)));
 
             // The new row is found by the id returned from the insert, and its session id column
             // is set to 1.
@@ -221,7 +221,7 @@ namespace SessionStorage
             {
                 try
                 {
-                    e.gt4oQnNMjO = EngineUtils.ToInt(row[SessionSchema.SessionIdColumn]);
+                    e.SessionId = EngineUtils.ToInt(row[SessionSchema.SessionIdColumn]);
                     e.SessionGroup = row[SessionSchema.GroupColumn].ToString();
                     e.SessionTitle = row[SessionSchema.TitleColumn].ToString();
                     e.SessionData = row[SessionSchema.DataColumn].ToString();
@@ -255,7 +255,7 @@ namespace SessionStorage
             Database.Execute(string.Format("REPLACE INTO {0} ({1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}) VALUES({9},{10}, '{11}', '{12}','{13}', '{14}', '{15}', '{16}')",
                 SessionSchema.SessionsTable, SessionSchema.KeyColumn, SessionSchema.SessionIdColumn, SessionSchema.GroupColumn, SessionSchema.TitleColumn, SessionSchema.DataColumn, SessionSchema.StartTimeColumn, SessionSchema.PauseTimeColumn, SessionSchema.StopTimeColumn,
                 e.Id,
-                e.gt4oQnNMjO, Database.EscapeSqlString(e.SessionGroup),
+                e.SessionId, Database.EscapeSqlString(e.SessionGroup),
                 Database.EscapeSqlString(e.SessionTitle), Database.EscapeSqlString(e.SessionData),
                 Database.ConvertDateTimeToSql(e.DateTimeStarted), Database.ConvertDateTimeToSql(e.DateTimePaused), Database.ConvertDateTimeToSql(e.DateTimeStopped)));
 
@@ -268,7 +268,7 @@ namespace SessionStorage
                     SessionSchema.SessionsTable, SessionSchema.SessionIdColumn, SessionSchema.SessionIdColumn, e.Id.ToString(), SessionSchema.KeyColumn));
             }
         }
-        public static void DeleteSession(int e)
+        public static void DeleteSession(int sessionId)
         {
             if (!IsConnected)
             {
@@ -277,9 +277,9 @@ namespace SessionStorage
 
             Database.StartTransaction();
 
-            Database.Execute(string.Format("DELETE FROM {0} WHERE {1} IN ( SELECT {1} FROM {0} WHERE {2} = {3})", SessionSchema.MessagesTable, SessionSchema.MessageSessionColumn, SessionSchema.SessionIdColumn, e));
+            Database.Execute(string.Format("DELETE FROM {0} WHERE {1} IN ( SELECT {1} FROM {0} WHERE {2} = {3})", SessionSchema.MessagesTable, SessionSchema.MessageSessionColumn, SessionSchema.SessionIdColumn, sessionId));
 
-            Database.Execute(string.Format("DELETE FROM {0} WHERE {1} = {2}", SessionSchema.SessionsTable, SessionSchema.SessionIdColumn, e));
+            Database.Execute(string.Format("DELETE FROM {0} WHERE {1} = {2}", SessionSchema.SessionsTable, SessionSchema.SessionIdColumn, sessionId));
 
             Database.CommitTransaction();
         }
@@ -326,7 +326,7 @@ namespace SessionStorage
                             sessions.Add(session);
 
                             session.Id = EngineUtils.ToInt(row[SessionSchema.IdColumn]);
-                            session.gt4oQnNMjO = EngineUtils.ToInt(row[SessionSchema.SessionIdColumn]);
+                            session.SessionId = EngineUtils.ToInt(row[SessionSchema.SessionIdColumn]);
                             session.SessionGroup = row[SessionSchema.GroupColumn].ToString();
                             session.SessionTitle = row[SessionSchema.TitleColumn].ToString();
                             session.DateTimeStarted = Database.ConvertDateTimeFromSql(row[SessionSchema.StartTimeColumn]);
@@ -347,7 +347,7 @@ namespace SessionStorage
         }
         public static string GetItemText(ConnectionOptions e)
         {
-            object textObj = Database.GetScalar(string.Format("SELECT {1} FROM {0} WHERE {2} = {3}", SessionSchema.ItemsTable, SessionSchema.ItemNameColumn, SessionSchema.KeyColumn, e.Timeout));
+            object textObj = Database.GetScalar(string.Format("SELECT {1} FROM {0} WHERE {2} = {3}", SessionSchema.ItemsTable, SessionSchema.ItemNameColumn, SessionSchema.KeyColumn, e.Id));
 
             // A missing item yields an empty string, not null.
             if (textObj != null)
@@ -367,27 +367,27 @@ namespace SessionStorage
         public static void UpsertItem(ConnectionOptions e, string text, string data)
         {
             string query = string.Empty;
-            // A nonzero Timeout is taken as the id of an existing row, which is updated in place.
-            if (e.Timeout != 0)
+            // A nonzero Id is taken as the id of an existing row, which is updated in place.
+            if (e.Id != 0)
             {
-                query = string.Format("UPDATE {0} SET {1} = {2}, {4} = '{5}', {6} = '{7}', {8} = '{9}' WHERE ID={3}", SessionSchema.ItemsTable, SessionSchema.ParentColumn, e.Limit, e.Timeout, SessionSchema.TypeColumn, Database.EscapeSqlString(e.Location), SessionSchema.ItemNameColumn, Database.EscapeSqlString(text), SessionSchema.ItemDataColumn, Database.EscapeSqlString(data));
+                query = string.Format("UPDATE {0} SET {1} = {2}, {4} = '{5}', {6} = '{7}', {8} = '{9}' WHERE ID={3}", SessionSchema.ItemsTable, SessionSchema.ParentColumn, e.ParentId, e.Id, SessionSchema.TypeColumn, Database.EscapeSqlString(e.Location), SessionSchema.ItemNameColumn, Database.EscapeSqlString(text), SessionSchema.ItemDataColumn, Database.EscapeSqlString(data));
                 Database.Execute(query);
             }
             else
             {
                 query = string.Format("INSERT INTO {0}({1}, {2}, {3}, {4}) VALUES({5}, '{6}' , '{7}', '{8}')",
-                   SessionSchema.ItemsTable, SessionSchema.ParentColumn, SessionSchema.TypeColumn, SessionSchema.ItemNameColumn, SessionSchema.ItemDataColumn, e.Limit, Database.EscapeSqlString(e.Location), Database.EscapeSqlString(text), Database.EscapeSqlString(data));
-                // The new id is written back into e.Timeout, so the next save of the same object
+                   SessionSchema.ItemsTable, SessionSchema.ParentColumn, SessionSchema.TypeColumn, SessionSchema.ItemNameColumn, SessionSchema.ItemDataColumn, e.ParentId, Database.EscapeSqlString(e.Location), Database.EscapeSqlString(text), Database.EscapeSqlString(data));
+                // The new id is written back into e.Id, so the next save of the same object
                 // updates the row instead of inserting another.
-                e.Timeout = Database.ExecuteWithGetLastInsertedId(query);
+                e.Id = Database.ExecuteWithGetLastInsertedId(query);
             }
         }
 
-        public static void DeleteLink(int parentId, string location)
+        public static void RenameItem(int itemId, string name)
         {
-            if (parentId != 0)
+            if (itemId != 0)
             {
-                string query = string.Format("UPDATE {0} SET {1} = '{2}' WHERE ID= {3}", SessionSchema.ItemsTable, SessionSchema.ItemNameColumn, Database.EscapeSqlString(location), parentId);
+                string query = string.Format("UPDATE {0} SET {1} = '{2}' WHERE ID= {3}", SessionSchema.ItemsTable, SessionSchema.ItemNameColumn, Database.EscapeSqlString(name), itemId);
                 Database.Execute(query);
             }
         }
@@ -413,11 +413,11 @@ namespace SessionStorage
                     foreach (System.Data.DataRow row in dt.Rows)
                     {
                         option = new ConnectionOptions();
-                        option.Timeout = (int)row[SessionSchema.IdColumn];
+                        option.Id = (int)row[SessionSchema.IdColumn];
                         option.Location = row[SessionSchema.ItemNameColumn].ToString();
-                        // Children carry the parent id in Limit, so passing them to UpsertItem
+                        // Children carry the parent id in ParentId, so passing them to UpsertItem
                         // keeps them under the same parent.
-                        option.Limit = parentId;
+                        option.ParentId = parentId;
                         childs.Add(new KeyValuePair<ConnectionOptions, string>(option, row[SessionSchema.ValueColumn].ToString()));
                     }
                 }
@@ -458,11 +458,11 @@ namespace SessionStorage
                 }
             }
         }
-        public static int GetItemValue(int e)
+        public static int CountSessionItems(int sessionId)
         {
             object result = Database.GetScalar(
                 string.Format("SELECT Count(*) FROM {0} WHERE {1} = {2}",
-                SessionSchema.SessionItemsTable, SessionSchema.SessionIdColumn, e));
+                SessionSchema.SessionItemsTable, SessionSchema.SessionIdColumn, sessionId));
 
             // A null scalar is taken as a count of zero.
             if (result == null)
@@ -476,7 +476,7 @@ namespace SessionStorage
             System.Text.StringBuilder ids = new System.Text.StringBuilder();
 
             using (System.Data.DataTable dt = Database.GetTable(
-                string.Format("SELECT * FROM {0} WHERE {1} ={2}", SessionSchema.MessagesTable, SessionSchema.MessageSessionColumn, e.gt4oQnNMjO)))
+                string.Format("SELECT * FROM {0} WHERE {1} ={2}", SessionSchema.MessagesTable, SessionSchema.MessageSessionColumn, e.SessionId)))
             {
                 if (dt != null)
                 {
@@ -504,7 +504,7 @@ namespace SessionStorage
                 Database.Execute(string.Format("DELETE FROM {0} WHERE {1} IN ({2})", SessionSchema.MessagesTable, SessionSchema.IdColumn, ids.ToString()));
             }
 
-            Database.Execute(string.Format("DELETE FROM {0} WHERE {1} = {2}", SessionSchema.SessionItemsTable, SessionSchema.SessionIdColumn, e.gt4oQnNMjO));
+            Database.Execute(string.Format("DELETE FROM {0} WHERE {1} = {2}", SessionSchema.SessionItemsTable, SessionSchema.SessionIdColumn, e.SessionId));
 
             Database.Execute(string.Format("DELETE FROM {0} WHERE {1} = {2}", SessionSchema.ItemsTable, SessionSchema.TypeColumn, e.Id));
         }
@@ -527,9 +527,9 @@ namespace SessionStorage
         }
         public static bool TryAddItem(int ownerId, string key, string value, out int id)
         {
-            // CountMatches returns the id of an existing row, not a count. When the id is
+            // FindItemId returns the id of an existing row. When the id is
             // positive, the out parameter holds that id and nothing is inserted.
-            id = CountMatches(ownerId, key);
+            id = FindItemId(ownerId, key);
 
             if (id > 0)
             {
@@ -541,7 +541,7 @@ namespace SessionStorage
 
             return true;
         }
-        public static void AddItemIfMissing(int ownerId, string key, string value)
+        public static void UpdateExistingItem(int ownerId, string key, string value)
         {
             object existingId = Database.GetScalar(string.Format("SELECT {5} FROM {0} WHERE {1} ={2} AND {3} ='{4}'",
                 SessionSchema.LibraryTable, SessionSchema.LibraryOwnerColumn,
@@ -627,7 +627,7 @@ namespace SessionStorage
                 SessionSchema.ItemLinksTable, SessionSchema.TypeColumn, newId,
                 SessionSchema.KeyColumn, id));
         }
-        public static int CountMatches(int ownerId, string key)
+        public static int FindItemId(int ownerId, string key)
         {
             int ret = 0;
             object value = Database.GetScalar(
