@@ -55,19 +55,19 @@ namespace SmartBrowser
                 
                 // The worker thread reads its input and pattern from these static fields, so only
                 // one match run can be active at a time.
-                FonMatchCalc.StatInpStr = inpStr;
-                FonMatchCalc.StatPatt = patt;
+                FonMatchCalc.Input = inpStr;
+                FonMatchCalc.Pattern = patt;
                 
-                FonMatchCalc.MThrSucc = false;
+                FonMatchCalc.LastMatchSucceeded = false;
                 FonMatchCalc.MultiLine = false;
                 FonMatchCalc.FonRegEx = new System.Threading.Thread(FonMatchCalc.ThreadProc);
                 FonRegExStart();
                 // A first attempt with MultiLine false that finds nothing is retried once with
                 // MultiLine true. The flag that succeeded stays in FonMatchCalc.MultiLine, and
                 // SetBestStrings later copies it.
-                if(!FonMatchCalc.MThrSucc & !FonMatchCalc.MultiLine)
+                if(!FonMatchCalc.LastMatchSucceeded & !FonMatchCalc.MultiLine)
                 {
-                    FonMatchCalc.MThrSucc = false;
+                    FonMatchCalc.LastMatchSucceeded = false;
                     FonMatchCalc.MultiLine = true;
                     FonMatchCalc.FonRegEx = new System.Threading.Thread(FonMatchCalc.ThreadProc);
                     FonRegExStart();
@@ -85,27 +85,27 @@ namespace SmartBrowser
                     return null;
                 }
                 
-                // Each pass handles the current match in FonMatchCalc.MThr, then starts a new
+                // Each pass handles the current match in FonMatchCalc.LastMatch, then starts a new
                 // worker thread to fetch the next one. The loop ends when a fetch reports no
                 // success.
-                while(FonMatchCalc.MThrSucc)
+                while(FonMatchCalc.LastMatchSucceeded)
                 {
                     Application.DoEvents();
                     // The text with tags removed is what gets compared and stored. The raw match
                     // value goes into items.
-                    string sss = RemoveTags2(FonMatchCalc.MThr.Value);
+                    string sss = RemoveTags2(FonMatchCalc.LastMatch.Value);
                     if(!abortProc.Enabled || CustomDataEditorForm.ExitProc)
                     {
                         // The static input and pattern are cleared on every exit path so a large
                         // page string is not kept alive.
-                        FonMatchCalc.StatInpStr = "";
-                        FonMatchCalc.StatPatt = "";
+                        FonMatchCalc.Input = "";
+                        FonMatchCalc.Pattern = "";
                         return items;
                     }
                     if(FonMatchCalc.regExTimeOut)
                     {
-                        FonMatchCalc.StatInpStr = "";
-                        FonMatchCalc.StatPatt = "";
+                        FonMatchCalc.Input = "";
+                        FonMatchCalc.Pattern = "";
                         backLight = false;
                         return null;
                     }
@@ -115,14 +115,14 @@ namespace SmartBrowser
                     // matches is not known in advance.
                     toolStripProgressBar1.Value = (toolStripProgressBar1.Value + 1)
                         % (toolStripProgressBar1.Maximum + 1);
-                    ArrAddItem(ref items, FonMatchCalc.MThr.Value);
+                    ArrAddItem(ref items, FonMatchCalc.LastMatch.Value);
                     if(backLight)
                     {
                         Array.Resize(ref itemsIndex, itemsIndex.Length
                                      + 1);
                         // Only the page text before the match is searched. A RightToLeft search
                         // from there finds the nearest preceding occurrence.
-                        string txt = inpStr.Substring(0, FonMatchCalc.MThr.Index);
+                        string txt = inpStr.Substring(0, FonMatchCalc.LastMatch.Index);
     
                         string pattern = beg;
                         // When beg does not start a tag, the search is widened back to the nearest
@@ -177,8 +177,8 @@ namespace SmartBrowser
                         break; //timeout
                     }
                 }
-                FonMatchCalc.StatInpStr = "";
-                FonMatchCalc.StatPatt = "";
+                FonMatchCalc.Input = "";
+                FonMatchCalc.Pattern = "";
                 if(backLight)
                 {
                     // A single collected text gives nothing to generalise from, so highlighting is

@@ -5,18 +5,18 @@ namespace Engine.MultiThreading.WebScraper.GUI
 {
     /// <summary>
     /// The regex worker of the expression editors: a run of FonRegEx (started on ThreadProc) finds
-    /// the next match of StatPatt in StatInpStr, so a runaway pattern can be timed out and aborted.
+    /// the next match of Pattern in Input, so a runaway pattern can be timed out and aborted.
     /// </summary>
     public static class FonMatchCalc
     {
         public static Thread FonRegEx;
-        public static string StatInpStr = "";
-        public static string StatPatt = "";
+        public static string Input = "";
+        public static string Pattern = "";
         /// <summary>
         /// The match of the last run, and whether it succeeded.
         /// </summary>
-        public static Match MThr;
-        public static bool MThrSucc = false;
+        public static Match LastMatch;
+        public static bool LastMatchSucceeded = false;
         /// <summary>
         /// Matches may span lines ("." matches a line break too).
         /// </summary>
@@ -31,9 +31,9 @@ namespace Engine.MultiThreading.WebScraper.GUI
         /// </summary>
         public static void ThreadProc()
         {
-            MThr = MThrSucc ? MThr.NextMatch() : Regex.Match(StatInpStr, StatPatt,
+            LastMatch = LastMatchSucceeded ? LastMatch.NextMatch() : Regex.Match(Input, Pattern,
                 MultiLine ? RegexOptions.Multiline | RegexOptions.Singleline : RegexOptions.None);
-            MThrSucc = MThr.Success;
+            LastMatchSucceeded = LastMatch.Success;
         }
 
         /// <summary>
