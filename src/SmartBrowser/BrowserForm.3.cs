@@ -60,14 +60,14 @@ namespace SmartBrowser
             this.webBrowser1.ScriptErrorsSuppressed = true;
             this.webBrowser1.Size = new System.Drawing.Size(oldWdt, oldHgt);
             this.webBrowser1.TabIndex = 0;
-            // The selectionEnabled checkbox chooses between Init and Init0 on the new control.
+            // The selectionEnabled checkbox chooses between Init and InitDefault on the new control.
             if (selectionEnabled.Checked)
             {
                 this.webBrowser1.Init();
             }
             else
             {
-                this.webBrowser1.Init0();
+                this.webBrowser1.InitDefault();
             }
 
             // The new instance has none of the old handlers, so every event this form relies on is

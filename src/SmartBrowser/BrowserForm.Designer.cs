@@ -410,7 +410,7 @@ namespace SmartBrowser {
 				wdeHtml_TextChanged();
 			}
 			else {
-				webBrowser1.Init0();
+				webBrowser1.InitDefault();
 				webBrowser1.IsWebBrowserContextMenuEnabled = true;
 				Wb1ReadyStateComplete();
 				navigLock.Checked = false;

@@ -34,7 +34,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Forms
         /// <summary>
         /// For browsing: the engine's default.
         /// </summary>
-        public void Init0()
+        public void InitDefault()
         {
             DownloadControlFlags = 0;
         }
