@@ -7,6 +7,6 @@ namespace Engine.MultiThreading.WebScraper.GUI
         /// <summary>
         /// The background of the program's pages, the grey-blue of its panels.
         /// </summary>
-        public static Color BackgoundColor = Color.FromArgb(225, 227, 232);
+        public static Color BackgroundColor = Color.FromArgb(225, 227, 232);
     }
 }

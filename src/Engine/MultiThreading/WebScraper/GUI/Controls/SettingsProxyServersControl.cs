@@ -44,7 +44,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
         public SettingsProxyServersControl()
         {
             InitializeComponent();
-            this.BackColor = GUIConsts.BackgoundColor;
+            this.BackColor = GUIConsts.BackgroundColor;
             // Removes the designer's sample rows "1" and "2", which have no ProxyServer in Tag.
             lvProxyServers.Items.Clear();
             listViewSearcherControl.OnMustFillListView += listViewSearcherControl_OnMustFillListView;
