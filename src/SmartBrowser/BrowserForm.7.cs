@@ -462,7 +462,7 @@ namespace SmartBrowser
             {
                 // Leaving the page in advanced mode with no custom-data set selected reapplies the
                 // auto-selected item count.
-                if (searchCustomDataCollectionControl.tcCustomDataCollectionSetSelectedIndex == -1 && !contextMenuStrip1.Visible)
+                if (searchCustomDataCollectionControl.SelectedTabIndex == -1 && !contextMenuStrip1.Visible)
                 {
                     nUpDAutoSelectedItemCount_ValueChanged(null, null);
                 }

@@ -264,7 +264,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls {
             this.searchCustomDataCollectionControl.Name = "searchCustomDataCollectionControl";
             this.searchCustomDataCollectionControl.Size = new System.Drawing.Size(597, 195);
             this.searchCustomDataCollectionControl.TabIndex = 0;
-            this.searchCustomDataCollectionControl.tcCustomDataCollectionSetSelectedIndex = -1;
+            this.searchCustomDataCollectionControl.SelectedTabIndex = -1;
             // 
             // panEmpty1
             // 

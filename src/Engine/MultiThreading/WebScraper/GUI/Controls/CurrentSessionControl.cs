@@ -375,7 +375,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls {
         /// </summary>
         public void NewSessionWithCleanControls()
         {
-            searchCustomDataCollectionControl.tcCustomDataCollectionClear();
+            searchCustomDataCollectionControl.ClearTabs();
             searchCustomDataCollectionControl.AddNextTab();
             IsSearchEmail = true;
             urlFilter = new UrlFilter(); emailFilter = new EmailFilter(); faxPhoneFilter = new FaxPhoneFilter();

@@ -39,7 +39,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             get { return tcCustomDataCollection.TabCount; }
         }
 
-        public int tcCustomDataCollectionSetSelectedIndex
+        public int SelectedTabIndex
         {
             get { return tcCustomDataCollection.SelectedIndex; }
             set { tcCustomDataCollection.SelectedIndex = value; }
@@ -71,7 +71,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
         /// <summary>
         /// Removes every item and its tab.
         /// </summary>
-        public void tcCustomDataCollectionClear()
+        public void ClearTabs()
         {
             customDataCollection.SearchCustomDataList.Clear();
             tcCustomDataCollection.TabPages.Clear();
