@@ -186,10 +186,10 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             // When the browser form is closed, the sub-item lists are reset. Otherwise the current
             // lists are compared with the stored copy. The stored copy is refreshed and a repaint
             // is requested only when they differ or the search pattern changed.
-            Form shellForm = Application.OpenForms["BrowserForm"];
+            Form browserForm = Application.OpenForms["BrowserForm"];
 
             bool changed = false;
-            if (shellForm == null)
+            if (browserForm == null)
             {
                 SubItemsRegExpr = new List<string[]>();
                 SubItemsRegExprMem = new List<string[]>();
@@ -256,7 +256,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             {
                 // If there is a start marker but nothing has been collected yet, a full search
                 // runs. Otherwise the existing matches are only repainted.
-                if (!string.IsNullOrEmpty(edtCustomDataStarts.Text) && matchesSubstringsDict.Count == 0)
+                if (!string.IsNullOrEmpty(edtCustomDataStarts.Text) && matchesSubstringsList.Count == 0)
                 {
                     tmRelight_Tick(null, null);
                 }
@@ -315,7 +315,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             btnNext.Enabled = false;
             nUpDBackLightItemCount.Enabled = false;
 
-            matchesSubstringsDict = new List<KeyValuePair<string, int>>();
+            matchesSubstringsList = new List<KeyValuePair<string, int>>();
             CustomDataEditorForm.ExitProc = false;
             downloadedPage = "";
             // pureUrl starts as the trimmed URL. The helper may then rewrite it and fill cookie by
@@ -679,7 +679,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
         /// This is a list of pairs of match text and start index in edtText. Duplicate texts are
         /// kept.
         /// </summary>
-        public List<KeyValuePair<string, int>> matchesSubstringsDict = new List<KeyValuePair<string, int>>();
+        public List<KeyValuePair<string, int>> matchesSubstringsList = new List<KeyValuePair<string, int>>();
         private string RegExprPattMem = "";
 
 
@@ -853,7 +853,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                     gbText.Text = pageContent + "(processing)";
                     matchesPosList.Clear();
                     matchesLengthList.Clear();
-                    matchesSubstringsDict.Clear();
+                    matchesSubstringsList.Clear();
                     CurrentMatchIndex = 0;
                     btnPrev.Enabled = false;
                     btnPrev.Refresh();
@@ -933,7 +933,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                                 if (match.Groups.Count == 1)
                                 {
                                     string v = match.Groups[0].Value;
-                                    matchesSubstringsDict.Add(new KeyValuePair<string, int>(v, match.Groups[0].Index));
+                                    matchesSubstringsList.Add(new KeyValuePair<string, int>(v, match.Groups[0].Index));
                                 }
                                 else if (match.Groups.Count > 1)
                                 {
@@ -945,7 +945,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                                             MatchCollection matchCollection = regexData.Matches(value);
                                             if (matchCollection.Count > 0)
                                             {
-                                                matchesSubstringsDict.Add(new KeyValuePair<string, int>(value, match.Groups[i].Index));
+                                                matchesSubstringsList.Add(new KeyValuePair<string, int>(value, match.Groups[i].Index));
                                             }
                                             };
                                         try
@@ -986,8 +986,8 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                     {
                         // This is a temporary upper bound. It is lowered to the painted count at
                         // the end.
-                        nUpDBackLightItemCount.Maximum = matchesSubstringsDict.Count + 1;
-                        foreach (var pair in matchesSubstringsDict)
+                        nUpDBackLightItemCount.Maximum = matchesSubstringsList.Count + 1;
+                        foreach (var pair in matchesSubstringsList)
                         {
                             Application.DoEvents();
                             if (isRelightComplete)
@@ -1287,7 +1287,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
         /// </summary>
         public void SetColors()
         {
-            if (lightNormalColorMem != ColorManager.LightNormalColor || lightAlternativeColorMem != ColorManager.LightAlternativeColor || lightMiddleColorMem != ColorManager.MiddleLightColor || sumItemsLightColorMem != ColorManager.subItemsLightColor)
+            if (lightNormalColorMem != ColorManager.LightNormalColor || lightAlternativeColorMem != ColorManager.LightAlternativeColor || lightMiddleColorMem != ColorManager.MiddleLightColor || subItemsLightColorMem != ColorManager.subItemsLightColor)
             {
                 if (edtCustomDataStarts.Text != "")
                 {
@@ -1320,7 +1320,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
         private Color lightNormalColorMem;
         private Color lightAlternativeColorMem;
         private Color lightMiddleColorMem;
-        private Color sumItemsLightColorMem;
+        private Color subItemsLightColorMem;
 
         /// <summary>
         /// Each field is painted in the same color as its part of a highlighted match: Begins in
@@ -1334,7 +1334,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                 lightNormalColorMem = ColorManager.LightNormalColor;
                 lightAlternativeColorMem = ColorManager.LightAlternativeColor;
                 lightMiddleColorMem = ColorManager.MiddleLightColor;
-                sumItemsLightColorMem = ColorManager.subItemsLightColor;
+                subItemsLightColorMem = ColorManager.subItemsLightColor;
 
                 int selStart = edtCustomDataStarts.SelectionStart;
                 edtCustomDataStarts.SelectAll();
@@ -1393,21 +1393,21 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
         /// searched from selectionStart onward, and the first hit is returned. An empty source or
         /// an empty selection returns "".
         /// </summary>
-        private static string GetOriginalSelectedText(string sourseText, string text, int selectionStart)
+        private static string GetOriginalSelectedText(string sourceText, string text, int selectionStart)
         {
-            if (string.IsNullOrEmpty(sourseText) || string.IsNullOrEmpty(text))
+            if (string.IsNullOrEmpty(sourceText) || string.IsNullOrEmpty(text))
             {
                 return "";
             }
-            if (!string.IsNullOrEmpty(sourseText))
+            if (!string.IsNullOrEmpty(sourceText))
             {
-                sourseText = sourseText.Remove(0, selectionStart);
-                if (string.IsNullOrEmpty(sourseText))
+                sourceText = sourceText.Remove(0, selectionStart);
+                if (string.IsNullOrEmpty(sourceText))
                 {
                     return "";
                 }
                 text = FonMatchCalc.UnescapeSpaceSymbols(text);
-                var m = Regex.Match(sourseText, text);
+                var m = Regex.Match(sourceText, text);
                 return m.Value;
             }
             return "";
@@ -1433,11 +1433,11 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             return Str1.Substring(0, max);
         }
 
-        private static void Swap(ref string arr1, ref string arr2)
+        private static void Swap(ref string a, ref string b)
         {
-            string tmp = arr1;
-            arr1 = arr2;
-            arr2 = tmp;
+            string tmp = a;
+            a = b;
+            b = tmp;
         }
 
 
