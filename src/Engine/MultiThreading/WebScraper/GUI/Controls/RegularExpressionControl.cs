@@ -1125,9 +1125,8 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
 
                 // This finds where the first "Old price" pattern matches inside this match. It
                 // stays at -1 if none does.
-                foreach (string[] valuesGroup in SubItemsRegExpr)
+                foreach (string[] values in SubItemsRegExpr)
                 {
-                    string[] values = valuesGroup;
                     if (priceStartingIndex != -1) break;
                     for (int j = 1; j < values.Length; j++)
                     {
@@ -1159,9 +1158,8 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                     }
                 }
 
-                foreach (string[] subItems in SubItemsRegExpr)
+                foreach (string[] values in SubItemsRegExpr)
                 {
-                    string[] values = subItems;
                     // Within one group, a pattern whose hit starts at an index already painted by
                     // an earlier pattern is skipped.
                     int[] matchedMemory = new int[] {};
