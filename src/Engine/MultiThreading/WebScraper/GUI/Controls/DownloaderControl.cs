@@ -285,7 +285,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                         // 5,000,000 bytes over 50,000,000 ticks (5 s) gives 1,000,000 bytes per
                         // second. A negative interval would give a negative speed, which is shown
                         // as 0.
-                        long avgSpeed = (long)(totalDownloaded / ((double)downloadedTicks / 10000000));
+                        long avgSpeed = (long)(totalDownloaded / ((double)downloadedTicks / TimeSpan.TicksPerSecond));
                         if (avgSpeed < 0)
                             avgSpeed = 0;
 
