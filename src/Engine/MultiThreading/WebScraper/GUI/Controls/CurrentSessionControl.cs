@@ -401,7 +401,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls {
             isTitleManuallyChanged = false;
             IsFirstPageAuthentification = false;
             // Must follow SessionId = 0, because the user/password enabling checks sessionId == 0.
-            ChangeEnabledUserNameAndPasssword();
+            ChangeEnabledUserNameAndPassword();
             UpdateSearchCustomData();
             // Group reads back "Default" for an empty box, so this condition holds after the
             // assignment above and the box ends up empty.
@@ -650,7 +650,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls {
         }
 
         private void chbFirstPageAuthentification_CheckedChanged(object sender, EventArgs e) {
-            ChangeEnabledUserNameAndPasssword();
+            ChangeEnabledUserNameAndPassword();
         }
         private void chbSearchCustomData_CheckedChanged(object sender, EventArgs e) {
             UpdateSearchCustomData();
@@ -724,7 +724,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls {
                 if (ofd.ShowDialog() == DialogResult.OK) {
                     string fileName = ofd.FileName;
                     LoadCurrentSessionFromFile(fileName);
-                    ChangeEnabledUserNameAndPasssword();
+                    ChangeEnabledUserNameAndPassword();
                     UpdateDepthControl();
                     UpdateSearchCustomData();
                 }
@@ -798,7 +798,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls {
         /// User and password are editable only for a new session with first-page authentication on;
         /// focus then moves to the user box.
         /// </summary>
-        private void ChangeEnabledUserNameAndPasssword() {
+        private void ChangeEnabledUserNameAndPassword() {
             edtUserName.Enabled = IsFirstPageAuthentification && sessionId == 0;
             edtUserPassword.Enabled = edtUserName.Enabled;
             if (edtUserName.Enabled) { edtUserName.Focus(); }
@@ -1048,7 +1048,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls {
                 try {
                     if (System.IO.File.Exists(CmdSession.InputSessionFileName)) {
                         LoadCurrentSessionFromFile(CmdSession.InputSessionFileName);
-                        ChangeEnabledUserNameAndPasssword();
+                        ChangeEnabledUserNameAndPassword();
                         UpdateDepthControl();
                         UpdateSearchCustomData();
                         edtSearchEngineKeywords_Leave(null, null);
