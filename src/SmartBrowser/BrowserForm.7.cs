@@ -131,7 +131,7 @@ namespace SmartBrowser
                     {
                         // When auto-determine is on, the dark middle tone is worked out again from
                         // the two dark colours.
-                        middleColorDark.BackColor = ColorManager.MiddleTonColor(darkColorPanel.BackColor, darkAltColorPanel.BackColor);
+                        middleColorDark.BackColor = ColorManager.MiddleToneColor(darkColorPanel.BackColor, darkAltColorPanel.BackColor);
                     }
                 }
                 else
@@ -140,7 +140,7 @@ namespace SmartBrowser
                     {
                         // The light middle tone is worked out from the two light colours, and the
                         // sub-item colour is a tinge of that middle tone at strength 30.
-                        middleColorLight.BackColor = ColorManager.MiddleTonColor(lightColorPanel.BackColor, lightAltColorPanel.BackColor);
+                        middleColorLight.BackColor = ColorManager.MiddleToneColor(lightColorPanel.BackColor, lightAltColorPanel.BackColor);
                         subItemsLightColor.BackColor = ColorManager.TingeColor(middleColorLight.BackColor, 30);
                     }
                     // Only light panels feed the ColorManager backlight colours, so only changes

@@ -355,7 +355,7 @@ namespace SmartBrowser {
 			Color prevMiddleColorLight = middleColorLight.BackColor;
 			Color prevSubItemsLightColor = subItemsLightColor.BackColor;
 
-			middleColorLight.BackColor = ColorManager.MiddleTonColor(lightColorPanel.BackColor, lightAltColorPanel.BackColor);
+			middleColorLight.BackColor = ColorManager.MiddleToneColor(lightColorPanel.BackColor, lightAltColorPanel.BackColor);
 			subItemsLightColor.BackColor = ColorManager.TingeColor(middleColorLight.BackColor, 30);
 
 			if (prevMiddleColorLight != middleColorLight.BackColor || prevSubItemsLightColor != subItemsLightColor.BackColor) {
@@ -372,7 +372,7 @@ namespace SmartBrowser {
 				return;
 			}
 
-			middleColorDark.BackColor = ColorManager.MiddleTonColor(darkColorPanel.BackColor, darkAltColorPanel.BackColor);
+			middleColorDark.BackColor = ColorManager.MiddleToneColor(darkColorPanel.BackColor, darkAltColorPanel.BackColor);
 		}
 
 		private void chbLantern_CheckedChanged(object sender, EventArgs e) {

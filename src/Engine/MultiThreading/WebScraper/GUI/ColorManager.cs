@@ -41,7 +41,7 @@ namespace Engine.MultiThreading.WebScraper.GUI
 		/// <summary>
 		/// Averages each channel with integer division, e.g. R 10 and 15 give 12.
 		/// </summary>
-		static public Color MiddleTonColor(Color c1, Color c2)
+		static public Color MiddleToneColor(Color c1, Color c2)
 		{
 			return Color.FromArgb(
 				( c1.A + c2.A ) / 2,
