@@ -341,28 +341,28 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
         private void BeginLoadFromUrl(object state)
         {
             string page = string.Empty;
-            WebContext __webContext = null;
-            TimeSpan __timeSpan = default(TimeSpan);
+            WebContext webContext = null;
+            TimeSpan timeSpan = default(TimeSpan);
             try
             {
-                WebRequest __webRequest = null;
-                WebResponse __response = null;
+                WebRequest webRequest = null;
+                WebResponse response = null;
 
                 try
                 {
                     if (EngineGlobal.IsAborted)
                         EngineGlobal.IsAborted = false;
 
-                    __webContext = HTTPUtils.CreateWebContext(pureUrl, WebRequestMethod.GET);
+                    webContext = HTTPUtils.CreateWebContext(pureUrl, WebRequestMethod.GET);
 
-                    __webRequest = __webContext.GetRequest(string.Empty, false);
-                    __response = __webContext.GetResponse(ref __webRequest, false, out __timeSpan, null);
+                    webRequest = webContext.GetRequest(string.Empty, false);
+                    response = webContext.GetResponse(ref webRequest, false, out timeSpan, null);
 
-                    HttpWebResponse __httpWebResponse = __response as HttpWebResponse;
+                    HttpWebResponse httpWebResponse = response as HttpWebResponse;
 
                     // Only HTTP responses supply a header charset; anything else passes an empty
                     // one. The value is passed by ref to GetHtmlPageFromStream.
-                    string __characterSet = __httpWebResponse != null ? __httpWebResponse.CharacterSet : string.Empty;
+                    string characterSet = httpWebResponse != null ? httpWebResponse.CharacterSet : string.Empty;
 
                     var buffSize = 512;
                     var buff = new byte[buffSize];
@@ -372,7 +372,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
 
                     using (var outStream = new MemoryStream())
                     {
-                        using (var inStream = __response.GetResponseStream())
+                        using (var inStream = response.GetResponseStream())
                         {
                             while (true)
                             {
@@ -387,7 +387,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                                 ProgressLoadFromUrl(total_DownloadedResourceSize);
                             }
                         }
-                        page = HTTPUtils.GetHtmlPageFromStream(outStream, 65536, ref __characterSet, true).ToString();
+                        page = HTTPUtils.GetHtmlPageFromStream(outStream, 65536, ref characterSet, true).ToString();
                     }
                 }
                 finally
@@ -396,11 +396,11 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                     // already read.
                     try
                     {
-                        if (__webRequest != null)
-                            __webRequest.Abort();
+                        if (webRequest != null)
+                            webRequest.Abort();
 
-                        if (__response != null)
-                            __response.Close();
+                        if (response != null)
+                            response.Close();
                     }
                     catch (Exception)
                     {
