@@ -186,10 +186,10 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             // When the browser form is closed, the sub-item lists are reset. Otherwise the current
             // lists are compared with the stored copy. The stored copy is refreshed and a repaint
             // is requested only when they differ or the search pattern changed.
-            Form shellForm = Application.OpenForms["BrowserForm"];
+            Form browserForm = Application.OpenForms["BrowserForm"];
 
             bool changed = false;
-            if (shellForm == null)
+            if (browserForm == null)
             {
                 SubItemsRegExpr = new List<string[]>();
                 SubItemsRegExprMem = new List<string[]>();
@@ -256,7 +256,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             {
                 // If there is a start marker but nothing has been collected yet, a full search
                 // runs. Otherwise the existing matches are only repainted.
-                if (!string.IsNullOrEmpty(edtCustomDataStarts.Text) && matchesSubstringsDict.Count == 0)
+                if (!string.IsNullOrEmpty(edtCustomDataStarts.Text) && matchesSubstringsList.Count == 0)
                 {
                     tmRelight_Tick(null, null);
                 }
@@ -315,7 +315,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             btnNext.Enabled = false;
             nUpDBackLightItemCount.Enabled = false;
 
-            matchesSubstringsDict = new List<KeyValuePair<string, int>>();
+            matchesSubstringsList = new List<KeyValuePair<string, int>>();
             CustomDataEditorForm.ExitProc = false;
             downloadedPage = "";
             // pureUrl starts as the trimmed URL. The helper may then rewrite it and fill cookie by
@@ -341,28 +341,28 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
         private void BeginLoadFromUrl(object state)
         {
             string page = string.Empty;
-            WebContext __webContext = null;
-            TimeSpan __timeSpan = default(TimeSpan);
+            WebContext webContext = null;
+            TimeSpan timeSpan = default(TimeSpan);
             try
             {
-                WebRequest __webRequest = null;
-                WebResponse __response = null;
+                WebRequest webRequest = null;
+                WebResponse response = null;
 
                 try
                 {
                     if (EngineGlobal.IsAborted)
                         EngineGlobal.IsAborted = false;
 
-                    __webContext = HTTPUtils.CreateWebContext(pureUrl, WebRequestMethod.GET);
+                    webContext = HTTPUtils.CreateWebContext(pureUrl, WebRequestMethod.GET);
 
-                    __webRequest = __webContext.GetRequest(string.Empty, false);
-                    __response = __webContext.GetResponse(ref __webRequest, false, out __timeSpan, null);
+                    webRequest = webContext.GetRequest(string.Empty, false);
+                    response = webContext.GetResponse(ref webRequest, false, out timeSpan, null);
 
-                    HttpWebResponse __httpWebResponse = __response as HttpWebResponse;
+                    HttpWebResponse httpWebResponse = response as HttpWebResponse;
 
                     // Only HTTP responses supply a header charset; anything else passes an empty
                     // one. The value is passed by ref to GetHtmlPageFromStream.
-                    string __characterSet = __httpWebResponse != null ? __httpWebResponse.CharacterSet : string.Empty;
+                    string characterSet = httpWebResponse != null ? httpWebResponse.CharacterSet : string.Empty;
 
                     var buffSize = 512;
                     var buff = new byte[buffSize];
@@ -372,7 +372,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
 
                     using (var outStream = new MemoryStream())
                     {
-                        using (var inStream = __response.GetResponseStream())
+                        using (var inStream = response.GetResponseStream())
                         {
                             while (true)
                             {
@@ -387,7 +387,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                                 ProgressLoadFromUrl(total_DownloadedResourceSize);
                             }
                         }
-                        page = HTTPUtils.GetHtmlPageFromStream(outStream, 65536, ref __characterSet, true).ToString();
+                        page = HTTPUtils.GetHtmlPageFromStream(outStream, 65536, ref characterSet, true).ToString();
                     }
                 }
                 finally
@@ -396,11 +396,11 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                     // already read.
                     try
                     {
-                        if (__webRequest != null)
-                            __webRequest.Abort();
+                        if (webRequest != null)
+                            webRequest.Abort();
 
-                        if (__response != null)
-                            __response.Close();
+                        if (response != null)
+                            response.Close();
                     }
                     catch (Exception)
                     {
@@ -679,7 +679,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
         /// This is a list of pairs of match text and start index in edtText. Duplicate texts are
         /// kept.
         /// </summary>
-        public List<KeyValuePair<string, int>> matchesSubstringsDict = new List<KeyValuePair<string, int>>();
+        public List<KeyValuePair<string, int>> matchesSubstringsList = new List<KeyValuePair<string, int>>();
         private string RegExprPattMem = "";
 
 
@@ -853,7 +853,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                     gbText.Text = pageContent + "(processing)";
                     matchesPosList.Clear();
                     matchesLengthList.Clear();
-                    matchesSubstringsDict.Clear();
+                    matchesSubstringsList.Clear();
                     CurrentMatchIndex = 0;
                     btnPrev.Enabled = false;
                     btnPrev.Refresh();
@@ -933,7 +933,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                                 if (match.Groups.Count == 1)
                                 {
                                     string v = match.Groups[0].Value;
-                                    matchesSubstringsDict.Add(new KeyValuePair<string, int>(v, match.Groups[0].Index));
+                                    matchesSubstringsList.Add(new KeyValuePair<string, int>(v, match.Groups[0].Index));
                                 }
                                 else if (match.Groups.Count > 1)
                                 {
@@ -945,7 +945,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                                             MatchCollection matchCollection = regexData.Matches(value);
                                             if (matchCollection.Count > 0)
                                             {
-                                                matchesSubstringsDict.Add(new KeyValuePair<string, int>(value, match.Groups[i].Index));
+                                                matchesSubstringsList.Add(new KeyValuePair<string, int>(value, match.Groups[i].Index));
                                             }
                                             };
                                         try
@@ -986,8 +986,8 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                     {
                         // This is a temporary upper bound. It is lowered to the painted count at
                         // the end.
-                        nUpDBackLightItemCount.Maximum = matchesSubstringsDict.Count + 1;
-                        foreach (var pair in matchesSubstringsDict)
+                        nUpDBackLightItemCount.Maximum = matchesSubstringsList.Count + 1;
+                        foreach (var pair in matchesSubstringsList)
                         {
                             Application.DoEvents();
                             if (isRelightComplete)
@@ -1125,9 +1125,8 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
 
                 // This finds where the first "Old price" pattern matches inside this match. It
                 // stays at -1 if none does.
-                foreach (string[] valuesGroup in SubItemsRegExpr)
+                foreach (string[] values in SubItemsRegExpr)
                 {
-                    string[] values = valuesGroup;
                     if (priceStartingIndex != -1) break;
                     for (int j = 1; j < values.Length; j++)
                     {
@@ -1159,9 +1158,8 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                     }
                 }
 
-                foreach (string[] subItems in SubItemsRegExpr)
+                foreach (string[] values in SubItemsRegExpr)
                 {
-                    string[] values = subItems;
                     // Within one group, a pattern whose hit starts at an index already painted by
                     // an earlier pattern is skipped.
                     int[] matchedMemory = new int[] {};
@@ -1287,7 +1285,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
         /// </summary>
         public void SetColors()
         {
-            if (lightNormalColorMem != ColorManager.LightNormalColor || lightAlternativeColorMem != ColorManager.LightAlternativeColor || lightMiddleColorMem != ColorManager.MiddleLightColor || sumItemsLightColorMem != ColorManager.subItemsLightColor)
+            if (lightNormalColorMem != ColorManager.LightNormalColor || lightAlternativeColorMem != ColorManager.LightAlternativeColor || lightMiddleColorMem != ColorManager.MiddleLightColor || subItemsLightColorMem != ColorManager.subItemsLightColor)
             {
                 if (edtCustomDataStarts.Text != "")
                 {
@@ -1320,7 +1318,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
         private Color lightNormalColorMem;
         private Color lightAlternativeColorMem;
         private Color lightMiddleColorMem;
-        private Color sumItemsLightColorMem;
+        private Color subItemsLightColorMem;
 
         /// <summary>
         /// Each field is painted in the same color as its part of a highlighted match: Begins in
@@ -1334,7 +1332,7 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
                 lightNormalColorMem = ColorManager.LightNormalColor;
                 lightAlternativeColorMem = ColorManager.LightAlternativeColor;
                 lightMiddleColorMem = ColorManager.MiddleLightColor;
-                sumItemsLightColorMem = ColorManager.subItemsLightColor;
+                subItemsLightColorMem = ColorManager.subItemsLightColor;
 
                 int selStart = edtCustomDataStarts.SelectionStart;
                 edtCustomDataStarts.SelectAll();
@@ -1393,21 +1391,21 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
         /// searched from selectionStart onward, and the first hit is returned. An empty source or
         /// an empty selection returns "".
         /// </summary>
-        private static string GetOriginalSelectedText(string sourseText, string text, int selectionStart)
+        private static string GetOriginalSelectedText(string sourceText, string text, int selectionStart)
         {
-            if (string.IsNullOrEmpty(sourseText) || string.IsNullOrEmpty(text))
+            if (string.IsNullOrEmpty(sourceText) || string.IsNullOrEmpty(text))
             {
                 return "";
             }
-            if (!string.IsNullOrEmpty(sourseText))
+            if (!string.IsNullOrEmpty(sourceText))
             {
-                sourseText = sourseText.Remove(0, selectionStart);
-                if (string.IsNullOrEmpty(sourseText))
+                sourceText = sourceText.Remove(0, selectionStart);
+                if (string.IsNullOrEmpty(sourceText))
                 {
                     return "";
                 }
                 text = FonMatchCalc.UnescapeSpaceSymbols(text);
-                var m = Regex.Match(sourseText, text);
+                var m = Regex.Match(sourceText, text);
                 return m.Value;
             }
             return "";
@@ -1433,11 +1431,11 @@ namespace Engine.MultiThreading.WebScraper.GUI.Controls
             return Str1.Substring(0, max);
         }
 
-        private static void Swap(ref string arr1, ref string arr2)
+        private static void Swap(ref string a, ref string b)
         {
-            string tmp = arr1;
-            arr1 = arr2;
-            arr2 = tmp;
+            string tmp = a;
+            a = b;
+            b = tmp;
         }
 
 
