@@ -463,7 +463,7 @@ namespace SmartBrowser
                                                 // after the last comm1 marker already inserted, so
                                                 // earlier, identical text is not hit by mistake.
                                                 int index1 = tagArr1[j].LastIndexOf(comm1);
-                                                int htty = 0;
+                                                int tokenAfterMarker = 0;
 
                                                 if (index1 == -1)
                                                 {
@@ -477,18 +477,18 @@ namespace SmartBrowser
                                                         if (tagsPreComp[i2] == false)
                                                         {
                                                             index1 = tagArr1[j].LastIndexOf(comm1) + comm1.Length;
-                                                            htty = i2 + 1;
+                                                            tokenAfterMarker = i2 + 1;
                                                             break;
                                                         }
                                                     }
                                                 }
 
-                                                // This steps forward over the tokens between htty
+                                                // This steps forward over the tokens between tokenAfterMarker
                                                 // and i1 so that IndexOf finds the i1-th token
                                                 // rather than an earlier identical substring.
-                                                if (htty < i1)
+                                                if (tokenAfterMarker < i1)
                                                 {
-                                                    for (int i2 = htty; i2 < i1; i2++)
+                                                    for (int i2 = tokenAfterMarker; i2 < i1; i2++)
                                                     {
                                                         index1 = tagArr1[j].IndexOf(matchCollParM1[i2], index1);
                                                         index1 += matchCollParM1[i2].Length;
@@ -500,9 +500,7 @@ namespace SmartBrowser
                                                     index1 = tagArr1[j].IndexOf(matchCollParM1[i1], index1);
                                                 }
 
-                                                int mlenttt1 = matchCollParM1[i1].Length;
-
-                                                tagArr1[j] = tagArr1[j].Remove(index1, mlenttt1);
+                                                tagArr1[j] = tagArr1[j].Remove(index1, matchCollParM1[i1].Length);
                                                 tagArr1[j] = tagArr1[j].Insert(index1, comm1);
 
                                             }
@@ -630,7 +628,7 @@ namespace SmartBrowser
                     endStr = CommonEndStr(endStr1, endStr2);
                     NoTextBeforeDesiredItem = false;
 
-                    int qq1 = Regex.Matches(tagss2, @"\.\*\?").Count;
+                    int wildcardCount = Regex.Matches(tagss2, @"\.\*\?").Count;
                     string tagss3 = tagss2;
 
 
@@ -639,7 +637,7 @@ namespace SmartBrowser
                     // At most five wildcard segments are kept, and trailing wildcard characters
                     // are trimmed. The non-image branch below cuts further to three. This bounds
                     // backtracking in the match.
-                    if (qq1 > 5)
+                    if (wildcardCount > 5)
                     {
                         tagss2 = Regex.Match(tagss2, @"(?s)(.*?\.\*\?){5}").Value;
                         tagss2 = Regex.Replace(tagss2, @"(\.\*\?)+$", "");
@@ -666,9 +664,9 @@ namespace SmartBrowser
                         if (ContainsStr != "")
                         {
                             tagss2 = tagss2.Substring(0, tagss2.IndexOf(ContainsStr));
-                            string ter = RemoveTags2(tagss2);
-                            ter = Regex.Replace(ter, @"\s", "");
-                            if (String.IsNullOrEmpty(ter))
+                            string plainText = RemoveTags2(tagss2);
+                            plainText = Regex.Replace(plainText, @"\s", "");
+                            if (String.IsNullOrEmpty(plainText))
                             {
                                 NoTextBeforeDesiredItem = true;
                             }
@@ -679,9 +677,9 @@ namespace SmartBrowser
                         ContainsStr = "";
 
 
-                        qq1 = Regex.Matches(tagss2, @"\.\*\?").Count;
+                        wildcardCount = Regex.Matches(tagss2, @"\.\*\?").Count;
 
-                        if (qq1 > 3)
+                        if (wildcardCount > 3)
                         {
                             tagss2 = Regex.Match(tagss2, @"(.*?\.\*\?){3}").Value;
                             tagss2 = Regex.Replace(tagss2, @"(\.\*\?)+$", "");
@@ -893,19 +891,19 @@ namespace SmartBrowser
 
 
                 // удалем токены
-                MatchCollection matchCollyyParM = Regex.Matches(totalStrMem, @"(?<==)[\w-]{16,}");
-                string[] sss2 = MatchCollToStrArr(matchCollyyParM);
+                MatchCollection tokenMatches = Regex.Matches(totalStrMem, @"(?<==)[\w-]{16,}");
+                string[] tokens = MatchCollToStrArr(tokenMatches);
 
-                string debug1 = totalStrMem;
-                string debug2 = endStr;
+                string begTrial = totalStrMem;
+                string endTrial = endStr;
                 bool tokenTextRestriction;
-                foreach (string tokenMain in sss2)
+                foreach (string tokenMain in tokens)
                 {
-                    debug1 = debug1.Replace(tokenMain, ".*?");
+                    begTrial = begTrial.Replace(tokenMain, ".*?");
 
                     this.toolStripStatusLabel1.Text = "Find and remove security features";
                     tokenTextRestriction = false;
-                    matchCollParM = DynMatchColl(bodyPrep, debug1, containsStrBest, debug2, textArr, ref tokenTextRestriction);
+                    matchCollParM = DynMatchColl(bodyPrep, begTrial, containsStrBest, endTrial, textArr, ref tokenTextRestriction);
 
 
 
@@ -914,49 +912,49 @@ namespace SmartBrowser
                     // simplified pattern is then retried.
                     if (FonMatchCalc.regExTimeOut)
                     {
-                        int countWrTok = Regex.Matches(debug1, @"\.\*\?").Count;
+                        int countWrTok = Regex.Matches(begTrial, @"\.\*\?").Count;
                         if (countWrTok > 3)
                         {
-                            string debug1_ = totalStrMem;
-                            debug1_ = debug1_.Replace(".*?", comm1);
-                            debug1_ = FonMatchCalc.UnescapeSpaceSymbols(debug1_);
+                            string begFolded = totalStrMem;
+                            begFolded = begFolded.Replace(".*?", comm1);
+                            begFolded = FonMatchCalc.UnescapeSpaceSymbols(begFolded);
 
-                            string debug1_1 = Regex.Match(debug1_, @"<!--1-->.*?" + tokenMain).Value;
-                            string debug2_1 = Regex.Match(debug1_, tokenMain + @".*?<!--1-->").Value;
+                            string spanBefore = Regex.Match(begFolded, @"<!--1-->.*?" + tokenMain).Value;
+                            string spanAfter = Regex.Match(begFolded, tokenMain + @".*?<!--1-->").Value;
 
-                            if (debug1_1 != "" && debug2_1 != "")
+                            if (spanBefore != "" && spanAfter != "")
                             {
-                                if (debug1_1.Length > debug2_1.Length)
+                                if (spanBefore.Length > spanAfter.Length)
                                 {
-                                    debug1_ = debug1_.Replace(debug2_1, comm1);
+                                    begFolded = begFolded.Replace(spanAfter, comm1);
                                 }
                                 else
                                 {
-                                    debug1_ = debug1_.Replace(debug1_1, comm1);
+                                    begFolded = begFolded.Replace(spanBefore, comm1);
                                 }
                             }
                             else
                             {
-                                if (debug1_1 == "")
+                                if (spanBefore == "")
                                 {
-                                    debug1_ = debug1_.Replace(debug2_1, comm1);
+                                    begFolded = begFolded.Replace(spanAfter, comm1);
                                 }
                                 else
                                 {
-                                    debug1_ = debug1_.Replace(debug1_1, comm1);
+                                    begFolded = begFolded.Replace(spanBefore, comm1);
                                 }
                             }
 
-                            debug1_ = debug1_.Replace(comm1, ".*?");
+                            begFolded = begFolded.Replace(comm1, ".*?");
 
 
                             tokenTextRestriction = false;
-                            matchCollParM = DynMatchColl(bodyPrep, debug1_, containsStrBest, debug2, textArr, ref tokenTextRestriction);
+                            matchCollParM = DynMatchColl(bodyPrep, begFolded, containsStrBest, endTrial, textArr, ref tokenTextRestriction);
                             
 
                             if (matchCollParM != null && matchCollParM.Length == textArr.Length)
                             {
-                                debug1 = debug1_;
+                                begTrial = begFolded;
                             }
                         }
                     }
@@ -964,36 +962,36 @@ namespace SmartBrowser
 
                     if (matchCollParM != null && matchCollParM.Length == textArr.Length)
                     {
-                        totalStrMem = debug1;
+                        totalStrMem = begTrial;
                     }
                     else
                     {
-                        debug1 = totalStrMem;
+                        begTrial = totalStrMem;
                     }
                 }
 
 
                 // The same token removal is applied to the end string, checked against the updated
-                // start pattern debug1. sss2 is reused for match results, which does not affect
+                // start pattern begTrial. tokens is reused for match results, which does not affect
                 // the foreach already iterating its original array.
-                matchCollyyParM = Regex.Matches(debug2, @"(?<==)[\w-]{16,}");
-                sss2 = MatchCollToStrArr(matchCollyyParM);
+                tokenMatches = Regex.Matches(endTrial, @"(?<==)[\w-]{16,}");
+                tokens = MatchCollToStrArr(tokenMatches);
 
-                foreach (string tokenMain in sss2)
+                foreach (string tokenMain in tokens)
                 {
-                    debug2 = debug2.Replace(tokenMain, ".*?");
+                    endTrial = endTrial.Replace(tokenMain, ".*?");
 
                     this.toolStripStatusLabel1.Text = "Find and remove security features";
                     tokenTextRestriction = false;
-                    sss2 = DynMatchColl(bodyPrep, debug1, containsStrBest, debug2, textArr, ref tokenTextRestriction);
+                    tokens = DynMatchColl(bodyPrep, begTrial, containsStrBest, endTrial, textArr, ref tokenTextRestriction);
 
-                    if (sss2 != null && sss2.Length == textArr.Length)
+                    if (tokens != null && tokens.Length == textArr.Length)
                     {
-                        endStr = debug2;
+                        endStr = endTrial;
                     }
                     else
                     {
-                        debug2 = endStr;
+                        endTrial = endStr;
                     }
                 }
             }
@@ -1204,8 +1202,6 @@ namespace SmartBrowser
             int top = 0;
             int left = 0;
 
-            IHTMLElement elMem = el;
-
             this.ScrollIntoViewPlus(el, true);
             // Offsets are relative to offsetParent, so walking the chain up to null adds them into
             // page coordinates. Scrolling happens first so the element is in view.
@@ -1215,11 +1211,9 @@ namespace SmartBrowser
                 top += el.offsetTop;
                 el = el.offsetParent;
             }
-            Point poin;
-            poin = new Point(left, top);
 
             
-            return poin;
+            return new Point(left, top);
         }
 
         private void ToolTipShow(Control controll, string title, string prompt)
