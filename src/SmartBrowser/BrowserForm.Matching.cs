@@ -93,7 +93,7 @@ namespace SmartBrowser
                     Application.DoEvents();
                     // The text with tags removed is what gets compared and stored. The raw match
                     // value goes into items.
-                    string sss = RemoveTags2(FonMatchCalc.MThr.Value);
+                    string matchText = RemoveTags2(FonMatchCalc.MThr.Value);
                     if(!abortProc.Enabled || CustomDataEditorForm.ExitProc)
                     {
                         // The static input and pattern are cleared on every exit path so a large
@@ -156,7 +156,7 @@ namespace SmartBrowser
                         // The n-th match must produce exactly the n-th collected text, otherwise
                         // the whole result is rejected.
                         string t = comrArr[items.Length - 1];
-                        if(t != sss)
+                        if(t != matchText)
                         {
                             items = null;
                             break;
@@ -164,7 +164,7 @@ namespace SmartBrowser
                     }
                     else
                     {
-                        ArrAddItem(ref textArr, sss);
+                        ArrAddItem(ref textArr, matchText);
                     }
                     
                     FonMatchCalc.FonRegEx = new System.Threading.Thread(FonMatchCalc.ThreadProc);
@@ -214,7 +214,6 @@ namespace SmartBrowser
                     tbrxt = Regex.Replace(tbrxt, @"\s", "");
                     ClearLog();
                     string tmpInp = inpStr;
-                    string tmpInpWh = inpStr;
                     string tmp = "";
                     for(int i = 0; i < items.Length; i++)
                     {
@@ -243,7 +242,7 @@ namespace SmartBrowser
                             {
                                 string itemPatt = Regex.Escape(items[i]);
                                 itemPatt = FonMatchCalc.UnescapeSpaceSymbols(itemPatt);
-                                string pattern = Regex.Match(tmpInpWh, "<.*?" + itemPatt, RegexOptions.RightToLeft | RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Singleline).Value;
+                                string pattern = Regex.Match(inpStr, "<.*?" + itemPatt, RegexOptions.RightToLeft | RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Singleline).Value;
                                 items[i] = pattern;
                                 ind = tmpInp.IndexOf(items[i]);
                             }
@@ -321,21 +320,21 @@ namespace SmartBrowser
                         AddBodyEventHandler();
                         parentElement = (MSHTML.IHTMLElement)alls.item(parentIndex, parentIndex);
                         parentElement2 = (MSHTML.IHTMLElement)alls.item(parent2Index, parent2Index);
-                        int itemParentNuber = 0;
-                        int itemParent2Nuber = 0;
+                        int itemParentNumber = 0;
+                        int itemParent2Number = 0;
                         // With parentIndex 0 both parent checks count as already passed. Otherwise
                         // -1 means "not located yet", and WriteMessage sets these numbers.
                         if(parentIndex == 0)
                         {
-                            itemParentNuber = 0;
-                            itemParent2Nuber = 1;
+                            itemParentNumber = 0;
+                            itemParent2Number = 1;
                             brTxt1 = true;
                             brTxt2 = true;
                         }
                         else
                         {
-                            itemParentNuber = -1;
-                            itemParent2Nuber = -1;
+                            itemParentNumber = -1;
+                            itemParent2Number = -1;
                         }
 
                         bool nextItem = false;
@@ -345,7 +344,7 @@ namespace SmartBrowser
                         string itmText = Regex.Replace(textArr[0], @"\s", "");
                         MSHTML.IHTMLElement itm = null;
                         // Walks every element in the body in source order. i is advanced past
-                        // whole subtrees (GetNextIndex, i += crl.length), so each marked item is
+                        // whole subtrees (GetNextIndex, i += descendants.length), so each marked item is
                         // visited once.
                         for(int i = 0; i < bodyColl.length; i++)
                         {
@@ -365,8 +364,8 @@ namespace SmartBrowser
                             // either, so its whole subtree is skipped.
                             if(el.outerHTML.IndexOf(" Wde-Pro-Index=\"") < 0)
                             {
-                                MSHTML.IHTMLElementCollection crl = (MSHTML.IHTMLElementCollection)el.all;
-                                i += crl.length;
+                                MSHTML.IHTMLElementCollection descendants = (MSHTML.IHTMLElementCollection)el.all;
+                                i += descendants.length;
                             }
                             else
                             {
@@ -438,7 +437,7 @@ namespace SmartBrowser
                                         this.backLightSourceIndex[this.backLightSourceIndex.Length - 1] = el.sourceIndex;
                                         itmLogOuterHTML = el.outerHTML.Trim();
                                         SelectItem(el, Convert.ToInt32(curDiInd), false, true);
-                                        WriteMessage(ref itmLogOuterHTML, ref itemCount, ref itemParentNuber, ref itemParent2Nuber, ref itmText, el, items, ref nextItem);
+                                        WriteMessage(ref itmLogOuterHTML, ref itemCount, ref itemParentNumber, ref itemParent2Number, ref itmText, el, items, ref nextItem);
                                         int index = Convert.ToInt32(curDiInd);
                                         curDiInd = ((index % 2) + 1).ToString();
                                         GetNextIndex(ref i, el);
@@ -449,7 +448,7 @@ namespace SmartBrowser
                                 // it is logged before the new one begins.
                                 if(curDiInd != n)
                                 {
-                                    WriteMessage(ref itmLogOuterHTML, ref itemCount, ref itemParentNuber, ref itemParent2Nuber, ref itmText, itm, items, ref nextItem);
+                                    WriteMessage(ref itmLogOuterHTML, ref itemCount, ref itemParentNumber, ref itemParent2Number, ref itmText, itm, items, ref nextItem);
                                     curDiInd = n;
                                 }
                                 nextItem = true;
@@ -515,9 +514,9 @@ namespace SmartBrowser
                                         // The element holds more than the item, so its descendants
                                         // are tried one at a time, each added while the running
                                         // text stays within itmText.
-                                        MSHTML.IHTMLElementCollection dik = (MSHTML.IHTMLElementCollection)el.all;
-                                        toolStripProgressBar1.Maximum = dik.length;
-                                        for(int n2 = i + 1; n2 <= i + dik.length; n2++)
+                                        MSHTML.IHTMLElementCollection descendants = (MSHTML.IHTMLElementCollection)el.all;
+                                        toolStripProgressBar1.Maximum = descendants.length;
+                                        for(int n2 = i + 1; n2 <= i + descendants.length; n2++)
                                         {
                                             if(!abortProc.Enabled || CustomDataEditorForm.ExitProc)
                                             {
@@ -582,7 +581,7 @@ namespace SmartBrowser
                                                 this.backLightSourceIndex[this.backLightSourceIndex.Length - 1] = el4.sourceIndex;
                                                 itmLogOuterHTML += el4.outerHTML.Trim();
                                                 SelectItem(el4, Convert.ToInt32(curDiInd), false, true);
-                                                WriteMessage(ref itmLogOuterHTML, ref itemCount, ref itemParentNuber, ref itemParent2Nuber, ref itmText, el4, items, ref nextItem);
+                                                WriteMessage(ref itmLogOuterHTML, ref itemCount, ref itemParentNumber, ref itemParent2Number, ref itmText, el4, items, ref nextItem);
                                                 GetNextIndex(ref i, el);
                                                 break;
                                             }
@@ -597,7 +596,7 @@ namespace SmartBrowser
                                                     fictItm.InnerHtml = fictItm.InnerHtml.Substring(0, fictItm.InnerHtml.Length - el4.outerHTML.Trim().Length);
                                                     fictTxt = fictItm.InnerText;
                                                     fictTxt = Regex.Replace(fictTxt, @"\s", "");
-                                                    WriteMessage(ref itmLogOuterHTML, ref itemCount, ref itemParentNuber, ref itemParent2Nuber, ref itmText, itm, items, ref nextItem);
+                                                    WriteMessage(ref itmLogOuterHTML, ref itemCount, ref itemParentNumber, ref itemParent2Number, ref itmText, itm, items, ref nextItem);
                                                     GetNextIndex(ref i, el);
                                                     break;
                                                 }
@@ -613,21 +612,21 @@ namespace SmartBrowser
                         }
                         //сброс последнего итерированного элемента;
                         //устанавливает стыковку предыдущих элементов   
-                        WriteMessage(ref itmLogOuterHTML, ref itemCount, ref itemParentNuber, ref itemParent2Nuber, ref itmText, itm, items, ref nextItem);
+                        WriteMessage(ref itmLogOuterHTML, ref itemCount, ref itemParentNumber, ref itemParent2Number, ref itmText, itm, items, ref nextItem);
                         // Checks whether the logged entry for the item that holds each parent
                         // element has the same text as browserTxt1 or browserTxt2.
-                        if(itemParentNuber > -1)
+                        if(itemParentNumber > -1)
                         {
                             if(!brTxt1)
                             {
-                                HtmlElement rrr = browserFormLog.webBrowserLog.Document
-                                    .GetElementById("WDE-Pro_" + itemParentNuber);
-                                string t = rrr.InnerText;
-                                string gg = (itemParentNuber + 1).ToString();
+                                HtmlElement logEntry = browserFormLog.webBrowserLog.Document
+                                    .GetElementById("WDE-Pro_" + itemParentNumber);
+                                string t = logEntry.InnerText;
+                                string number = (itemParentNumber + 1).ToString();
                                 // Skips the label at the start of the log entry: 7 characters plus
                                 // the digits of the 1-based number. Example: item 9 is shown as
                                 // number 10, so 9 characters are removed.
-                                int ll = 7 + gg.Length;
+                                int ll = 7 + number.Length;
                                 t = t.Remove(0, ll);
                                 t = Regex.Replace(t, @"\s", "");
                                 if(t == browserTxt1)
@@ -636,15 +635,15 @@ namespace SmartBrowser
                                 }
                             }
                         }
-                        if(itemParent2Nuber > -1)
+                        if(itemParent2Number > -1)
                         {
                             if(!brTxt2)
                             {
-                                HtmlElement rrr = browserFormLog.webBrowserLog.Document
-                                    .GetElementById("WDE-Pro_" + itemParent2Nuber);
-                                string t = rrr.InnerText;
-                                string gg = (itemParent2Nuber + 1).ToString();
-                                int ll = 7 + gg.Length;
+                                HtmlElement logEntry = browserFormLog.webBrowserLog.Document
+                                    .GetElementById("WDE-Pro_" + itemParent2Number);
+                                string t = logEntry.InnerText;
+                                string number = (itemParent2Number + 1).ToString();
+                                int ll = 7 + number.Length;
                                 t = t.Remove(0, ll);
                                 t = Regex.Replace(t, @"\s", "");
                                 if(t == browserTxt2)
@@ -717,14 +716,14 @@ namespace SmartBrowser
         /// </summary>
         private void GetNextIndex(ref int i, MSHTML.IHTMLElement item)
         {
-            MSHTML.IHTMLElementCollection crl = (MSHTML.IHTMLElementCollection)item.all;
-            if(crl.length == 0)
+            MSHTML.IHTMLElementCollection descendants = (MSHTML.IHTMLElementCollection)item.all;
+            if(descendants.length == 0)
             {
                 return;
             }
             else
             {
-                item = (MSHTML.IHTMLElement)crl.item(crl.length - 1, crl.length - 1);
+                item = (MSHTML.IHTMLElement)descendants.item(descendants.length - 1, descendants.length - 1);
                 i = item.sourceIndex - bodySourceIndex - 1;
             }    
         }
@@ -767,11 +766,11 @@ namespace SmartBrowser
                 // its last descendant reaches it.
                 if(itm.sourceIndex < parentIndex)
                 {
-                    MSHTML.IHTMLElementCollection ccrl = (MSHTML.IHTMLElementCollection)itm.all;
-                    if(ccrl.length > 0)
+                    MSHTML.IHTMLElementCollection descendants = (MSHTML.IHTMLElementCollection)itm.all;
+                    if(descendants.length > 0)
                     {
                         MSHTML.IHTMLElement itm2 = 
-                            (MSHTML.IHTMLElement)ccrl.item(ccrl.length - 1, ccrl.length - 1);
+                            (MSHTML.IHTMLElement)descendants.item(descendants.length - 1, descendants.length - 1);
                         if(itm2.sourceIndex >= parentIndex)
                         {
                             parentNumber = count;
@@ -787,11 +786,11 @@ namespace SmartBrowser
             {
                 if(itm.sourceIndex < parent2Index)
                 {
-                    MSHTML.IHTMLElementCollection ccrl = (MSHTML.IHTMLElementCollection)itm.all;
-                    if(ccrl.length > 0)
+                    MSHTML.IHTMLElementCollection descendants = (MSHTML.IHTMLElementCollection)itm.all;
+                    if(descendants.length > 0)
                     {
                         MSHTML.IHTMLElement itm2 = 
-                            (MSHTML.IHTMLElement)ccrl.item(ccrl.length - 1, ccrl.length - 1);
+                            (MSHTML.IHTMLElement)descendants.item(descendants.length - 1, descendants.length - 1);
                         if(itm2.sourceIndex >= parent2Index)
                         {
                             parent2Number = count;
