@@ -629,9 +629,9 @@ namespace SmartBrowser
 					IHTMLElement[] arrIHElePrice = new IHTMLElement[0];
 					IHTMLElement[] arrIHElePrice2 = new IHTMLElement[0];
 
-					// Strtml is the text of the current row. It is used for the page-level match
+					// rowText is the text of the current row. It is used for the page-level match
 					// count and for the sale and old-price patterns.
-					string Strtml = GetBrowserText(ItemsHtmlArr[(int)nUpDBackLightItemCount.Value - 1], false);// Normally documented as allowed content for our model
+					string rowText = GetBrowserText(ItemsHtmlArr[(int)nUpDBackLightItemCount.Value - 1], false);
 					for (int x = 0; x < advSearchItms.Length; x++)
 					{
 						//Look for them in one of our models
@@ -662,7 +662,7 @@ namespace SmartBrowser
 							///labels , so again is stopped. This implementation time guarantees a 100% isolation item ad. dramatically improves 
 							///sampling speed. In case ?title="voice" in this function does not take into account InnerText, and look in InnerHTML
 							///hardware whose title is not absolute value for our model - an attribute lies in own style.CssText.
-							VerPrice(advSearchItms[x], ref arrIHElePrice, ref arrIHElePrice2, Strtml);
+							VerPrice(advSearchItms[x], ref arrIHElePrice, ref arrIHElePrice2, rowText);
 							continue;
 						}
 
@@ -682,7 +682,7 @@ namespace SmartBrowser
 							///sampling speed. In case ?title="voice" in this function does not take into account InnerText, and look in InnerHTML
 							///hardware whose title is not absolute value for our model - an attribute lies in own style.CssText.
 							IH_Ele = (IHTMLElement)IHEleCol3.item(y, y);
-							VerPrice(IH_Ele, ref arrIHElePrice, ref arrIHElePrice2, Strtml);
+							VerPrice(IH_Ele, ref arrIHElePrice, ref arrIHElePrice2, rowText);
 						}
 
 						#region Removing Count
@@ -698,7 +698,7 @@ namespace SmartBrowser
 					//Comparison of logical-grammatical
 					if (arrIHElePrice2.Length > 0 && SubItems[2] == null && arrIHElePrice.Length == 0)
 					{
-						MatchCollection MatchColl = System.Text.RegularExpressions.Regex.Matches(Strtml, "(([\\s^]price\\s*:?\\s*|[\\s^]ab\\s*:?\\s*[\\s^]|was\\s*:?\\s*)?(\\$|[\\s^]pln|[\\s^]zł|[\\s^]usd|[\\s^]euro?|¥|¢|€|Ђ|ђ|£|гр[н][\\.\\s]?|uah){1}\\s*[\\d\\., ']+)|([\\d\\., ']+\\s*([\\s^]price\\s*:?\\s*|[\\s^]ab\\s*:?\\s*[\\s^]|was\\s*:?\\s*)?(\\$|[\\s^]pln|[\\s^]zł|[\\s^]usd|[\\s^]euro?|¥|¢|€|Ђ|ђ|£|гр[н][\\.\\s]?|uah){1})", RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Singleline);
+						MatchCollection MatchColl = System.Text.RegularExpressions.Regex.Matches(rowText, "(([\\s^]price\\s*:?\\s*|[\\s^]ab\\s*:?\\s*[\\s^]|was\\s*:?\\s*)?(\\$|[\\s^]pln|[\\s^]zł|[\\s^]usd|[\\s^]euro?|¥|¢|€|Ђ|ђ|£|гр[н][\\.\\s]?|uah){1}\\s*[\\d\\., ']+)|([\\d\\., ']+\\s*([\\s^]price\\s*:?\\s*|[\\s^]ab\\s*:?\\s*[\\s^]|was\\s*:?\\s*)?(\\$|[\\s^]pln|[\\s^]zł|[\\s^]usd|[\\s^]euro?|¥|¢|€|Ђ|ђ|£|гр[н][\\.\\s]?|uah){1})", RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Singleline);
 						// In order for this search to be valid, its result must exceed 1 result. This is to prevent 
 						// a large number of other subitems from being selected by mistake because only one price 
 						// is on the page.
@@ -826,7 +826,7 @@ namespace SmartBrowser
 							}
 
 							//Words on sale if any
-							MatchOldPrice2 = Regex.Match(Strtml, sale + MatchPriceValue + @"|" + MatchPriceValue + @"\s*sale( ?-? ?(off)|(out))?", RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Singleline);
+							MatchOldPrice2 = Regex.Match(rowText, sale + MatchPriceValue + @"|" + MatchPriceValue + @"\s*sale( ?-? ?(off)|(out))?", RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Singleline);
 							MatchOldPrice2Value = MatchOldPrice2.Value.Trim();
 
 							IHTMLElement[] NewArr = new IHTMLElement[] { Ele };
@@ -842,7 +842,7 @@ namespace SmartBrowser
 							}
 							else
 							{
-								MatchOldPrice2 = Regex.Match(Strtml, priceExpr + MatchPriceValue + @"|" + MatchPriceValue + priceExpr, RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Singleline);
+								MatchOldPrice2 = Regex.Match(rowText, priceExpr + MatchPriceValue + @"|" + MatchPriceValue + priceExpr, RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Singleline);
 								MatchOldPrice2Value = MatchOldPrice2.Value.Trim();
 								if (MatchOldPrice2.Success)
 								{
@@ -874,20 +874,20 @@ namespace SmartBrowser
 					//Compare Price(next) and Old price(previous), if not satisfies the condition then remove Old price.
 					if (SubItems[2] != null && SubItems[3] != null)
 					{
-						decimal Srt2 = 0;
-						decimal Srt3 = 0;
+						decimal priceValue = 0;
+						decimal oldPriceValue = 0;
 
 						IHTMLElement[] IHEleArr2 = SubItems[2];
 						string Str2 = IHEleArr2[0].innerText;
-						Srt2 = StringToDecimalConvert(Str2);
+						priceValue = StringToDecimalConvert(Str2);
 
 						IHTMLElement[] IHEleArr3 = SubItems[3];
 						string Str3 = IHEleArr3[0].innerText;
-						Srt3 = StringToDecimalConvert(Str3);
+						oldPriceValue = StringToDecimalConvert(Str3);
 
 						// An old price must be higher than the price. An equal or lower one, for
 						// example 10 against 12, is dropped.
-						if (Srt3 <= Srt2)
+						if (oldPriceValue <= priceValue)
 						{
 							SubItems[3] = null;
 						}
