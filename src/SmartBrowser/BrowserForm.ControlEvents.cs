@@ -20,8 +20,8 @@ namespace SmartBrowser {
 			if (dynamicHl.Checked) {
 				if (WdeStartRegExp != string.Empty && begStrBest == null && endStrBest == null) {
 					var customDataEditorForm = (CustomDataEditorForm)Application.OpenForms["CustomDataEditorForm"];
-					var tmp_ = (RegularExpressionControl)customDataEditorForm.Controls["RegularExpressionControl"];
-					string reStr = tmp_.DataStarts;
+					var editor = (RegularExpressionControl)customDataEditorForm.Controls["RegularExpressionControl"];
+					string reStr = editor.DataStarts;
 					gBoxSel.Enabled = false;
 					selectionEnabled.Enabled = false;
 					toolStripStatusLabel1.Text = "Preparing of the document...";
@@ -30,7 +30,7 @@ namespace SmartBrowser {
 					reStr = FonMatchCalc.UnescapeSpaceSymbols(reStr);
 					reStr = reStr.Replace(comm1, ".*?");
 
-					string containsStr = tmp_.DataContains;
+					string containsStr = editor.DataContains;
 					containsStr = FonMatchCalc.FindAndReplaceUnescapedChar(containsStr, "*", comm1);
 					containsStr = FonMatchCalc.UnescapeSpaceSymbols(containsStr);
 					containsStr = containsStr.Replace(comm1, ".*?");
@@ -39,7 +39,7 @@ namespace SmartBrowser {
 						browserFormLog.InitFormLog();
 					}
 
-					string reEnde = tmp_.DataEnds;
+					string reEnde = editor.DataEnds;
 					reEnde = FonMatchCalc.FindAndReplaceUnescapedChar(reEnde, "*", comm1);
 					reEnde = FonMatchCalc.FindAndReplaceUnescapedChar(reEnde, "|", comm2);
 					reEnde = Regex.Escape(reEnde);

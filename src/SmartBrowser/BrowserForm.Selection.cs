@@ -106,57 +106,57 @@ namespace SmartBrowser
         private void WdeToSmartBrowserUrl(string url)
         {
             CustomDataEditorForm mForm = (CustomDataEditorForm)Application.OpenForms["CustomDataEditorForm"];
-            RegularExpressionControl gtrc = (RegularExpressionControl)mForm.Controls["RegularExpressionControl"];
+            RegularExpressionControl editor = (RegularExpressionControl)mForm.Controls["RegularExpressionControl"];
 
             // Clearing wdeHtml forces the page HTML to be read again, which matters after Back or
             // Forward.
             wdeHtml = ""; //drop cache (if pressed "back" or "forward" on the browser )
-            gtrc.GoToSmartBrowserUrl = url;
+            editor.GoToSmartBrowserUrl = url;
             // Highlight state in RegularExpressionControl is reset for the new page: index back to
             // 1 and an empty sub-item list.
             RegularExpressionControl.BackLightIndex = 1;
             RegularExpressionControl.SubItemsRegExpr = new List<string[]>();
-            gtrc.nUpDBackLightItemCount.Text = "";
+            editor.nUpDBackLightItemCount.Text = "";
         }
 
         //---------
         private void RegularExpressionControlDataPaste(string begsW, string contains, string endsW)
         {
             CustomDataEditorForm mForm = (CustomDataEditorForm)Application.OpenForms["CustomDataEditorForm"];
-            RegularExpressionControl gtrc = (RegularExpressionControl)mForm.Controls["RegularExpressionControl"];
+            RegularExpressionControl editor = (RegularExpressionControl)mForm.Controls["RegularExpressionControl"];
             // Each field is assigned only when its value differs from the one already shown.
-            if (gtrc.DataStarts != begsW)
+            if (editor.DataStarts != begsW)
             {
-                gtrc.DataStarts = begsW;
+                editor.DataStarts = begsW;
             }
-            if (gtrc.DataEnds != endsW)
+            if (editor.DataEnds != endsW)
             {
                 // An empty end marker is stored as "*".
                 if (endsW == "")
                 {
-                    gtrc.DataEnds = "*";
+                    editor.DataEnds = "*";
                 }
                 else
                 {
-                    gtrc.DataEnds = endsW;
+                    editor.DataEnds = endsW;
                 }
             }
             // The contains text is used only when NoTextBeforeDesiredItem is set; otherwise it is
             // cleared.
             if (!NoTextBeforeDesiredItem)
             {
-                gtrc.DataContains = "";
+                editor.DataContains = "";
             }
             else
             {
-                if (gtrc.DataContains != contains)
+                if (editor.DataContains != contains)
                 {
-                    gtrc.DataContains = contains;
+                    editor.DataContains = contains;
                 }
             }
 
-            gtrc.IsMatchNewLine = FonMatchCalc.MultiLine;
-            gtrc.IsMatchCase = false;
+            editor.IsMatchNewLine = FonMatchCalc.MultiLine;
+            editor.IsMatchCase = false;
             mForm.Activate();
         }
 
