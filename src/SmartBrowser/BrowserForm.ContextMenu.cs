@@ -517,31 +517,31 @@ namespace SmartBrowser
 
             IHTMLElement element;
 
-            // mult counts the group boundaries crossed so far; pryiorvalue starts at 1, so the
+            // mult counts the group boundaries crossed so far; priorType starts at 1, so the
             // first entry's type is not compared against anything before it.
             int mult = 0;
-            int pryiorvalue = 1;
+            int priorType = 1;
             for (int i = 0; i < backLightEl.Length; i++)
             {
                 if (mult == number)
                 {
                     Array.Resize(ref rez, rez.Length + 1);
                     element = (IHTMLElement)divElements.item(backLightEl[i], backLightEl[i]);
-                    pryiorvalue = Convert.ToInt32(backLightElType[i]);
+                    priorType = Convert.ToInt32(backLightElType[i]);
                     rez[rez.Length - 1] = element;
                     // Stop as soon as the next entry has a different type or the list ends, so
                     // only the requested run is returned and later runs of the same type are not
                     // collected.
-                    if (!(backLightEl.Length > i + 1 && pryiorvalue == Convert.ToInt32(backLightElType[i + 1])))
+                    if (!(backLightEl.Length > i + 1 && priorType == Convert.ToInt32(backLightElType[i + 1])))
                     {
                         return rez;
                     }
 
                 }
-                else if (backLightElType.Length > i + 1 && pryiorvalue != Convert.ToInt32(backLightElType[i + 1]))
+                else if (backLightElType.Length > i + 1 && priorType != Convert.ToInt32(backLightElType[i + 1]))
                 {
                     mult++;//подсчет количества раз в которых нужно брать элементы
-                    pryiorvalue = Convert.ToInt32(backLightElType[i + 1]);
+                    priorType = Convert.ToInt32(backLightElType[i + 1]);
                 }
             }
             return rez;

@@ -186,8 +186,8 @@ namespace SmartBrowser
         {
             // Strings of 36 characters or fewer are returned unchanged. Longer ones are first cut
             // to 400 characters plus "...".
-            int trCh = 36;
-            if (inpStr.Length < trCh + 1)
+            int breakAt = 36;
+            if (inpStr.Length < breakAt + 1)
             {
                 return inpStr;
             }
@@ -200,9 +200,9 @@ namespace SmartBrowser
             // and 72.
             do
             {
-                inpStr = inpStr.Insert(trCh, "\n");
-                trCh += 36;
-            } while (trCh < inpStr.Length);
+                inpStr = inpStr.Insert(breakAt, "\n");
+                breakAt += 36;
+            } while (breakAt < inpStr.Length);
             return inpStr;
         }
         /// <summary>
@@ -976,8 +976,7 @@ namespace SmartBrowser
             // are used at most once every 500 ms.
             if (temp != "" && sender.Equals(0))
             {
-                DateTime curt = DateTime.Now;
-                TimeSpan diffResult = curt - butGoPressDateTime;
+                TimeSpan diffResult = DateTime.Now - butGoPressDateTime;
                 if (diffResult.TotalMilliseconds > 500)
                 {
                     comboBox1.Text = temp;

@@ -774,7 +774,7 @@ namespace SmartBrowser
         {
             // Returns the common prefix, for example "abcd" and "abxy" give "ab". Swapping puts
             // the shorter string first, so indexing the second one never runs past its end.
-            int tmp1i = 0;
+            int prefixLength = 0;
             if (Str1.Length > Str2.Length)
             {
                 Swap(ref Str1, ref Str2);
@@ -786,9 +786,9 @@ namespace SmartBrowser
 
                     break;
                 }
-                tmp1i++;
+                prefixLength++;
             }
-            return Str1.Substring(0, tmp1i);
+            return Str1.Substring(0, prefixLength);
         }
 
         private string GetTagsPreText(string inpStr)

@@ -145,10 +145,10 @@ namespace SmartBrowser
             chbPreciseSelection.Enabled = navigLock.Checked;
             // Everything before the first "<body" is dropped. If there is no body tag, the whole
             // text is kept.
-            int begTulDoc = bodyPrep.IndexOf("<body", StringComparison.OrdinalIgnoreCase);
-            if (begTulDoc >= 0)
+            int bodyStart = bodyPrep.IndexOf("<body", StringComparison.OrdinalIgnoreCase);
+            if (bodyStart >= 0)
             {
-                bodyPrep = bodyPrep.Remove(0, begTulDoc);
+                bodyPrep = bodyPrep.Remove(0, bodyStart);
             }
             // The lazy regex replaces each comment with a marker. For nested or broken comments,
             // the first "-->" closes the match, and the tail up to the next "-->" is left over.
@@ -843,24 +843,24 @@ namespace SmartBrowser
             {
                 return;
             }
-            RichTextBox rTBwithB = browserFormLog.rTBbeginsWidth;
+            RichTextBox rTBbegin = browserFormLog.rTBbeginsWidth;
             try
             {
                 // Touching the box tells whether the log form is still usable. If it throws, a new
                 // form is made, and its close handler is attached once.
-                rTBwithB.SelectAll();
+                rTBbegin.SelectAll();
             }
             catch (Exception ex)
             {
                 browserFormLog = new BrowserLogForm();
                 browserFormLog.FormClosing -= form_FormClosing;
                 browserFormLog.FormClosing += form_FormClosing;
-                rTBwithB = browserFormLog.rTBbeginsWidth;
+                rTBbegin = browserFormLog.rTBbeginsWidth;
             }
 
             if (clear)
             {
-                rTBwithB.Text = "";
+                rTBbegin.Text = "";
                 StatusStrip statStrip = browserFormLog.statusStrip1;
                 ToolStripStatusLabel toolStripStLabel = browserFormLog.toolStripStatusLabel2;
                 toolStripStLabel.Text = "";
@@ -868,21 +868,21 @@ namespace SmartBrowser
             else if (totalStrMem == "")
             {
                 // An empty start pattern is shown as a single "*".
-                rTBwithB.Text = "*";
+                rTBbegin.Text = "*";
             }
             else
             {
-                rTBwithB.Text = FonMatchCalc.UnescapeSpaceSymbols(totalStrMem);
+                rTBbegin.Text = FonMatchCalc.UnescapeSpaceSymbols(totalStrMem);
                 // ".*?" is changed to the marker before unescaping, so Unescape cannot change it,
                 // and the marker is then shown as "*".
-                rTBwithB.Text = Regex.Replace(rTBwithB.Text, @"\.\*\?", comment);
-                rTBwithB.Text = Regex.Unescape(rTBwithB.Text);
-                rTBwithB.Text = Regex.Replace(rTBwithB.Text, comment, "*");
+                rTBbegin.Text = Regex.Replace(rTBbegin.Text, @"\.\*\?", comment);
+                rTBbegin.Text = Regex.Unescape(rTBbegin.Text);
+                rTBbegin.Text = Regex.Replace(rTBbegin.Text, comment, "*");
             }
-            rTBwithB.SelectAll();
-            rTBwithB.SelectionColor = ColorManager.InvertColor(ColorManager.LightNormalColor);
-            rTBwithB.SelectionBackColor = ColorManager.LightNormalColor;
-            rTBwithB.DeselectAll();
+            rTBbegin.SelectAll();
+            rTBbegin.SelectionColor = ColorManager.InvertColor(ColorManager.LightNormalColor);
+            rTBbegin.SelectionBackColor = ColorManager.LightNormalColor;
+            rTBbegin.DeselectAll();
 
             RichTextBox rTBend = browserFormLog.rTBEndsWidth;
             // Only the outer parentheses of the alternation are removed for display. The inner "|"

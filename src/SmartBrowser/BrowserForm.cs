@@ -298,8 +298,8 @@ namespace SmartBrowser
         /// </summary>
         private string[] DynMatchColl(string inpStr, string beg, string contains, string end)
         {
-            bool naidennBegin = false;
-            return this.DynMatchColl(inpStr, beg, contains, end, null, ref naidennBegin);
+            bool backLight = false;
+            return this.DynMatchColl(inpStr, beg, contains, end, null, ref backLight);
         }
 	}
 }
