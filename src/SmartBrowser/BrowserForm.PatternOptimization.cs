@@ -843,7 +843,7 @@ namespace SmartBrowser
             {
                 return;
             }
-            RichTextBox rTBbegin = browserFormLog.rTBbeginsWidth;
+            RichTextBox rTBbegin = browserFormLog.rTBbeginsWith;
             try
             {
                 // Touching the box tells whether the log form is still usable. If it throws, a new
@@ -855,7 +855,7 @@ namespace SmartBrowser
                 browserFormLog = new BrowserLogForm();
                 browserFormLog.FormClosing -= form_FormClosing;
                 browserFormLog.FormClosing += form_FormClosing;
-                rTBbegin = browserFormLog.rTBbeginsWidth;
+                rTBbegin = browserFormLog.rTBbeginsWith;
             }
 
             if (clear)
@@ -884,7 +884,7 @@ namespace SmartBrowser
             rTBbegin.SelectionBackColor = ColorManager.LightNormalColor;
             rTBbegin.DeselectAll();
 
-            RichTextBox rTBend = browserFormLog.rTBEndsWidth;
+            RichTextBox rTBend = browserFormLog.rTBEndsWith;
             // Only the outer parentheses of the alternation are removed for display. The inner "|"
             // stays visible.
             string endStrTrim = endStr.TrimStart(new char[] { '(' }).TrimEnd(new char[] { ')' });

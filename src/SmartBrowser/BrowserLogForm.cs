@@ -36,12 +36,12 @@ namespace SmartBrowser
         public SplitContainer splitContainer3;
         private GroupBox gBbeginsWith;
         private Label label1;
-        public RichTextBox rTBbeginsWidth;
+        public RichTextBox rTBbeginsWith;
         public RichTextBox rtbContains;
         private Splitter splitter2;
         private GroupBox gBendsWith;
         private Label label3;
-        public RichTextBox rTBEndsWidth;
+        public RichTextBox rTBEndsWith;
         public Splitter splitter3;
         public GroupBox gBcontains;
         public WebBrowserEx webBrowserLog;
@@ -414,7 +414,7 @@ namespace SmartBrowser
             splitContainer1 = new SplitContainer();
             gBbeginsWith = new GroupBox();
             label1 = new Label();
-            rTBbeginsWidth = new RichTextBox();
+            rTBbeginsWith = new RichTextBox();
             contextMenuStrip1 = new ContextMenuStrip(components);
             selectAllCtrlcToolStripMenuItem = new ToolStripMenuItem();
             copyCtrlCToolStripMenuItem = new ToolStripMenuItem();
@@ -424,7 +424,7 @@ namespace SmartBrowser
             splitter2 = new Splitter();
             gBendsWith = new GroupBox();
             label3 = new Label();
-            rTBEndsWidth = new RichTextBox();
+            rTBEndsWith = new RichTextBox();
             cbSynchronize = new CheckBox();
             checkBox1 = new CheckBox();
             nUpDBackLightItemCount = new NumericUpDown();
@@ -490,7 +490,7 @@ namespace SmartBrowser
             // gBbeginsWith
             // 
             gBbeginsWith.Controls.Add(label1);
-            gBbeginsWith.Controls.Add(rTBbeginsWidth);
+            gBbeginsWith.Controls.Add(rTBbeginsWith);
             gBbeginsWith.Dock = DockStyle.Fill;
             gBbeginsWith.Location = new Point(0, 0);
             gBbeginsWith.Name = "gBbeginsWith";
@@ -511,19 +511,19 @@ namespace SmartBrowser
             label1.TabIndex = 0;
             label1.Text = "*";
             // 
-            // rTBbeginsWidth
+            // rTBbeginsWith
             // 
-            rTBbeginsWidth.BackColor = Color.White;
-            rTBbeginsWidth.BorderStyle = BorderStyle.None;
-            rTBbeginsWidth.ContextMenuStrip = contextMenuStrip1;
-            rTBbeginsWidth.Dock = DockStyle.Fill;
-            rTBbeginsWidth.Location = new Point(6, 16);
-            rTBbeginsWidth.Name = "rTBbeginsWidth";
-            rTBbeginsWidth.ReadOnly = true;
-            rTBbeginsWidth.Size = new Size(144, 41);
-            rTBbeginsWidth.TabIndex = 0;
-            rTBbeginsWidth.Text = "";
-            rTBbeginsWidth.WordWrap = false;
+            rTBbeginsWith.BackColor = Color.White;
+            rTBbeginsWith.BorderStyle = BorderStyle.None;
+            rTBbeginsWith.ContextMenuStrip = contextMenuStrip1;
+            rTBbeginsWith.Dock = DockStyle.Fill;
+            rTBbeginsWith.Location = new Point(6, 16);
+            rTBbeginsWith.Name = "rTBbeginsWith";
+            rTBbeginsWith.ReadOnly = true;
+            rTBbeginsWith.Size = new Size(144, 41);
+            rTBbeginsWith.TabIndex = 0;
+            rTBbeginsWith.Text = "";
+            rTBbeginsWith.WordWrap = false;
             // 
             // contextMenuStrip1
             // 
@@ -597,7 +597,7 @@ namespace SmartBrowser
             // gBendsWith
             // 
             gBendsWith.Controls.Add(label3);
-            gBendsWith.Controls.Add(rTBEndsWidth);
+            gBendsWith.Controls.Add(rTBEndsWith);
             gBendsWith.Dock = DockStyle.Right;
             gBendsWith.Location = new Point(261, 0);
             gBendsWith.Name = "gBendsWith";
@@ -619,19 +619,19 @@ namespace SmartBrowser
             label3.TabIndex = 0;
             label3.Text = "*";
             // 
-            // rTBEndsWidth
+            // rTBEndsWith
             // 
-            rTBEndsWidth.BackColor = Color.White;
-            rTBEndsWidth.BorderStyle = BorderStyle.None;
-            rTBEndsWidth.ContextMenuStrip = contextMenuStrip1;
-            rTBEndsWidth.Dock = DockStyle.Fill;
-            rTBEndsWidth.Location = new Point(6, 16);
-            rTBEndsWidth.Name = "rTBEndsWidth";
-            rTBEndsWidth.ReadOnly = true;
-            rTBEndsWidth.Size = new Size(148, 41);
-            rTBEndsWidth.TabIndex = 0;
-            rTBEndsWidth.Text = "";
-            rTBEndsWidth.WordWrap = false;
+            rTBEndsWith.BackColor = Color.White;
+            rTBEndsWith.BorderStyle = BorderStyle.None;
+            rTBEndsWith.ContextMenuStrip = contextMenuStrip1;
+            rTBEndsWith.Dock = DockStyle.Fill;
+            rTBEndsWith.Location = new Point(6, 16);
+            rTBEndsWith.Name = "rTBEndsWith";
+            rTBEndsWith.ReadOnly = true;
+            rTBEndsWith.Size = new Size(148, 41);
+            rTBEndsWith.TabIndex = 0;
+            rTBEndsWith.Text = "";
+            rTBEndsWith.WordWrap = false;
             // 
             // cbSynchronize
             // 
